@@ -1,0 +1,10 @@
+/*
+ * An empty component with no fields or behaviour of its own.
+ */
+using UnityEngine;
+
+public class FlingCenterHelper 
+	: MonoBehaviour
+{
+	
+}
