@@ -1,0 +1,33 @@
+// Stand-in for the engine's application control (UnityEngine.Application): scene loads, quit, URLs, platform.
+namespace UnityEngine
+{
+	public static class Application
+	{
+		public static void LoadLevel(string name) { EngineLoop.QueueLoad(name, false); }
+		public static void LoadLevel(int index) { EngineLoop.QueueLoad(SceneName(index), false); }
+		public static void LoadLevelAdditive(string name) { EngineLoop.QueueLoad(name, true); }
+
+		static string SceneName(int index) =>
+			index >= 0 && index < EngineLoop.scenes.Count ? EngineLoop.scenes[index].Key : "#" + index;
+
+		public static int loadedLevel => EngineLoop.loadedLevel;
+		public static string loadedLevelName => EngineLoop.loadedScene;
+
+		public static void Quit() { EngineLoop.Quit(); }
+		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+
+		public static bool isEditor => false;
+		public static bool isPlaying => true;
+		public static RuntimePlatform platform => RuntimePlatform.IPhonePlayer;
+	}
+
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11
+	}
+}
