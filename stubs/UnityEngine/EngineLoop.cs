@@ -283,7 +283,7 @@ namespace UnityEngine
 				{
 					case WaitForFixedUpdate _: ready = phase == Phase.Fixed; break;
 					case WaitForEndOfFrame _: ready = phase == Phase.End; break;
-					case WaitForSeconds _: ready = phase == Phase.Main && Time.timeValue >= c.resumeAt - 1e-9; break;
+					case WaitForSeconds _: ready = phase == Phase.Main && Time.timeValue >= c.resumeAt - Tolerance; break;
 					case Coroutine k: ready = phase == Phase.Main && k.done; break;
 					case IEngineYield y: ready = phase == Phase.Main && !y.keepWaiting; break;
 					default: ready = phase == Phase.Main; break;
@@ -325,7 +325,7 @@ namespace UnityEngine
 			foreach (var t in timers.ToArray())
 			{
 				if (t.cancelled || t.owner.destroyed) { t.cancelled = true; continue; }
-				if (Time.timeValue < t.at - 1e-9 || !t.owner.gameObject.activeInHierarchy) continue;
+				if (Time.timeValue < t.at - Tolerance || !t.owner.gameObject.activeInHierarchy) continue;
 				if (t.repeat > 0f) t.at += t.repeat;
 				else t.cancelled = true;
 				var m = FindMethod(t.owner.GetType(), t.name, false);
@@ -351,7 +351,7 @@ namespace UnityEngine
 			var due = new List<Object>();
 			destroyQueue.RemoveAll(e =>
 			{
-				if (e.Value > Time.timeValue + 1e-9) return false;
+				if (e.Value > Time.timeValue + Tolerance) return false;
 				due.Add(e.Key);
 				return true;
 			});
@@ -445,19 +445,20 @@ namespace UnityEngine
 
 		// ---- the frame ----
 
-		const float FrameTime = 0.02f;
+		const double FrameTime = 0.02;
+		const double Tolerance = 1e-5;   // float seconds against the double clock
 
 		internal static void Frame()
 		{
 			Time.frameCount++;
 			Time.unscaledTime += FrameTime;
-			Time.delta = FrameTime * Time.timeScale;
-			Time.timeValue += Time.delta;
+			Time.delta = (float)(FrameTime * Time.timeScale);
+			Time.timeValue += FrameTime * Time.timeScale;
 			UnityHost.HostInput.BeginFrame();
 
 			RunStarts();
-			fixedAccumulator += Time.delta;
-			while (Time.fixedDeltaTime > 0f && fixedAccumulator >= Time.fixedDeltaTime * 0.9999)
+			fixedAccumulator += FrameTime * Time.timeScale;
+			while (Time.fixedDeltaTime > 0f && fixedAccumulator >= Time.fixedDeltaTime - Tolerance)
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
 				Time.inFixedStep = true;
