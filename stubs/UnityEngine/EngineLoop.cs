@@ -28,6 +28,16 @@ namespace UnityEngine
 		internal static bool quitRequested;
 		static double fixedAccumulator;
 
+		// the physics and GUI parts set the hooks in their static constructors: run those before the first frame
+		static EngineLoop()
+		{
+			foreach (var name in new[] { "UnityEngine.Physics", "UnityEngine.GUI" })
+			{
+				var t = typeof(EngineLoop).Assembly.GetType(name);
+				if (t != null) System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+			}
+		}
+
 		class Timer
 		{
 			public MonoBehaviour owner;
@@ -225,7 +235,7 @@ namespace UnityEngine
 		internal static bool Send(GameObject g, string name, object value, bool withValue, SendMessageOptions options)
 		{
 			bool any = false;
-			if (!(g is null) && !g.destroyed)
+			if (!(g is null) && !g.destroyed && g.activeInHierarchy)   // inactive objects get no messages
 				foreach (var c in g.components.ToArray())
 				{
 					if (!(c is MonoBehaviour mb) || c.destroyed) continue;
