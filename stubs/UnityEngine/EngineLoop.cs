@@ -120,8 +120,13 @@ namespace UnityEngine
 		internal static Type TypeByName(string name)
 		{
 			foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
-				foreach (var t in a.GetTypes())
-					if (t.Name == name && typeof(Component).IsAssignableFrom(t)) return t;
+			{
+				Type[] types;
+				try { types = a.GetTypes(); }
+				catch (ReflectionTypeLoadException e) { types = e.Types; }
+				foreach (var t in types)
+					if (t != null && t.Name == name && typeof(Component).IsAssignableFrom(t)) return t;
+			}
 			throw new ArgumentException("Can't add component because class '" + name + "' doesn't exist!");
 		}
 
@@ -440,13 +445,12 @@ namespace UnityEngine
 				loadedLevel = index;
 				Time.levelLoadTime = Time.timeValue;
 			}
-			int mark = Object.lastId;
 			deferring++;
 			try { scenes[index].Value(); }
 			catch (Exception e) { LogException(e); }
 			finally { deferring--; }
-			foreach (var b in behaviours.ToArray())
-				if (b.id > mark) UpdateState(b);
+			// Awake and OnEnable for what the build made, in creation order
+			foreach (var b in behaviours.ToArray()) UpdateState(b);
 			if (!additive)
 				foreach (var b in behaviours.ToArray())
 					if (b is MonoBehaviour && !b.destroyed && b.owner.activeInHierarchy && InScene(b.owner))

@@ -12,7 +12,6 @@ namespace UnityEngine
 		static int nextId;
 		internal readonly int id = ++nextId;      // creation order
 		internal bool destroyed;
-		internal static int lastId => nextId;
 		string objectName;
 
 		public virtual string name
