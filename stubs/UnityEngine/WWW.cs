@@ -1,0 +1,65 @@
+// Stand-in for the engine's web requests (UnityEngine.WWW, WWWForm): real HTTP through
+// System.Net.Http, completing in the background; a coroutine that yields it waits until it is done.
+// UnityHost.HostNet.Redirect may send every request to another host.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWW : IEngineYield
+	{
+		static readonly HttpClient client = new HttpClient();
+
+		readonly string requestUrl;
+		volatile bool done;
+		byte[] body = new byte[0];
+		string failure;
+
+		public WWW(string url) : this(url, null) { }
+
+		public WWW(string url, WWWForm form)
+		{
+			requestUrl = url;
+			var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, UnityHost.HostNet.Target(url));
+			if (form != null)
+				request.Content = new FormUrlEncodedContent(form.fields);
+			Task.Run(() => Send(request));
+		}
+
+		async Task Send(HttpRequestMessage request)
+		{
+			try
+			{
+				using (var response = await client.SendAsync(request))
+				{
+					body = await response.Content.ReadAsByteArrayAsync();
+					if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;
+				}
+			}
+			catch (Exception e)
+			{
+				failure = e.InnerException != null ? e.InnerException.Message : e.Message;
+			}
+			done = true;
+		}
+
+		public string url => requestUrl;
+		public bool isDone => done;
+		public string error => done ? failure : null;
+		public byte[] bytes => done ? body : new byte[0];
+		public string text => done ? Encoding.UTF8.GetString(body) : "";
+
+		bool IEngineYield.keepWaiting => !done;
+	}
+
+	public class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+
+		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+	}
+}
