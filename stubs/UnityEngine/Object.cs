@@ -106,7 +106,7 @@ namespace UnityEngine
 			if (src is Behaviour b) ((Behaviour)dst).enabledValue = b.enabledValue;
 			// fields the game marks [NonSerialized] keep their initial value, as the engine's copy does
 			foreach (var f in Fields(src.GetType(), typeof(Component)))
-				if (!f.IsNotSerialized) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
+				if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(dst, CopyValue(f.GetValue(src), map, 0));
 		}
 
 		// the instance fields declared below the engine's own base class
@@ -142,7 +142,7 @@ namespace UnityEngine
 				var n = Activator.CreateInstance(type);
 				for (var t = type; t != null && t != typeof(object); t = t.BaseType)
 					foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (!f.IsNotSerialized) f.SetValue(n, CopyValue(f.GetValue(v), map, depth + 1));
+						if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(n, CopyValue(f.GetValue(v), map, depth + 1));
 				return n;
 			}
 			return v;
