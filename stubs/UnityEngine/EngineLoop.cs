@@ -372,6 +372,7 @@ namespace UnityEngine
 			});
 			foreach (var o in due)
 				if (!o.destroyed) DestroyNow(o);
+			Purge();
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -393,8 +394,7 @@ namespace UnityEngine
 					foreach (var c in o.components) c.destroyed = true;
 				}
 				g.transform.AttachTo(null);
-				objects.RemoveAll(o => o.destroyed);
-				behaviours.RemoveAll(b => b.destroyed);
+				purge = true;
 			}
 			else if (obj is Transform)
 			{
@@ -406,12 +406,23 @@ namespace UnityEngine
 				{
 					if (b.live) { b.live = false; CallEvent(b, "OnDisable", null); }
 					if (b.awoken) CallEvent(b, "OnDestroy", null);
-					behaviours.Remove(b);
+					purge = true;
 				}
 				comp.destroyed = true;
 				comp.owner.components.Remove(comp);
 			}
 			else obj.destroyed = true;
+		}
+
+		static bool purge;
+
+		// drops destroyed objects from the lists (every walk over them skips destroyed ones meanwhile)
+		internal static void Purge()
+		{
+			if (!purge) return;
+			purge = false;
+			objects.RemoveAll(o => o.destroyed);
+			behaviours.RemoveAll(b => b.destroyed);
 		}
 
 		static void Collect(GameObject g, List<GameObject> into)
@@ -441,6 +452,7 @@ namespace UnityEngine
 			{
 				foreach (var g in objects.ToArray())
 					if (!g.destroyed && !g.isAsset && g.transform.parent == null && !g.dontDestroyOnLoad) DestroyNow(g);
+				Purge();
 				loadedScene = name;
 				loadedLevel = index;
 				Time.levelLoadTime = Time.timeValue;
@@ -478,19 +490,19 @@ namespace UnityEngine
 				Time.inFixedStep = true;
 				try
 				{
-					CallAll("FixedUpdate");
+					CallAll(0);
 					PhysicsStep?.Invoke(Time.fixedDeltaTime);
 				}
 				finally { Time.inFixedStep = false; }
 				ResumeCoroutines(Phase.Fixed);
 			}
 			RunStarts();
-			CallAll("Update");
+			CallAll(1);
 			ResumeCoroutines(Phase.Main);
 			RunTimers();
-			CallAll("LateUpdate");
+			CallAll(2);
 			GuiBeginPass?.Invoke();
-			try { CallAll("OnGUI"); }
+			try { CallAll(3); }
 			finally { GuiEndPass?.Invoke(); }
 			ResumeCoroutines(Phase.End);
 
@@ -505,6 +517,7 @@ namespace UnityEngine
 
 		static void RunStarts()
 		{
+			if (!behaviours.Exists(b => b.live && !b.started)) return;
 			foreach (var b in behaviours.ToArray())
 				if (b.live && !b.started && !b.destroyed)
 				{
@@ -513,13 +526,19 @@ namespace UnityEngine
 				}
 		}
 
-		static void CallAll(string name)
+		// the per-frame event methods of a type: FixedUpdate, Update, LateUpdate, OnGUI
+		static readonly string[] frameEvents = { "FixedUpdate", "Update", "LateUpdate", "OnGUI" };
+		static readonly Dictionary<Type, MethodInfo[]> frameMethods = new Dictionary<Type, MethodInfo[]>();
+
+		static void CallAll(int frameEvent)
 		{
 			foreach (var b in behaviours.ToArray())
 			{
 				if (!b.live || !b.started || b.destroyed) continue;
-				var m = FindMethod(b.GetType(), name, false);
-				if (m != null) InvokeMethod(b, m, null, false);
+				var type = b.GetType();
+				if (!frameMethods.TryGetValue(type, out var ms))
+					frameMethods[type] = ms = Array.ConvertAll(frameEvents, n => FindMethod(type, n, false));
+				if (ms[frameEvent] != null) InvokeMethod(b, ms[frameEvent], null, false);
 			}
 		}
 

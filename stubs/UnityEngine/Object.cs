@@ -158,6 +158,7 @@ namespace UnityEngine
 		{
 			if (IsNull(obj)) return;
 			EngineLoop.DestroyNow(obj);
+			EngineLoop.Purge();
 		}
 
 		public static void DontDestroyOnLoad(Object target)
