@@ -18,11 +18,10 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 
 		bool playing;
-		float startTime;     // Time.time at which playback position 0 was
+		float startTime;     // Time.time when Play was called
 
 		void Awake()
 		{
@@ -38,17 +37,6 @@ namespace UnityEngine
 		public void Stop() { playing = false; }
 
 		public bool isPlaying => playing && clip != null && (loop || Time.time - startTime < clip.length);
-
-		public float time
-		{
-			get
-			{
-				if (!isPlaying) return 0f;
-				float t = Time.time - startTime;
-				return loop && clip.length > 0f ? t % clip.length : t;
-			}
-			set { startTime = Time.time - value; }
-		}
 	}
 
 	public class AudioListener : Behaviour

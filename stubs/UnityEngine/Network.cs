@@ -26,7 +26,6 @@ namespace UnityEngine
 
 		public void Serialize(ref bool value) { if (isWriting) writer.Write(value); else value = reader.ReadBoolean(); }
 		public void Serialize(ref int value) { if (isWriting) writer.Write(value); else value = reader.ReadInt32(); }
-		public void Serialize(ref float value) { if (isWriting) writer.Write(value); else value = reader.ReadSingle(); }
 	}
 
 	public struct NetworkMessageInfo { }

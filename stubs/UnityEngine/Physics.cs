@@ -22,8 +22,6 @@ namespace UnityEngine
 	{
 		public Vector3 point;
 		public Vector3 normal;
-		public Collider thisCollider;
-		public Collider otherCollider;
 	}
 
 	// What an object's OnCollisionEnter/Exit gets: the other side of the contact.
@@ -185,7 +183,7 @@ namespace UnityEngine
 					if (ignored.Contains(pair) || !Shape.Overlap(a.shape, b.shape, out point, out normal)) continue;
 					now.Add(pair);
 					nowSet[pair] = trigger;
-					contacts[pair] = new ContactPoint { point = point, normal = normal, thisCollider = a, otherCollider = b };
+					contacts[pair] = new ContactPoint { point = point, normal = normal };
 				}
 			}
 			var before = touching;
@@ -218,7 +216,7 @@ namespace UnityEngine
 			Vector3 va = p.a.attachedRigidbody != null ? p.a.attachedRigidbody.velocity : Vector3.zero;
 			Vector3 vb = p.b.attachedRigidbody != null ? p.b.attachedRigidbody.velocity : Vector3.zero;
 			var ca = contact.HasValue ? new[] { contact.Value } : new ContactPoint[0];
-			var cb = contact.HasValue ? new[] { new ContactPoint { point = contact.Value.point, normal = -contact.Value.normal, thisCollider = p.b, otherCollider = p.a } } : new ContactPoint[0];
+			var cb = contact.HasValue ? new[] { new ContactPoint { point = contact.Value.point, normal = -contact.Value.normal } } : new ContactPoint[0];
 			Send(p.a, message, new Collision { collider = p.b, relativeVelocity = vb - va, contacts = ca });
 			Send(p.b, message, new Collision { collider = p.a, relativeVelocity = va - vb, contacts = cb });
 		}

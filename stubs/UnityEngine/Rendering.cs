@@ -8,62 +8,34 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		Material[] shared = new Material[0];
-		bool instanced;
+		Material shared;
 
-		public Material sharedMaterial
-		{
-			get { return shared.Length > 0 ? shared[0] : null; }
-			set { if (shared.Length == 0) shared = new Material[1]; shared[0] = value; }
-		}
-
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])shared.Clone(); }
-			set { shared = (Material[])value.Clone(); instanced = false; }
-		}
-
-		// the renderer's own copy of its materials, made on first use as the engine does
+		// this renderer's own copy of its material, made on first use as the engine does
 		public Material material
 		{
-			get { Instance(); return shared[0]; }
-			set { sharedMaterial = value; instanced = true; }
+			get
+			{
+				if (shared == null || shared.owner != this)
+					shared = new Material(shared ?? new Material((Shader)null)) { owner = this };
+				return shared;
+			}
+			set { shared = value; }
 		}
-
-		public Material[] materials
-		{
-			get { Instance(); return (Material[])shared.Clone(); }
-			set { shared = (Material[])value.Clone(); instanced = true; }
-		}
-
-		void Instance()
-		{
-			if (shared.Length == 0) shared = new Material[1];
-			if (instanced) return;
-			for (int i = 0; i < shared.Length; i++)
-				shared[i] = shared[i] != null ? new Material(shared[i]) : new Material((Shader)null);
-			instanced = true;
-		}
-
-		public bool isVisible => enabled && gameObject.activeInHierarchy;
 	}
 
 	public class MeshRenderer : Renderer { }
 
 	public class Material : Object
 	{
-		public Shader shader;
-		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
+		internal Renderer owner;     // the renderer that made this copy for itself
 		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
-		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : "Default"; colors["_Color"] = Color.white; }
+		public Material(Shader shader) { name = shader != null ? shader.name : "Default"; colors["_Color"] = Color.white; }
 
 		public Material(Material source)
 		{
 			name = source.name;
-			shader = source.shader;
-			mainTexture = source.mainTexture;
 			mainTextureOffset = source.mainTextureOffset;
 			colors = new Dictionary<string, Color>(source.colors);
 		}
@@ -78,11 +50,8 @@ namespace UnityEngine
 		public static Shader Find(string name) => new Shader { name = name };
 	}
 
-	public class Texture : Object { }
-
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public RenderingPath renderingPath = RenderingPath.UsePlayerSettings;

@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient();
 
-		readonly string requestUrl;
 		volatile bool done;
 		byte[] body = new byte[0];
 		string failure;
@@ -22,7 +21,6 @@ namespace UnityEngine
 
 		public WWW(string url, WWWForm form)
 		{
-			requestUrl = url;
 			var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, UnityHost.HostNet.Target(url));
 			if (form != null)
 				request.Content = new FormUrlEncodedContent(form.fields);
@@ -46,10 +44,8 @@ namespace UnityEngine
 			done = true;
 		}
 
-		public string url => requestUrl;
 		public bool isDone => done;
 		public string error => done ? failure : null;
-		public byte[] bytes => done ? body : new byte[0];
 		public string text => done ? Encoding.UTF8.GetString(body) : "";
 
 		bool IEngineYield.keepWaiting => !done;
