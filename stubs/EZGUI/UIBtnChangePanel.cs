@@ -1,0 +1,16 @@
+// Stands in for EZ GUI's UIBtnChangePanel: a button whose tap brings in the panel named by `panel`
+// through its panel manager (panelManager, else the scene's UIPanelManager).
+using UnityEngine;
+
+public class UIBtnChangePanel : UIButton
+{
+	public UIPanelManager panelManager;
+	public string panel = "";
+
+	internal override void Tapped()
+	{
+		base.Tapped();
+		UIPanelManager manager = panelManager != null ? panelManager : (UIPanelManager)FindObjectOfType(typeof(UIPanelManager));
+		manager.BringIn(panel);
+	}
+}

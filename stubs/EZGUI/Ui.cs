@@ -1,0 +1,152 @@
+// Host side of the EZ GUI stand-in (only the start and the tests call it): the player's taps,
+// slides and typing on the menu controls, and what the shown panels hold, as lines of text.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityHost;
+
+namespace EZGUIHost
+{
+	public static class Ui
+	{
+		// A tap on a shown UIButton, UIBtnChangePanel, UIListItem or UIListItemContainer; false when
+		// the control is hidden, is none of these or the UIManager's input is locked.
+		public static bool Tap(GameObject control)
+		{
+			if (!Usable(control))
+				return false;
+			UIButton button = (UIButton)control.GetComponent(typeof(UIButton));
+			if (button != null)
+			{
+				button.Tapped();
+				return true;
+			}
+			UIListItemContainer container = (UIListItemContainer)control.GetComponent(typeof(UIListItemContainer));
+			if (container == null)
+				return false;
+			UIScrollList.Select(container);
+			return true;
+		}
+
+		// The player moves the slider to value (0..1): it calls its method.
+		public static bool Slide(UISlider slider, float value)
+		{
+			if (!Usable(slider.gameObject))
+				return false;
+			slider.Slid(value);
+			return true;
+		}
+
+		public static bool Type(UITextField field, string text)
+		{
+			if (!Usable(field.gameObject))
+				return false;
+			field.Text = text;
+			return true;
+		}
+
+		// Panels now shown: brought in and not dismissed.
+		public static IEnumerable<UIPanel> ShownPanels
+		{
+			get
+			{
+				foreach (GameObject go in Engine.AllObjects)
+				{
+					UIPanel panel = (UIPanel)go.GetComponent(typeof(UIPanel));
+					if (panel != null && IsShown(go))
+						yield return panel;
+				}
+			}
+		}
+
+		// The shown controls of a panel in hierarchy order: buttons, list items, sliders, text fields.
+		public static IEnumerable<GameObject> Controls(UIPanel panel)
+		{
+			foreach (GameObject go in Shown(panel.transform))
+				if (IsControl(go))
+					yield return go;
+		}
+
+		// What the player reads on a control: its text without colour tags, else its name.
+		public static string Label(GameObject control)
+		{
+			string text = null;
+			UIButton button = (UIButton)control.GetComponent(typeof(UIButton));
+			UIListItemContainer container = (UIListItemContainer)control.GetComponent(typeof(UIListItemContainer));
+			SpriteText sprite = (SpriteText)control.GetComponent(typeof(SpriteText));
+			if (button != null)
+				text = button.Text;
+			else if (container != null)
+				text = container.Text;
+			else if (sprite != null)
+				text = sprite.Text;
+			text = Plain(text);
+			return text.Length > 0 ? text : control.name;
+		}
+
+		// One line for each shown control and text of a panel: "button Race", "slider Red = 0.50",
+		// "field Email: me@example.com", "text Your Coins: 20".
+		public static IEnumerable<string> Describe(UIPanel panel)
+		{
+			HashSet<SpriteText> labels = new HashSet<SpriteText>();
+			List<GameObject> shown = new List<GameObject>(Shown(panel.transform));
+			foreach (GameObject go in shown)
+			{
+				UIButton button = (UIButton)go.GetComponent(typeof(UIButton));
+				if (button != null && button.spriteText != null)
+					labels.Add(button.spriteText);
+			}
+			foreach (GameObject go in shown)
+			{
+				UISlider slider = (UISlider)go.GetComponent(typeof(UISlider));
+				UITextField field = (UITextField)go.GetComponent(typeof(UITextField));
+				SpriteText sprite = (SpriteText)go.GetComponent(typeof(SpriteText));
+				if (slider != null)
+					yield return "slider " + go.name + " = " + slider.Value.ToString("0.00", CultureInfo.InvariantCulture);
+				else if (field != null)
+					yield return "field " + go.name + ": " + field.Text;
+				else if (go.GetComponent(typeof(UIButton)) != null)
+					yield return "button " + Label(go);
+				else if (sprite != null && !labels.Contains(sprite) && Plain(sprite.Text).Length > 0)
+					yield return "text " + Plain(sprite.Text);
+			}
+		}
+
+		internal static bool IsShown(GameObject go)
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+				if (!t.gameObject.activeSelf)
+					return false;
+			return true;
+		}
+
+		static bool Usable(GameObject control)
+		{
+			return control != null && IsShown(control) && !UIManager.InputLocked;
+		}
+
+		static bool IsControl(GameObject go)
+		{
+			return go.GetComponent(typeof(UIButton)) != null || go.GetComponent(typeof(UIListItemContainer)) != null
+				|| go.GetComponent(typeof(UISlider)) != null || go.GetComponent(typeof(UITextField)) != null;
+		}
+
+		static IEnumerable<GameObject> Shown(Transform root)
+		{
+			if (!root.gameObject.activeSelf)
+				yield break;
+			yield return root.gameObject;
+			foreach (Transform child in root)
+				foreach (GameObject go in Shown(child))
+					yield return go;
+		}
+
+		static string Plain(string text)
+		{
+			if (text == null)
+				return "";
+			return Regex.Replace(text, @"\[#[0-9A-Fa-f]{6,8}\]", "").Replace("\n", " | ").Trim();
+		}
+	}
+}
