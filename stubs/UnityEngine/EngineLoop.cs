@@ -28,6 +28,16 @@ namespace UnityEngine
 		internal static bool quitRequested;
 		static double fixedAccumulator;
 
+		// the physics and GUI parts set the hooks in their static constructors: run those before the first frame
+		static EngineLoop()
+		{
+			foreach (var name in new[] { "UnityEngine.Physics", "UnityEngine.GUI" })
+			{
+				var t = typeof(EngineLoop).Assembly.GetType(name);
+				if (t != null) System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+			}
+		}
+
 		class Timer
 		{
 			public MonoBehaviour owner;
@@ -110,8 +120,13 @@ namespace UnityEngine
 		internal static Type TypeByName(string name)
 		{
 			foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
-				foreach (var t in a.GetTypes())
-					if (t.Name == name && typeof(Component).IsAssignableFrom(t)) return t;
+			{
+				Type[] types;
+				try { types = a.GetTypes(); }
+				catch (ReflectionTypeLoadException e) { types = e.Types; }
+				foreach (var t in types)
+					if (t != null && t.Name == name && typeof(Component).IsAssignableFrom(t)) return t;
+			}
 			throw new ArgumentException("Can't add component because class '" + name + "' doesn't exist!");
 		}
 
@@ -225,7 +240,7 @@ namespace UnityEngine
 		internal static bool Send(GameObject g, string name, object value, bool withValue, SendMessageOptions options)
 		{
 			bool any = false;
-			if (!(g is null) && !g.destroyed)
+			if (!(g is null) && !g.destroyed && g.activeInHierarchy)   // inactive objects get no messages
 				foreach (var c in g.components.ToArray())
 				{
 					if (!(c is MonoBehaviour mb) || c.destroyed) continue;
@@ -283,7 +298,7 @@ namespace UnityEngine
 				{
 					case WaitForFixedUpdate _: ready = phase == Phase.Fixed; break;
 					case WaitForEndOfFrame _: ready = phase == Phase.End; break;
-					case WaitForSeconds _: ready = phase == Phase.Main && Time.timeValue >= c.resumeAt - 1e-9; break;
+					case WaitForSeconds _: ready = phase == Phase.Main && Time.timeValue >= c.resumeAt - Tolerance; break;
 					case Coroutine k: ready = phase == Phase.Main && k.done; break;
 					case IEngineYield y: ready = phase == Phase.Main && !y.keepWaiting; break;
 					default: ready = phase == Phase.Main; break;
@@ -325,7 +340,7 @@ namespace UnityEngine
 			foreach (var t in timers.ToArray())
 			{
 				if (t.cancelled || t.owner.destroyed) { t.cancelled = true; continue; }
-				if (Time.timeValue < t.at - 1e-9 || !t.owner.gameObject.activeInHierarchy) continue;
+				if (Time.timeValue < t.at - Tolerance || !t.owner.gameObject.activeInHierarchy) continue;
 				if (t.repeat > 0f) t.at += t.repeat;
 				else t.cancelled = true;
 				var m = FindMethod(t.owner.GetType(), t.name, false);
@@ -351,7 +366,7 @@ namespace UnityEngine
 			var due = new List<Object>();
 			destroyQueue.RemoveAll(e =>
 			{
-				if (e.Value > Time.timeValue + 1e-9) return false;
+				if (e.Value > Time.timeValue + Tolerance) return false;
 				due.Add(e.Key);
 				return true;
 			});
@@ -430,13 +445,12 @@ namespace UnityEngine
 				loadedLevel = index;
 				Time.levelLoadTime = Time.timeValue;
 			}
-			int mark = Object.lastId;
 			deferring++;
 			try { scenes[index].Value(); }
 			catch (Exception e) { LogException(e); }
 			finally { deferring--; }
-			foreach (var b in behaviours.ToArray())
-				if (b.id > mark) UpdateState(b);
+			// Awake and OnEnable for what the build made, in creation order
+			foreach (var b in behaviours.ToArray()) UpdateState(b);
 			if (!additive)
 				foreach (var b in behaviours.ToArray())
 					if (b is MonoBehaviour && !b.destroyed && b.owner.activeInHierarchy && InScene(b.owner))
@@ -445,19 +459,20 @@ namespace UnityEngine
 
 		// ---- the frame ----
 
-		const float FrameTime = 0.02f;
+		const double FrameTime = 0.02;
+		const double Tolerance = 1e-5;   // float seconds against the double clock
 
 		internal static void Frame()
 		{
 			Time.frameCount++;
 			Time.unscaledTime += FrameTime;
-			Time.delta = FrameTime * Time.timeScale;
-			Time.timeValue += Time.delta;
+			Time.delta = (float)(FrameTime * Time.timeScale);
+			Time.timeValue += FrameTime * Time.timeScale;
 			UnityHost.HostInput.BeginFrame();
 
 			RunStarts();
-			fixedAccumulator += Time.delta;
-			while (Time.fixedDeltaTime > 0f && fixedAccumulator >= Time.fixedDeltaTime * 0.9999)
+			fixedAccumulator += FrameTime * Time.timeScale;
+			while (Time.fixedDeltaTime > 0f && fixedAccumulator >= Time.fixedDeltaTime - Tolerance)
 			{
 				fixedAccumulator -= Time.fixedDeltaTime;
 				Time.inFixedStep = true;
