@@ -31,7 +31,7 @@ public class Email
 			DisableSendButton();
 			StartCoroutine(SendMail (email));
 		} else {
-			SoundManager.GetInstance().PlaySound(SoundType.UIClick);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Button_Click);
 			// These checks run in turn and each overwrites the message, so the length message wins
 			// when it applies. Because the first test has no five-character minimum, that message
 			// appears only together with a missing @ or dot.
@@ -61,12 +61,12 @@ public class Email
 		if( w.error != null ) {
 			print( "www error: " + w.error ); 
 			sendButton.SetActiveRecursively(true);
-			SoundManager.GetInstance().PlaySound(SoundType.UIClick);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Button_Click);
 			UIManager.instance.FocusObject = textField;
 			unlockedTextString.Text = "Error: " + w.error;
 		} else { 
 			print( "www success: " + w.text );
-			SoundManager.GetInstance().PlaySound(SoundType.UIPositive);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Karate_Ya);
 			unlockedTextString.Text = "Thanks. The Lord GT cars are now unlocked.";
 			// Storing the address and saving PlayerPrefs at once keeps the unlock across restarts.
 			PlayerPrefs.SetString(Common.PREFS_SPECIAL_CAR, email);

@@ -293,7 +293,7 @@ public class GameManager : MonoBehaviour {
 				
 				HUDManager.GetInstance().AddAppendMessage("New Coin spawned. Try to find it!", 3.0f);
 				
-				SoundManager.GetInstance().PlaySound(Sound.COIN_SPAWN);
+				SoundManager.GetInstance().PlaySound((int)Sounds.Sirene);
 				
 				CameraManager.GetInstance().UnsetCar ();
 				cameraManager.SetCar (playerCarScript.gameObject, playerCarScript, true);
@@ -682,16 +682,16 @@ public class GameManager : MonoBehaviour {
 		if (showSequence) {
 			if (DEBUG_START == false) {
 				yield return new WaitForSeconds(startupCountdownTime);
-				SoundManager.GetInstance().PlaySound(Sound.COUNTDOWN_3);
+				SoundManager.GetInstance().PlaySound((int)Sounds.Count_3);
 				CountdownManager.GetInstance().SetCountdown(3, 0.6f, false);
 				yield return new WaitForSeconds(1);
-				SoundManager.GetInstance().PlaySound(Sound.COUNTDOWN_2);
+				SoundManager.GetInstance().PlaySound((int)Sounds.Count_2);
 				CountdownManager.GetInstance().SetCountdown(2, 0.6f, false);
 				yield return new WaitForSeconds(1);
-				SoundManager.GetInstance().PlaySound(Sound.COUNTDOWN_1);
+				SoundManager.GetInstance().PlaySound((int)Sounds.Count_1);
 				CountdownManager.GetInstance().SetCountdown(1, 0.6f, false);
 				yield return new WaitForSeconds(1);
-				SoundManager.GetInstance().PlaySound(Sound.COUNTDOWN_GO);
+				SoundManager.GetInstance().PlaySound((int)Sounds.Count_Go);
 				CountdownManager.GetInstance().SetCountdown(0, 0.75f, true);
 			} else {
 				yield return new WaitForSeconds(0.5f);
@@ -749,7 +749,7 @@ public class GameManager : MonoBehaviour {
 		// cash per place
 		if (playerCarScript.ranking <= TrackManager.GetInstance().GetTrackDatabase().cupRaces[
 			currentCup].minWinRank[(int) difficultySetting]) {
-			SoundManager.GetInstance().PlaySound(Sound.CONGRATULATION);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Race_Won_1);
 			
 			var placeKey = (TrackManager.GetInstance().GetTrackDatabase().cupRaces[
 				currentCup].minWinRank[(int) difficultySetting]+1-playerCarScript.ranking);
@@ -841,7 +841,7 @@ public class GameManager : MonoBehaviour {
 		} else {
 			gameOverMenuManager.SetUnlockLine("");
 			gameOverMenuManager.SetPlaceTextAndCash("No Cash for Place " + playerCarScript.ranking + ":", 0);
-			SoundManager.GetInstance().PlaySound(Sound.RACE_LOST);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Buzzer);
 		}
 		
 		var raceOverString = "Race Over - Place " + playerCarScript.ranking;
@@ -921,7 +921,7 @@ public class GameManager : MonoBehaviour {
 		// cash per place
 		if (playerCarScript.ranking <= TrackManager.GetInstance().GetTrackDatabase().sprintTracks[
 			currentSprintCup].minWinRank[(int) difficultySettingSprint]) {
-			SoundManager.GetInstance().PlaySound(Sound.CONGRATULATION);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Race_Won_1);
 			
 			var placeKey = (TrackManager.GetInstance().GetTrackDatabase().sprintTracks[
 				currentSprintCup].minWinRank[(int) difficultySettingSprint]+1-playerCarScript.ranking);
@@ -1012,7 +1012,7 @@ public class GameManager : MonoBehaviour {
 		} else {
 			gameOverMenuManagerSprint.SetUnlockLine("");
 			gameOverMenuManagerSprint.SetPlaceTextAndCash("No Cash for Place " + playerCarScript.ranking + ":", 0);
-			SoundManager.GetInstance().PlaySound(Sound.RACE_LOST);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Buzzer);
 		}
 		
 		var raceOverString = "Race Over - Place " + playerCarScript.ranking;
@@ -1096,7 +1096,7 @@ public class GameManager : MonoBehaviour {
         raceCashDisplayManager.ToggleDisplay(false);
         ammoDisplayManager.ToggleDisplay(false);
 		
-		SoundManager.GetInstance().StopSound(Sound.ENGINE);
+		SoundManager.GetInstance().StopSound((int)Sounds.Missile_Lock_On);
 		
 		yield return null;
 		
@@ -1130,7 +1130,7 @@ public class GameManager : MonoBehaviour {
         raceCashDisplayManager.ToggleDisplay(false);
         ammoDisplayManager.ToggleDisplay(false);
 		
-		SoundManager.GetInstance().StopSound(Sound.ENGINE);
+		SoundManager.GetInstance().StopSound((int)Sounds.Missile_Lock_On);
 		
 		yield return null;
 		
@@ -1189,13 +1189,13 @@ public class GameManager : MonoBehaviour {
 		playerCarScript.raceFinished = true;
 		playerCarScript.inputEnabled = false;
 		
-		// always stop engine audio
-		SoundManager.GetInstance().StopSound(Sound.ENGINE);
+		// always stop the missile lock-on warning
+		SoundManager.GetInstance().StopSound((int)Sounds.Missile_Lock_On);
 		
 		long collectedCash = playerCarScript.GetTotalCash();
 		if (0 < collectedCash) {
 			AddPlayerCash((int) collectedCash);
-			SoundManager.GetInstance().PlaySound(Sound.CASH);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Cash_Register);
 		}
 		
 		persistenceManager.stats_missilesFired = persistenceManager.stats_missilesFired + playerCarScript.missilesFired;
@@ -1221,8 +1221,8 @@ public class GameManager : MonoBehaviour {
 		
 		ShowMouseCursor(true);
 		
-		// always stop engine audio
-		SoundManager.GetInstance().StopSound(Sound.ENGINE);
+		// always stop the missile lock-on warning
+		SoundManager.GetInstance().StopSound((int)Sounds.Missile_Lock_On);
 		
 		for(var rN = 0; rN < rankingNumbers.Length; rN++){
 		  var numberFader = rankingNumbers[rN].GetComponent<LookAtCamera>();
@@ -1267,8 +1267,8 @@ public class GameManager : MonoBehaviour {
 	
 		Turbo.GetInstance().DisableTurbo();
 	
-		// stop engine audio
-		SoundManager.GetInstance().StopSound(Sound.ENGINE);
+		// stop the missile lock-on warning
+		SoundManager.GetInstance().StopSound((int)Sounds.Missile_Lock_On);
 	
 		// remove cars
 		RemoveAllCars();
@@ -1505,7 +1505,7 @@ public class GameManager : MonoBehaviour {
     
 	public virtual void SubtractFromPlayerCash (int value) {
 		playerCash = playerCash - value;
-		SoundManager.GetInstance().PlaySound(Sound.CASH);
+		SoundManager.GetInstance().PlaySound((int)Sounds.Cash_Register);
 		PersistenceManager.GetInstance().SaveData();
 	}
 	

@@ -75,12 +75,12 @@ public class GameOverMenuManager : MonoBehaviour
 			AnimatePosition.Do(moveObjects[i], EZAnimation.ANIM_MODE.To, savedPositions[i], EZAnimation.quarticInOut, 2.0f, 0.0f, null, null);
 			AnimatePosition.Do(moveObjects[i + 1], EZAnimation.ANIM_MODE.To, savedPositions[i + 1], EZAnimation.quarticInOut, 2.0f, 0.0f, null, null);
 			yield return new WaitForSeconds(0.9f);
-			SoundManager.GetInstance().PlaySound(SoundManager.Sounds.Whoosh);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Wooosh);
 		}
 		
 		yield return new WaitForSeconds(0.5f);
 		
-		SoundManager.GetInstance().PlaySound(SoundManager.Sounds.Swipe);
+		SoundManager.GetInstance().PlaySound((int)Sounds.Whip);
 	}
 	
 	public virtual void SetHeadline (String value)

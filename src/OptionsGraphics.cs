@@ -150,7 +150,7 @@ public class OptionsGraphics
 		resolutionIndex--;
 		if( resolutionIndex < 0 ) {
 			resolutionIndex = 0;
-			SoundManager.GetInstance().PlaySound(SoundType.UIClick);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Button_Click);
 		}
 		Common.SetButtonText(resolutionButton, GetResolutionString(resolutions[resolutionIndex]));
 	}
@@ -160,7 +160,7 @@ public class OptionsGraphics
 	/// </summary>
 	public virtual void HigherResolution() {
 		if( resolutionIndex < resolutions.Length - 1 ) resolutionIndex ++;
-		else SoundManager.GetInstance().PlaySound(SoundType.UIClick);
+		else SoundManager.GetInstance().PlaySound((int)Sounds.Button_Click);
 		Common.SetButtonText(resolutionButton, GetResolutionString(resolutions[resolutionIndex]));
 	}
 	

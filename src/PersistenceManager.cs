@@ -95,7 +95,7 @@ public class PersistenceManager : MonoBehaviour {
         trackManager.ResetArchivements();
         LoadData();
         SaveData();
-        SoundManager.GetInstance().PlaySound(GameManager.SoundType.UNLOCK);
+        SoundManager.GetInstance().PlaySound((int)Sounds.Reset_Data);
     }
 
     //from PlayerPref
