@@ -1,0 +1,102 @@
+/*
+ * The race HUD of the Game scene (first version: the objects the HUD managers hold, as blank
+ * sprite texts and renderers): ranking, laps, lap time, race cash, ammo, countdown, the message
+ * lines and faders, turbo, the touch controls and joysticks, the free coins button and the warming
+ * up text. Its managers sit on the always-active "HUD" object; what they switch on and off are its
+ * children.
+ */
+using UnityEngine;
+
+public static class Hud
+{
+	public static void Build(GameScene s)
+	{
+		GameObject hud = s.hud = Blank.Object("HUD", null);
+		GameObject left = Blank.Object("Left HUD", hud, new Vector3(-12, 8, 0));
+		GameObject right = Blank.Object("Right HUD", hud, new Vector3(12, 8, 0));
+
+		s.hudManager = Blank.Add<HUDManager>(hud);
+		s.hudManager.leftHUD = left;
+		s.hudManager.rightHUD = right;
+
+		s.rankingDisplayManager = Blank.Add<RankingDisplayManager>(hud);
+		s.rankingDisplayManager.rankingDigit = Blank.Text("Ranking", left, "1");
+
+		s.lapsDisplayManager = Blank.Add<LapsDisplayManager>(hud);
+		s.lapsDisplayManager.lapsText = Blank.Text("Laps Text", left, "Lap");
+		s.lapsDisplayManager.lapsDigits = Blank.Text("Laps Digits", left, "0/3");
+
+		s.lapTimeManager = Blank.Add<LapTimeManager>(hud);
+		s.lapTimeManager.currentLapText = Blank.Text("Current Lap Text", left, "Time").gameObject;
+		GameObject digits = Blank.Object("Lap Time Digits", left);
+		s.lapTimeManager.digitsTransform = digits.transform;
+		s.lapTimeManager.digits = new SpriteText[6];
+		for (int i = 0; i < 6; i++)
+			s.lapTimeManager.digits[i] = Blank.Text("Digit " + i, digits, "-");
+
+		s.raceCashDisplayManager = Blank.Add<RaceCashDisplayManager>(hud);
+		s.raceCashDisplayManager.cashText = Blank.Text("Race Cash", right, "$0");
+
+		s.ammoDisplayManager = Blank.Add<AmmoDisplayManager>(hud);
+
+		s.countdownManager = Blank.Add<CountdownManager>(hud);
+		GameObject countdown = Blank.Object("Countdown", hud);
+		s.countdownManager.countdownGO = countdown;
+		s.countdownManager.myRenderer = Blank.Renderer(countdown, Color.white);
+		s.countdownManager.materials = new Material[] {
+			Blank.Material("Countdown Go", Color.green), Blank.Material("Countdown 1", Color.white),
+			Blank.Material("Countdown 2", Color.white), Blank.Material("Countdown 3", Color.white) };
+
+		s.messageScrollSystem = Blank.Add<MessageScrollSystem>(hud);
+		s.messageScrollSystem.messageLines = new SpriteText[4];
+		for (int i = 0; i < 4; i++)
+			s.messageScrollSystem.messageLines[i] = Blank.Text("Message Line " + i, hud, string.Empty);
+		s.hudManager.messages = s.messageScrollSystem;
+		s.hudManager.messageAirtime = Fader("Airtime Message", hud);
+		s.hudManager.messageCrashCash = Fader("Crash Cash Message", hud);
+		s.hudManager.messageExplosionCash = Fader("Explosion Cash Message", hud);
+
+		SpriteText turboText = Blank.Text("Turbo", right, string.Empty);
+		s.turbo = Blank.Add<Turbo>(turboText.gameObject);
+		SpriteText turboBlink = Blank.Text("Turbo Blink", right, "Turbo");
+		s.turbo.turboBlinkSprite = turboBlink;
+		s.turbo.turboBlinkText = (MeshRenderer)turboBlink.gameObject.GetComponent(typeof(MeshRenderer));
+
+		s.hudManager.tapJoyFreeCoins = Blank.Text("Free Coins", hud, "Free Coins").gameObject;
+
+		// touch controls (InputManager shows them in a race)
+		GameObject steering = Blank.Object("Accelerometer Steering", hud);
+		s.inputManager.accelerometerSteering = steering;
+		s.inputManager.accelPedals = Blank.Object("Pedals", steering);
+		Blank.Text("Gas Pedal", s.inputManager.accelPedals, "Gas");
+		Blank.Text("Brake Pedal", s.inputManager.accelPedals, "Brake");
+		s.inputManager.accelActionKeys = Blank.Object("Action Keys", steering);
+		foreach (string key in new string[] { "Missile", "Mine", "Reset", "Menu", "Rear View" })
+			Blank.Text(key + " Button", s.inputManager.accelActionKeys, key);
+
+		s.joystickInfo = Blank.Add<JoystickInfo>(hud);
+		Joystick(hud, "Left", out s.joystickInfo.joystickLeft, out s.joystickInfo.joystickLeftText, out s.joystickInfo.joystickLeftRenderer);
+		Joystick(hud, "Right", out s.joystickInfo.joystickRight, out s.joystickInfo.joystickRightText, out s.joystickInfo.joystickRightRenderer);
+
+		s.gameManager.warmingUpRenderer = Blank.Text("Warming Up", hud, "Warming up...").gameObject;
+	}
+
+	static MessageFader Fader(string name, GameObject parent)
+	{
+		return Blank.Add<MessageFader>(Blank.Text(name, parent, string.Empty).gameObject);
+	}
+
+	static void Joystick(GameObject hud, string side, out MeshRenderer background, out SpriteText[] texts, out MeshRenderer[] renderers)
+	{
+		GameObject stick = Blank.Object(side + " Joystick", hud);
+		background = Blank.Renderer(stick, Color.gray);
+		texts = new SpriteText[4];
+		renderers = new MeshRenderer[4];
+		string[] directions = { "Top", "Bottom", "Left", "Right" };
+		for (int i = 0; i < 4; i++)
+		{
+			texts[i] = Blank.Text(side + " Joystick " + directions[i], stick, string.Empty);
+			renderers[i] = (MeshRenderer)texts[i].gameObject.GetComponent(typeof(MeshRenderer));
+		}
+	}
+}

@@ -1,0 +1,22 @@
+/*
+ * The console start: boots the scenes, loads the intro and turns the typed commands (one a line
+ * from standard input) into the player's input. The game's log lines go to the console as they
+ * come.
+ */
+using System;
+using UnityHost;
+
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		Start.Run();
+		Engine.Run(Commands.ReactSeconds);
+		string line;
+		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			if (!Commands.Run(line, Console.Out))
+				break;
+		}
+	}
+}
