@@ -116,6 +116,7 @@ public class GameScene
 		smoothFollow2 = Blank.Add<SmoothFollow2>(mainCameraObject);
 		splineInterpolator = Blank.Add<SplineInterpolator>(mainCameraObject);
 		splineController = Blank.Add<SplineController>(mainCameraObject);
+		splineController.Duration = 40;
 		cameraManager = Blank.Add<CameraManager>(mainCameraObject);
 
 		// three intro flights over the town, each a spline root with its nodes as children
@@ -342,7 +343,7 @@ public class GameScene
 		im.menuBackgroundPlane = menuBackgroundPlane;
 		im.uiPanelManager = panelManager;
 		im.introCamera = introCamera;
-		GameObject intro = Blank.Object("Intro", gui);
+		GameObject intro = Blank.Asleep(Blank.Object("Intro", gui));
 		im.introPanel = Blank.Add<UIPanel>(intro);
 		im.centerGameObjectHRRText = Blank.Object("Intro Text Center", intro, new Vector3(-6, 0, 0));
 		im.spriteText = Blank.Text("Intro Text", intro, string.Empty);
