@@ -80,7 +80,7 @@ public class Car : MonoBehaviour {
 	// The motor's share of the wheels' friction: each step it moves by the summed feedback over
 	// this, so with two driven wheels it closes about half of its gap to the ground speed.
 	const float MOTOR_INERTIA = 1.5f;
-	const float COAST_DECELERATION = 2.0f;
+	const float ENGINE_DRAG = 30.0f;			// pulls the free motor down; the car coasts down by about 2 m/s²
 	const float TURBO_FACTOR = 1.3f;
 	const float TURBO_TIME = 5.0f;
 	const int MAX_AMMO = 10;
@@ -223,7 +223,7 @@ public class Car : MonoBehaviour {
 			motorSpeed += throttle * acceleration * boost * myRigidbody.mass / MOTOR_INERTIA * Time.fixedDeltaTime;
 			motorSpeed = Mathf.Clamp(motorSpeed, -reverseSpeed, topSpeed * boost);
 		} else {
-			motorSpeed = Mathf.MoveTowards(motorSpeed, 0, COAST_DECELERATION * Time.fixedDeltaTime);
+			motorSpeed = Mathf.MoveTowards(motorSpeed, 0, ENGINE_DRAG * Time.fixedDeltaTime);
 		}
 		foreach (Wheel w in wheels) {
 			w.brake = handbrake;
@@ -496,17 +496,16 @@ public class Car : MonoBehaviour {
 	}
 	
 	// The stand-in's bodies pass through each other, so a hit takes the closing speed out of this
-	// car (half of it against another car) and pays the player crash cash.
+	// car (half of it against another car); landing on the ground stops the fall. A crash into
+	// another car pays the player crash cash.
 	public virtual void OnCollisionEnter (Collision collision) {
 		if (0 == collision.contacts.Length) return;
 		Vector3 n = collision.contacts[0].normal;
-		n.y = 0;
-		if (n.sqrMagnitude < 0.25f) return;		// the ground
-		n.Normalize();
 		float closing = Vector3.Dot(collision.relativeVelocity, n);
 		if (closing <= 0) return;
 		Car other = (null != collision.transform) ? (Car) collision.transform.root.GetComponent(typeof(Car)) : null;
 		myRigidbody.velocity += n * closing * ((null != other) ? 0.5f : 1.0f);
+		if (Mathf.Abs(n.y) > 0.7f) return;
 		motorSpeed = Mathf.Min(motorSpeed, Vector3.Dot(myRigidbody.velocity, myTransform.forward));
 		if (humanCar && null != other && raceStarted && !raceFinished && Time.time > nextCrashTime) {
 			nextCrashTime = Time.time + 1.0f;
