@@ -22,12 +22,9 @@ public class CameraManager : MonoBehaviour
 	public Transform directionArrowTarget;
 	public float directionArrowFadeTime = 0.5f;
 	
-	private GameObject car;
-	
 	public virtual void SetCar(GameObject go, Car c, bool showDirectionArrow)
 	{
 		StopAllCoroutines();
-		car = go;
 		smoothFollow2.target = go.transform;
 		smoothFollow2.car = c;
 		if (showDirectionArrow)
@@ -48,7 +45,6 @@ public class CameraManager : MonoBehaviour
 	public virtual void UnsetCar()
 	{
 		StopAllCoroutines();
-		car = null;
 		smoothFollow2.target = null;
 		smoothFollow2.car = null;
 		directionArrowTarget = null;
@@ -57,7 +53,7 @@ public class CameraManager : MonoBehaviour
 	
 	public virtual void LateUpdate()
 	{
-		if (null == directionArrowTarget || null == car)
+		if (null == directionArrowTarget || null == smoothFollow2.target)
 		{
 			return;
 		}
