@@ -15,6 +15,8 @@ namespace UnityEngine
 
 		public static void Quit() { EngineLoop.Quit(); }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+		// Nothing is drawn, so there is no picture to save: the call is logged.
+		public static void CaptureScreenshot(string filename) { Debug.Log("CaptureScreenshot " + filename); }
 
 		public static bool isEditor => false;
 		public static bool isPlaying => true;
