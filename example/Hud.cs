@@ -63,6 +63,8 @@ public static class Hud
 		SpriteText turboBlink = Blank.Text("Turbo Blink", right, "Turbo");
 		s.turbo.turboBlinkSprite = turboBlink;
 		s.turbo.turboBlinkText = (MeshRenderer)turboBlink.gameObject.GetComponent(typeof(MeshRenderer));
+		s.turbo.colorCorrectCurvesEffect = Blank.Add<ColorCorrectionCurves>(s.mainCameraObject);
+		s.turbo.colorCorrectCurvesEffect.enabled = false;
 
 		s.hudManager.tapJoyFreeCoins = Blank.Text("Free Coins", hud, "Free Coins").gameObject;
 
