@@ -1,9 +1,9 @@
 /*
- * The race HUD of the Game scene (first version: the objects the HUD managers hold, as blank
- * sprite texts and renderers): ranking, laps, lap time, race cash, ammo, countdown, the message
- * lines and faders, turbo, the touch controls and joysticks, the free coins button and the warming
- * up text. Its managers sit on the always-active "HUD" object; what they switch on and off are its
- * children.
+ * The race HUD of the Game scene (the objects the HUD managers hold, as blank sprite texts and
+ * renderers): ranking, laps, lap time, race cash, ammo, countdown, the message lines and faders,
+ * turbo, the touch controls and joysticks, the free coins button and the warming up text. Its
+ * managers sit on the always-active "HUD" object; what they switch on and off are its children.
+ * Also the race camera's parts: its blur, vignette and direction arrow.
  */
 using UnityEngine;
 
@@ -38,6 +38,8 @@ public static class Hud
 		s.raceCashDisplayManager.cashText = Blank.Text("Race Cash", right, "$0");
 
 		s.ammoDisplayManager = Blank.Add<AmmoDisplayManager>(hud);
+		s.ammoDisplayManager.missilesText = Blank.Text("Missiles", left, "0");
+		s.ammoDisplayManager.minesText = Blank.Text("Mines", left, "0");
 
 		s.countdownManager = Blank.Add<CountdownManager>(hud);
 		GameObject countdown = Blank.Object("Countdown", hud);
@@ -79,6 +81,15 @@ public static class Hud
 		Joystick(hud, "Right", out s.joystickInfo.joystickRight, out s.joystickInfo.joystickRightText, out s.joystickInfo.joystickRightRenderer);
 
 		s.gameManager.warmingUpRenderer = Blank.Text("Warming Up", hud, "Warming up...").gameObject;
+
+		// the race camera: chase, blur, vignette, and the arrow toward the next checkpoint
+		CameraManager cm = s.cameraManager;
+		cm.smoothFollow2 = s.smoothFollow2;
+		cm.motionBlur = Blank.Add<BlurEffect>(s.mainCameraObject);
+		cm.vignette = Blank.Asleep(Blank.Object("Vignette", s.mainCameraObject, new Vector3(0, 0, 0.5f)));
+		Blank.Renderer(cm.vignette, Color.black);
+		cm.directionArrow = Blank.Renderer(Blank.Object("Direction Arrow", s.mainCameraObject, new Vector3(0, 1.2f, 4)), Color.green);
+		s.cameraShake.smoothFollow2 = s.smoothFollow2;
 	}
 
 	static MessageFader Fader(string name, GameObject parent)

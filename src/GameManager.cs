@@ -212,7 +212,7 @@ public class GameManager : MonoBehaviour {
 
 				// update lap timer
 				if ((playerCarScript.lap != -1) && (raceState == RaceState.STARTED)) {
-					lapTimeManager.SetTime(Time.time - playerCarScript.lapTime);
+					lapTimeManager.SetTimeText(Common.GetTimeFormatted(Time.time - playerCarScript.lapTime).PadRight(6));
 				}
 				
 				// refresh cash display

@@ -15,6 +15,7 @@ namespace UnityEngine
 
 		public static void Quit() { EngineLoop.Quit(); }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+		public static void CaptureScreenshot(string filename) { Debug.Log("CaptureScreenshot " + filename + " (nothing is drawn)"); }
 
 		public static bool isEditor => false;
 		public static bool isPlaying => true;
