@@ -14,6 +14,7 @@ public static class MenuPanels
 	public static void Build(GameScene s)
 	{
 		s.introManager.mainMenuPanel = BuildMainMenu(s);
+		OptionsPanels.Build(s);
 
 		// Until the game over panels are built: their managers' Start walks moveObjects.
 		s.gameOverMenuManager.moveObjects = new GameObject[0];

@@ -1,5 +1,6 @@
 // Stands in for EZ GUI's UIBtnChangePanel: a button whose tap brings in the panel named by `panel`
-// through its panel manager (panelManager, else the scene's UIPanelManager).
+// through its panel manager (panelManager, else the scene's UIPanelManager), then calls its method
+// as a UIButton does, so that a handler finds its panel brought in.
 using UnityEngine;
 
 public class UIBtnChangePanel : UIButton
@@ -9,8 +10,8 @@ public class UIBtnChangePanel : UIButton
 
 	internal override void Tapped()
 	{
-		base.Tapped();
 		UIPanelManager manager = panelManager != null ? panelManager : (UIPanelManager)FindObjectOfType(typeof(UIPanelManager));
 		manager.BringIn(panel);
+		base.Tapped();
 	}
 }

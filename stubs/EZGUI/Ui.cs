@@ -85,7 +85,8 @@ namespace EZGUIHost
 			return text.Length > 0 ? text : control.name;
 		}
 
-		// One line for each shown control and text of a panel: "button Race", "slider Red = 0.50",
+		// One line for each shown control and text of a panel: "button Race", "button On [Pole Collisions]"
+		// (a label that differs from the name the control is also found by), "slider Red = 0.50",
 		// "field Email: me@example.com", "text Your Coins: 20".
 		public static IEnumerable<string> Describe(UIPanel panel)
 		{
@@ -107,7 +108,7 @@ namespace EZGUIHost
 				else if (field != null)
 					yield return "field " + go.name + ": " + field.Text;
 				else if (go.GetComponent(typeof(UIButton)) != null)
-					yield return "button " + Label(go);
+					yield return "button " + Label(go) + (Label(go) == go.name ? "" : " [" + go.name + "]");
 				else if (sprite != null && !labels.Contains(sprite) && Plain(sprite.Text).Length > 0)
 					yield return "text " + Plain(sprite.Text);
 			}

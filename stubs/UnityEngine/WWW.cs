@@ -1,5 +1,7 @@
 // Stand-in for the engine's web requests (UnityEngine.WWW, WWWForm): real HTTP through
 // System.Net.Http, completing in the background; a coroutine that yields it waits until it is done.
+// Game time runs faster than the clock, so a frame that finds the request pending holds up to 10 s
+// for the answer.
 // UnityHost.HostNet.Redirect may send every request to another host.
 using System;
 using System.Collections.Generic;
@@ -17,6 +19,7 @@ namespace UnityEngine
 		volatile bool done;
 		byte[] body = new byte[0];
 		string failure;
+		readonly Task sending;
 
 		public WWW(string url) : this(url, null) { }
 
@@ -26,7 +29,7 @@ namespace UnityEngine
 			var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, UnityHost.HostNet.Target(url));
 			if (form != null)
 				request.Content = new FormUrlEncodedContent(form.fields);
-			Task.Run(() => Send(request));
+			sending = Task.Run(() => Send(request));
 		}
 
 		async Task Send(HttpRequestMessage request)
@@ -52,7 +55,7 @@ namespace UnityEngine
 		public byte[] bytes => done ? body : new byte[0];
 		public string text => done ? Encoding.UTF8.GetString(body) : "";
 
-		bool IEngineYield.keepWaiting => !done;
+		bool IEngineYield.keepWaiting => !sending.Wait(TimeSpan.FromSeconds(10)) || !done;
 	}
 
 	public class WWWForm
