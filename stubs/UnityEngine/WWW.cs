@@ -15,7 +15,6 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient();
 
-		readonly string requestUrl;
 		volatile bool done;
 		byte[] body = new byte[0];
 		string failure;
@@ -25,7 +24,6 @@ namespace UnityEngine
 
 		public WWW(string url, WWWForm form)
 		{
-			requestUrl = url;
 			var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, UnityHost.HostNet.Target(url));
 			if (form != null)
 				request.Content = new FormUrlEncodedContent(form.fields);
@@ -49,10 +47,8 @@ namespace UnityEngine
 			done = true;
 		}
 
-		public string url => requestUrl;
 		public bool isDone => done;
 		public string error => done ? failure : null;
-		public byte[] bytes => done ? body : new byte[0];
 		public string text => done ? Encoding.UTF8.GetString(body) : "";
 
 		bool IEngineYield.keepWaiting => !sending.Wait(TimeSpan.FromSeconds(10)) || !done;
