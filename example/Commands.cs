@@ -108,6 +108,8 @@ public static class Commands
 		}
 		if (shown == 0)
 			output.WriteLine("No menu panel shown.");
+		if (GameScene.Current != null && Engine.LoadedScene == Start.GameSceneName)
+			Hud.Describe(GameScene.Current, output);
 	}
 
 	static bool Same(string a, string b)

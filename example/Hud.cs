@@ -5,6 +5,11 @@
  * managers sit on the always-active "HUD" object; what they switch on and off are its children.
  * Also the race camera's parts: its blur, vignette and direction arrow.
  */
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class Hud
@@ -63,6 +68,7 @@ public static class Hud
 		SpriteText turboBlink = Blank.Text("Turbo Blink", right, "Turbo");
 		s.turbo.turboBlinkSprite = turboBlink;
 		s.turbo.turboBlinkText = (MeshRenderer)turboBlink.gameObject.GetComponent(typeof(MeshRenderer));
+		s.turbo.colorCorrectCurvesEffect = Blank.Add<ColorCorrectionCurves>(s.mainCameraObject);
 
 		s.hudManager.tapJoyFreeCoins = Blank.Text("Free Coins", hud, "Free Coins").gameObject;
 
@@ -109,5 +115,76 @@ public static class Hud
 			texts[i] = Blank.Text(side + " Joystick " + directions[i], stick, string.Empty);
 			renderers[i] = (MeshRenderer)texts[i].gameObject.GetComponent(typeof(MeshRenderer));
 		}
+	}
+
+	// The touch areas of the InputManager (set in its Start), with the point to touch in screen
+	// pixels, origin bottom left.
+	static readonly string[,] Areas = {
+		{ "gas pedal", "pedalRightRect" }, { "brake", "pedalLeftRect" }, { "missile", "missileButtonRect" }, { "mine", "mineButtonRect" },
+		{ "menu", "menuButtonRect" }, { "reset", "resetButtonRect" }, { "rear view", "rearCameraButtonRect" } };
+
+	// What the race HUD shows, for the start's screen command: rank, laps, lap time, cash, ammo,
+	// the countdown and the messages; then where the player's car is, its speed, where the next
+	// checkpoint and waypoint lie, and where to touch. Nothing outside a race.
+	public static void Describe(GameScene s, TextWriter output)
+	{
+		GameObject player = GameObject.Find("Car Player");
+		if (player == null || s.gameManager.GetRaceState() == RaceState.STOPPED)
+			return;
+		List<string> hud = new List<string>();
+		Add(hud, s.rankingDisplayManager.rankingDigit, "");
+		Add(hud, s.lapsDisplayManager.lapsDigits, Plain(s.lapsDisplayManager.lapsText) + " ");
+		if (s.lapTimeManager.currentLapText.activeInHierarchy)
+			hud.Add(Plain(s.lapTimeManager.currentLapText.GetComponent<SpriteText>()) + " " + string.Concat(System.Array.ConvertAll(s.lapTimeManager.digits, Plain)).Trim());
+		Add(hud, s.raceCashDisplayManager.cashText, "");
+		Add(hud, s.ammoDisplayManager.missilesText, "Missiles ");
+		Add(hud, s.ammoDisplayManager.minesText, "Mines ");
+		if (s.turbo.show)
+			Add(hud, s.turbo.GetComponent<SpriteText>(), "");
+		output.WriteLine("HUD: " + string.Join(" | ", hud));
+		CountdownManager cd = s.countdownManager;
+		if (cd.countdownGO.activeInHierarchy && cd.myRenderer.material.color.a > 0)
+			output.WriteLine("Countdown: " + cd.myRenderer.material.name.Replace("Countdown ", ""));
+		List<SpriteText> messages = new List<SpriteText>(s.messageScrollSystem.messageLines);
+		foreach (MessageFader fader in new MessageFader[] { s.hudManager.messageAirtime, s.hudManager.messageCrashCash, s.hudManager.messageExplosionCash })
+			messages.Add(fader.spriteText);
+		foreach (SpriteText message in messages)
+			if (message != null && message.color.a > 0 && Plain(message).Length > 0)
+				output.WriteLine("Message: " + Plain(message));
+
+		Car car = player.GetComponent<Car>();
+		Transform t = player.transform;
+		output.WriteLine(string.Format(CultureInfo.InvariantCulture, "Car: at ({0:0.0}, {1:0.0}) heading {2:0} deg, speed {3:0.0} m/s ({4:0} km/h){5}",
+			t.position.x, t.position.z, t.eulerAngles.y, car.currentSpeed, car.currentSpeed * 3.6f, car.raceFinished ? ", finished" : ""));
+		Direction(output, "Next checkpoint", t, s.cameraManager.directionArrowTarget);
+		Direction(output, "Next waypoint", t, car.currentWaypoint != null ? car.currentWaypoint.transform : null);
+		List<string> areas = new List<string>();
+		for (int i = 0; i < Areas.GetLength(0); i++)
+		{
+			Rect r = (Rect)typeof(InputManager).GetField(Areas[i, 1], BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s.inputManager);
+			areas.Add(Areas[i, 0] + " " + Mathf.RoundToInt(r.center.x) + " " + Mathf.RoundToInt(Screen.height - r.center.y));
+		}
+		output.WriteLine("Touch: " + string.Join(", ", areas) + "; tilt > 0 steers left, < 0 right");
+	}
+
+	static void Direction(TextWriter output, string what, Transform car, Transform target)
+	{
+		if (target == null)
+			return;
+		Vector3 local = car.InverseTransformPoint(target.position);
+		float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
+		output.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}: {1} m, {2:0} deg {3}", what, Mathf.RoundToInt(new Vector2(local.x, local.z).magnitude),
+			Mathf.Abs(angle), angle < 0 ? "left" : "right"));
+	}
+
+	static void Add(List<string> hud, SpriteText text, string label)
+	{
+		if (text != null && text.gameObject.activeInHierarchy && Plain(text).Length > 0)
+			hud.Add(label + Plain(text));
+	}
+
+	static string Plain(SpriteText text)
+	{
+		return Regex.Replace(text.Text ?? "", @"\[#[0-9a-fA-F]{6}\]", "");
 	}
 }

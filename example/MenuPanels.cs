@@ -15,10 +15,7 @@ public static class MenuPanels
 	{
 		s.introManager.mainMenuPanel = BuildMainMenu(s);
 		OptionsPanels.Build(s);
-
-		// Until the game over panels are built: their managers' Start walks moveObjects.
-		s.gameOverMenuManager.moveObjects = new GameObject[0];
-		s.gameOverMenuManagerSprint.moveObjects = new GameObject[0];
+		RacePanels.Build(s);
 	}
 
 	static UIPanel BuildMainMenu(GameScene s)
