@@ -14,10 +14,8 @@ public static class MenuPanels
 	public static void Build(GameScene s)
 	{
 		s.introManager.mainMenuPanel = BuildMainMenu(s);
-
-		// Until the game over panels are built: their managers' Start walks moveObjects.
-		s.gameOverMenuManager.moveObjects = new GameObject[0];
-		s.gameOverMenuManagerSprint.moveObjects = new GameObject[0];
+		OptionsPanels.Build(s);
+		RacePanels.Build(s);
 	}
 
 	static UIPanel BuildMainMenu(GameScene s)
