@@ -15,7 +15,7 @@ using EZGUIHost;
 public static class Commands
 {
 	public static float ReactSeconds = 0.1f;
-	public const string Help = "screen, tap BUTTON, slide SLIDER VALUE, type FIELD TEXT, touch X Y [SECONDS], tilt VALUE, key NAME, wait SECONDS, quit";
+	public const string Help = "screen, tap BUTTON, slide SLIDER VALUE, type FIELD TEXT, touch X Y [SECONDS], tilt VALUE, key NAME, gui BUTTON, guislide INDEX VALUE, wait SECONDS, quit";
 
 	// Runs one command line; false when the game ends (quit typed or Application.Quit called).
 	public static bool Run(string line, TextWriter output)
@@ -54,6 +54,13 @@ public static class Commands
 			case "tilt":
 				if (!Numbers(rest, 1, 1, out numbers)) { output.WriteLine("Usage: tilt VALUE"); break; }
 				HostInput.Tilt(numbers[0]);
+				break;
+			case "gui":
+				HostGui.Click(rest);
+				break;
+			case "guislide":
+				if (!Numbers(rest, 2, 2, out numbers)) { output.WriteLine("Usage: guislide INDEX VALUE"); break; }
+				HostGui.Slide((int)numbers[0], numbers[1]);
 				break;
 			case "key":
 				if (rest.Length == 0) { output.WriteLine("Usage: key NAME"); break; }
@@ -110,6 +117,8 @@ public static class Commands
 			output.WriteLine("No menu panel shown.");
 		if (GameScene.Current != null && Engine.LoadedScene == Start.GameSceneName)
 			Hud.Describe(GameScene.Current, output);
+		foreach (string drawn in HostGui.Drawn)
+			output.WriteLine("GUI " + drawn);
 	}
 
 	static bool Same(string a, string b)

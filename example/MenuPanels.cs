@@ -15,6 +15,7 @@ public static class MenuPanels
 	{
 		s.introManager.mainMenuPanel = BuildMainMenu(s);
 		OptionsPanels.Build(s);
+		SetupPanels.Build(s);
 		RacePanels.Build(s);
 	}
 

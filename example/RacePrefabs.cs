@@ -70,6 +70,8 @@ public static class RacePrefabs
 		em.mineExplosionPrefabs = Explosions("Mine Explosion", 2);
 		em.upwardsExplosionPrefabs = Explosions("Upwards Explosion", 1);
 		em.introTextExplosionPrefabs = Explosions("Intro Text Explosion", 1);
+		WeaponPrefabs.Build(s);
+		FreedriveProps.Build(s);
 	}
 
 	static GameObject[] CarPrefabs(GameScene s)
