@@ -69,6 +69,7 @@ public static class Hud
 		s.turbo.turboBlinkSprite = turboBlink;
 		s.turbo.turboBlinkText = (MeshRenderer)turboBlink.gameObject.GetComponent(typeof(MeshRenderer));
 		s.turbo.colorCorrectCurvesEffect = Blank.Add<ColorCorrectionCurves>(s.mainCameraObject);
+		s.turbo.colorCorrectCurvesEffect.enabled = false;
 
 		s.hudManager.tapJoyFreeCoins = Blank.Text("Free Coins", hud, "Free Coins").gameObject;
 
