@@ -124,8 +124,8 @@ public static class Hud
 		{ "gas pedal", "pedalRightRect" }, { "brake", "pedalLeftRect" }, { "missile", "missileButtonRect" }, { "mine", "mineButtonRect" },
 		{ "menu", "menuButtonRect" }, { "reset", "resetButtonRect" }, { "rear view", "rearCameraButtonRect" } };
 
-	// What the race HUD shows, for the start's screen command: rank, laps, lap time, cash, ammo,
-	// the countdown and the messages; then where the player's car is, its speed, where the next
+	// What the race HUD shows, for the start's screen command: the race, difficulty and field; rank,
+	// laps, lap time, cash, ammo, the countdown and the messages; then where the player's car is, its speed, where the next
 	// checkpoint and waypoint lie, and where to touch. Nothing outside a race.
 	public static void Describe(GameScene s, TextWriter output)
 	{
@@ -142,7 +142,10 @@ public static class Hud
 		Add(hud, s.ammoDisplayManager.minesText, "Mines ");
 		if (s.turbo.show)
 			Add(hud, s.turbo.GetComponent<SpriteText>(), "");
-		output.WriteLine("HUD: " + string.Join(" | ", hud));
+		GameManager g = s.gameManager;
+		string race = g.raceMode == RaceMode.CUP ? "Circuit race, " + Common.GetDifficultyString(g.difficultySetting)
+			: g.raceMode == RaceMode.SPRINT ? "Sprint race, " + Common.GetDifficultyString(g.difficultySettingSprint) : "Free drive";
+		output.WriteLine(race + ", " + GameObject.FindGameObjectsWithTag("Car").Length + " cars. HUD: " + string.Join(" | ", hud));
 		CountdownManager cd = s.countdownManager;
 		if (cd.countdownGO.activeInHierarchy && cd.myRenderer.material.color.a > 0)
 			output.WriteLine("Countdown: " + cd.myRenderer.material.name.Replace("Countdown ", ""));
