@@ -116,7 +116,10 @@ public static class Commands
 		if (shown == 0)
 			output.WriteLine("No menu panel shown.");
 		if (GameScene.Current != null && Engine.LoadedScene == Start.GameSceneName)
+		{
 			Hud.Describe(GameScene.Current, output);
+			WeaponPrefabs.Describe(output);
+		}
 		foreach (string drawn in HostGui.Drawn)
 			output.WriteLine("GUI " + drawn);
 	}

@@ -5,10 +5,43 @@
  * trigger on layer 19, where the blasts look for mines, with its explosion sound). The explosions,
  * the weapon pickups ("Ammo" props) and the turbo's HUD are RacePrefabs' and Hud's.
  */
+using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public static class WeaponPrefabs
 {
+	// For the start's screen command in a race: the pickups (with what they hold), teleporters,
+	// coin, mines and missiles within 60 m of the player's car, nearest first, as the player sees them.
+	public static void Describe(TextWriter output)
+	{
+		GameObject player = GameObject.Find("Car Player");
+		if (player == null)
+			return;
+		Transform car = player.transform;
+		SortedList<float, string> near = new SortedList<float, string>();
+		foreach (string tag in new string[] { "Ammo", "Teleporter", "Mine", "Missiles" })
+			foreach (GameObject go in GameObject.FindGameObjectsWithTag(tag))
+			{
+				WeaponPickup pickup = (WeaponPickup)go.GetComponent(typeof(WeaponPickup));
+				if (pickup != null && !pickup.isPickable)
+					continue;
+				Near(near, car, go.transform, pickup != null ? "pickup " + pickup.myWeapon + (pickup.myWeapon == WeaponType.Turbo ? "" : " x" + pickup.inventoryAmount) : tag.ToLowerInvariant().TrimEnd('s'));
+			}
+		foreach (Coin coin in Object.FindObjectsOfType(typeof(Coin)))
+			Near(near, car, coin.transform, "coin");
+		if (near.Count > 0)
+			output.WriteLine("Near: " + string.Join("; ", near.Values));
+	}
+
+	static void Near(SortedList<float, string> near, Transform car, Transform t, string what)
+	{
+		Vector3 local = car.InverseTransformPoint(t.position);
+		float distance = new Vector2(local.x, local.z).magnitude, angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
+		if (distance < 60 && !near.ContainsKey(distance))
+			near.Add(distance, what + " " + Mathf.RoundToInt(distance) + " m, " + Mathf.RoundToInt(Mathf.Abs(angle)) + " deg " + (angle < 0 ? "left" : "right"));
+	}
+
 	public const int MineLayer = 19;
 
 	public static void Build(GameScene s)
