@@ -19,6 +19,9 @@ public static class MenuPanels
 		// Until the game over panels are built: their managers' Start walks moveObjects.
 		s.gameOverMenuManager.moveObjects = new GameObject[0];
 		s.gameOverMenuManagerSprint.moveObjects = new GameObject[0];
+
+		RaceMenuPanels.Build(s);
+		StorePanels.Build(s);
 	}
 
 	static UIPanel BuildMainMenu(GameScene s)

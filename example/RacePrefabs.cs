@@ -55,6 +55,8 @@ public static class RacePrefabs
 			Blank.Renderer(go, colors[i % colors.Length]);
 			Blank.Add<Rigidbody>(go).mass = 1;
 			Car car = Blank.Add<Car>(go);
+			car.bodyRenderers = new Renderer[] { go.renderer };
+			car.antennaRenderers = new Renderer[] { Blank.Renderer(Blank.Object("Antenna", go, new Vector3(0.4f, 1, -0.8f)), Color.red) };
 			car.storeIdIAP = Cars[i, 0];
 			car.storeCarDisplayName = Cars[i, 1];
 			car.storeIsLocked = i != 0;

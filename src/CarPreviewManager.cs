@@ -123,6 +123,7 @@ public class CarPreviewManager : MonoBehaviour
 		AntennaManager.GetInstance().ResetState();
 		menuBackgroundPlane.SetDirectAlpha(1f);
 		menuBackgroundPlane.StartCoroutine_Auto(menuBackgroundPlane.FadeToTransparent(0.1f, Common.DEFAULT_MENU_ALPHA, 0.6f, false));
+		uiPanelManager.BringIn("Store");
 		StoreManager.GetInstance().BuyProductJumpBack(carIapID);
 	}
 

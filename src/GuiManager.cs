@@ -822,6 +822,8 @@ public class GuiManager : MonoBehaviour
 	public void _ShowPimpShopFromSinglePlayerMenu()
 	{
 		uiPanelManager.BringIn( "Car Pimp Shop" );
+		CarSelectionManager.GetInstance().ShowMenu();
+		CarPimpShopManager.GetInstance().SetupCar();
 	}
 	
 	public void ShowStoreFromCircuitMenu()

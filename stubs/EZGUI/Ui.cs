@@ -82,10 +82,40 @@ namespace EZGUIHost
 			else if (sprite != null)
 				text = sprite.Text;
 			text = Plain(text);
-			return text.Length > 0 ? text : control.name;
+			string label = text.Length > 0 ? text : control.name;
+			string context = button != null ? Context(control.transform) : "";
+			return context.Length > 0 && context != label ? label + " (" + context + ")" : label;
 		}
 
-		// One line for each shown control and text of a panel: "button Race", "button On [Pole Collisions]"
+		// A button of a list item (a store product, a track row) is told apart by the item: the
+		// container's text, else the first text of the item that is no button's.
+		static string Context(Transform t)
+		{
+			Transform item = ListItem(t);
+			if (item == null)
+				return "";
+			UIListItemContainer container = (UIListItemContainer)item.GetComponent(typeof(UIListItemContainer));
+			if (container != null && Plain(container.Text).Length > 0)
+				return Plain(container.Text);
+			foreach (GameObject go in Shown(item))
+			{
+				SpriteText sprite = (SpriteText)go.GetComponent(typeof(SpriteText));
+				if (sprite != null && go.GetComponent(typeof(UIButton)) == null && Plain(sprite.Text).Length > 0)
+					return Plain(sprite.Text);
+			}
+			return "";
+		}
+
+		// The list item that is or holds t, else null.
+		static Transform ListItem(Transform t)
+		{
+			for (; t != null; t = t.parent)
+				if (t.GetComponent(typeof(UIListItemContainer)) != null || t.GetComponent(typeof(UIListItem)) != null)
+					return t;
+			return null;
+		}
+
+		// One line for each shown control and text of a panel: "button Buy (Van 7)", "button On [Pole Collisions]"
 		// (a label that differs from the name the control is also found by), "slider Red = 0.50",
 		// "field Email: me@example.com", "text Your Coins: 20".
 		public static IEnumerable<string> Describe(UIPanel panel)
@@ -108,7 +138,7 @@ namespace EZGUIHost
 				else if (field != null)
 					yield return "field " + go.name + ": " + field.Text;
 				else if (go.GetComponent(typeof(UIButton)) != null)
-					yield return "button " + Label(go) + (Label(go) == go.name ? "" : " [" + go.name + "]");
+					yield return "button " + Label(go) + (Label(go) == go.name || ListItem(go.transform) != null ? "" : " [" + go.name + "]");
 				else if (sprite != null && !labels.Contains(sprite) && Plain(sprite.Text).Length > 0)
 					yield return "text " + Plain(sprite.Text);
 			}
@@ -117,9 +147,16 @@ namespace EZGUIHost
 		internal static bool IsShown(GameObject go)
 		{
 			for (Transform t = go.transform; t != null; t = t.parent)
-				if (!t.gameObject.activeSelf)
+				if (!Visible(t))
 					return false;
 			return true;
+		}
+
+		// Active and not parked off the screen: the game hides some controls (the store's hook and
+		// buy button) by moving them 500 or more to the side.
+		static bool Visible(Transform t)
+		{
+			return t.gameObject.activeSelf && Mathf.Abs(t.localPosition.x) < 500;
 		}
 
 		static bool Usable(GameObject control)
@@ -135,7 +172,7 @@ namespace EZGUIHost
 
 		static IEnumerable<GameObject> Shown(Transform root)
 		{
-			if (!root.gameObject.activeSelf)
+			if (!Visible(root))
 				yield break;
 			yield return root.gameObject;
 			foreach (Transform child in root)
