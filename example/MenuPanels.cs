@@ -17,6 +17,8 @@ public static class MenuPanels
 		OptionsPanels.Build(s);
 		SetupPanels.Build(s);
 		RacePanels.Build(s);
+		RaceMenuPanels.Build(s);
+		StorePanels.Build(s);
 	}
 
 	static UIPanel BuildMainMenu(GameScene s)
