@@ -16,6 +16,8 @@ public static class MenuPanels
 		s.introManager.mainMenuPanel = BuildMainMenu(s);
 		OptionsPanels.Build(s);
 		RacePanels.Build(s);
+		RaceMenuPanels.Build(s);
+		StorePanels.Build(s);
 	}
 
 	static UIPanel BuildMainMenu(GameScene s)
