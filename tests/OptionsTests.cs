@@ -75,11 +75,14 @@ public class OptionsTests
 	}
 
 	[Fact]
-	public void HelpReturnsToTheMainMenu()
+	public void HelpReturnsToTheMainMenuOrThePause()
 	{
 		Play p = new Play().ToMainMenu();
 		Assert.Contains("Panel \"Help Menu\"", p.Run("tap Help", "screen"));
 		Assert.StartsWith("Panel \"Main Menu\"", p.Run("tap Back", "screen"));
+		p.Run("tap Single Player", "tap Circuit", "tap Race", "wait 1.5", "tap Select", "wait 10", "touch 214 66", "wait 0.5");
+		Assert.StartsWith("Panel \"Help Menu\"", p.Run("tap Help", "screen"));
+		Assert.StartsWith("Panel \"Game Pause\"", p.Run("tap Back", "screen"));
 	}
 
 	[Fact]
@@ -94,6 +97,9 @@ public class OptionsTests
 		Assert.Equal(4, songs.Skip(1).Distinct().Count());
 		p.Run("tap Credits", "wait 3");
 		Assert.EndsWith("Music: Credits Song", p.Log.ToString().Trim());
+		p = new Play().ToMainMenu();
+		p.Run("tap Single Player", "tap Circuit", "tap Race", "wait 1.5", "tap Select", "wait 10", "key Next Music Track", "wait 1");
+		Assert.Contains("Message: Now playing ", p.Run("screen"));
 	}
 
 	[Fact]

@@ -32,6 +32,11 @@ public class ProgressTests
 		PluginHost.Tapjoy.RaiseEarnedPoints(5);
 		Assert.Contains("text Your currently have 5 coins.", p.Run("wait 1", "screen"));
 		Assert.Equal("You received 5 Coins!", GameScene.Current.messageScrollSystem.messageLines[0].Text);
+		// after a store visit the Single Player button may show the TapJoy Menu instead (once a start)
+		p.Run("tap Back", "tap Store", "wait 1", "tap Back", "wait 1");
+		for (int i = 0; i < 40 && !shown.StartsWith("Panel \"TapJoy Menu\""); i++)
+			shown = p.Run("tap Back", "tap Single Player", "wait 0.5", "screen");
+		Assert.StartsWith("Panel \"Twitter\"", p.Run("tap Free Coins", "screen"));
 		PluginHost.Tapjoy.Reset();
 		Assert.Contains("text Your currently have 5 coins.", new Play(p.PrefsFile).ToMainMenu().Run("screen"));
 	}
