@@ -1,6 +1,7 @@
 // Part of the EZ GUI stand-in: how its controls call scriptWithMethodToInvoke.methodToInvoke, by
 // name and without arguments. As in EZ GUI, the call goes through MonoBehaviour.Invoke (the
-// control's delay is 0), so it runs later in the frame, after a panel the control brings in is up.
+// control's delay is 0): it runs at the next frame's Invoke step, after the Start of what the tap
+// brought in, so a handler fills a panel its button brought in.
 // A method that returns IEnumerator runs as a coroutine of its script.
 using UnityEngine;
 
