@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -50,6 +51,230 @@ public class RaceTests
 	static Car Player()
 	{
 		return GameObject.Find("Car Player").GetComponent<Car>();
+	}
+
+	// Collects the countdown the screen shows until Go; returns the last screen.
+	static string Countdown(Play p, List<string> seen)
+	{
+		string shown = "";
+		for (int i = 0; i < 50 && !seen.Contains("Go"); i++)
+		{
+			shown = p.Run("wait 0.2", "screen");
+			Match m = Regex.Match(shown, @"Countdown: (\w+)");
+			if (m.Success && !seen.Contains(m.Groups[1].Value))
+				seen.Add(m.Groups[1].Value);
+		}
+		return shown;
+	}
+
+	static long Cash(string shown, string line)
+	{
+		Match m = Regex.Match(shown, "text " + Regex.Escape(line.TrimEnd()) + @"\s+text \$([\d,]+)");
+		Assert.True(m.Success, line + " not in " + shown);
+		return long.Parse(m.Groups[1].Value.Replace(",", ""));
+	}
+
+	// Job 6: the first circuit track with the free car: a field of four AI cars on easy, the
+	// countdown, the HUD; driven to the end, the result panel; the AI cars race on to the finish;
+	// Menu goes back to the circuit menu; cash, records, stats and the win come back after a restart.
+	[Fact]
+	public void CircuitRaceIsDrivenToItsResultAndSaved()
+	{
+		Play p = ToRace("Circuit");
+		List<string> countdown = new List<string>();
+		string shown = Countdown(p, countdown);
+		Assert.Equal(new[] { "3", "2", "1", "Go" }, countdown);
+		Assert.Contains("Circuit race, Easy, 5 cars. HUD: 5th | Lap 1/3 | Time", shown);
+		Assert.Contains("| $0 | Missiles 0 | Mines 0", shown);
+		Assert.All(Cars().Where(c => !c.humanCar), c => Assert.True(c.GetAIComponent().superEasyMode));
+
+		shown = Drive(p, 120);
+		Assert.Contains("Panel \"Game Over Menu Circuit\"", shown);
+		int place = Player().ranking;
+		Assert.Contains(place == 1 ? "text Race Over - You Won!" : "text Race Over - Place " + place, shown);
+		Assert.Contains("text Best Race Time: ", shown);
+		Assert.Contains("x Best Lap Time:", shown);
+		long total = Cash(shown, "Total Cash Won:");
+		Assert.Equal(total, GameManager.GetInstance().GetPlayerCash());
+		Assert.Equal(place <= 3, shown.Contains("text You have beaten this track!"));
+		float best = TrackManager.GetInstance().GetTrackDatabase().cupRaces[0].cupTracks[0].bestRaceTime[0];
+
+		p.Run("wait 40");
+		Assert.All(Cars(), c => Assert.True(c.raceFinished && c.lap == 3));
+		shown = p.Run("tap Menu", "wait 1", "screen");
+		Assert.Contains("Panel \"Circuit Race Menu\"", shown);
+		Assert.Contains("text Best Race: " + Common.GetTimeFormattedFixedFragments(best), shown);
+		Assert.Empty(Cars());
+
+		new Play(p.PrefsFile).ToMainMenu();
+		Track track = TrackManager.GetInstance().GetTrackDatabase().cupRaces[0].cupTracks[0];
+		Assert.Equal(total, GameManager.GetInstance().GetPlayerCash());
+		Assert.Equal(best, track.bestRaceTime[0], 2);
+		Assert.True(track.bestLapTime[0] > 0);
+		Assert.Equal(place <= 3, track.won[0]);
+		Assert.Equal(1, PersistenceManager.GetInstance().stats_racesDriven);
+	}
+
+	// Job 7: the first sprint track: one lap to the finish waypoint, the sprint result panel;
+	// Restart starts the race again.
+	[Fact]
+	public void SprintRaceEndsAtTheFinishWaypointAndRestarts()
+	{
+		Play p = ToRace("Sprint");
+		string shown = Countdown(p, new List<string>());
+		Assert.Contains("Sprint race, Easy, 5 cars. HUD: 5th | Lap 1/1 |", shown);
+		shown = Drive(p, 90);
+		Assert.Contains("Panel \"Game Over Menu Sprint\"", shown);
+		Assert.Contains("Lap 1/1", shown);
+		Assert.DoesNotContain("Best Lap", shown);
+		Assert.True(Player().raceFinished && Player().currentWaypoint == null);
+		Assert.Equal(Cash(shown, "Total Cash Won:"), GameManager.GetInstance().GetPlayerCash());
+
+		shown = p.Run("tap Restart", "wait 2", "screen");
+		Assert.DoesNotContain("Game Over", shown);
+		Assert.Contains("Sprint race, Easy, 5 cars. HUD: 5th | Lap 1/1 | Time -:--", shown);
+		Assert.False(Player().raceFinished);
+	}
+
+	// Job 8: the menu button during a race brings in the Game Pause panel and stops the time; Help
+	// and back, Resume, Restart (a new countdown) and Abort (back to the circuit menu).
+	[Fact]
+	public void PauseStopsTheRaceAndResumesRestartsOrAborts()
+	{
+		Play p = ToRace("Circuit");
+		Countdown(p, new List<string>());
+		p.Run("touch 955 142 2", "wait 2", "touch 214 66 0.1", "wait 0.3");
+		float paused = Time.time;
+		string shown = p.Run("wait 2", "screen");
+		Assert.Equal(paused, Time.time);
+		Assert.Equal(0, Time.timeScale);
+		Assert.Contains("Panel \"Game Pause\":\n  button Help\n  button Resume\n  button Restart\n  button Abort", shown.Replace("\r", ""));
+		Assert.Contains("Panel \"Help Menu\"", p.Run("tap Help", "screen"));
+		Assert.Contains("Panel \"Game Pause\"", p.Run("tap Back", "screen"));
+
+		shown = p.Run("tap Resume", "wait 1", "screen");
+		Assert.Contains("No menu panel shown.", shown);
+		Assert.True(Time.time > paused + 0.9f);
+
+		p.Run("touch 214 66 0.1", "wait 0.3", "tap Restart", "wait 1");
+		Assert.Equal(1, Time.timeScale);
+		List<string> countdown = new List<string>();
+		shown = Countdown(p, countdown);
+		Assert.Equal(new[] { "3", "2", "1", "Go" }, countdown);
+		Assert.Contains("HUD: 5th | Lap 1/3", shown);
+
+		shown = p.Run("touch 214 66 0.1", "wait 0.3", "tap Abort", "wait 1.5", "screen");
+		Assert.Contains("Panel \"Circuit Race Menu\"", shown);
+		Assert.Empty(Cars());
+		Assert.Equal(2, PersistenceManager.GetInstance().stats_racesDriven);
+	}
+
+	static readonly FieldInfo RefreshTime = typeof(GameManager).GetField("refreshCounterTime", BindingFlags.NonPublic | BindingFlags.Instance);
+
+	// Frame by frame until the GameManager has just refreshed the ranking.
+	static void AfterRankingRefresh(Play p)
+	{
+		object next = RefreshTime.GetValue(GameManager.GetInstance());
+		for (int i = 0; i < 10 && RefreshTime.GetValue(GameManager.GetInstance()).Equals(next); i++)
+			p.Run("wait 0.02");
+	}
+
+	// Ranking: at each refresh the places are 1 to 5, a car a waypoint or more further along is
+	// ahead, finished cars are ahead of the others in the order they finished, and the HUD shows
+	// the player's place; the result's place is one more than the cars that finished before.
+	[Fact]
+	public void RankingFollowsTheProgressAndTheFinishOrder()
+	{
+		Play p = ToRace("Circuit");
+		Countdown(p, new List<string>());
+		int checks = 0;
+		string shown = Drive(p, 120, () =>
+		{
+			AfterRankingRefresh(p);
+			if (GameManager.GetInstance().GetRaceState() != RaceState.STARTED)
+				return;
+			Car[] cars = Cars();
+			Assert.Equal(Enumerable.Range(1, 5), cars.Select(c => c.ranking).OrderBy(r => r));
+			foreach (Car a in cars)
+				foreach (Car b in cars)
+					if (a.raceFinished != b.raceFinished ? a.raceFinished : a.lapPointsCompare > b.lapPointsCompare + (a.raceFinished ? 0 : 1000))
+						Assert.True(a.ranking < b.ranking, a.name + " ahead of " + b.name);
+			RankingDisplayManager hud = RankingDisplayManager.GetInstance();
+			Assert.Equal(new[] { "1st", "2nd", "3rd", "4th", "5th" }[Player().ranking - 1], hud.rankingDigit.Text);
+			checks++;
+		});
+		Assert.True(checks > 100);
+		Assert.Contains("Panel \"Game Over Menu Circuit\"", shown);
+		Car player = Player();
+		Assert.Equal(1 + Cars().Count(c => c != player && c.raceFinished && c.lapPointsCompare > player.lapPointsCompare), player.ranking);
+	}
+
+	// Laps: the grid stands behind the start line, so its first pass starts lap 1; each further
+	// pass (reaching the line, or within 3 m of the gate's centre) starts the next lap (HUD and lap
+	// time), and the pass after the third lap finishes.
+	[Fact]
+	public void LapsCountThePassesOfTheStartLine()
+	{
+		Play p = ToRace("Circuit");
+		Countdown(p, new List<string>());
+		Transform start = WaypointManager.GetInstance().GetStartWaypoint().transform;
+		int over = 0, near = 0;
+		float before = -10, lapStart = 0;
+		string shown = Drive(p, 120, () =>
+		{
+			Car car = Player();
+			Vector3 d = car.transform.position - start.position;
+			float along = Vector3.Dot(d, start.forward);
+			if (Mathf.Abs(Vector3.Dot(d, start.right)) < 10)
+			{
+				over += before < 0 && along >= 0 ? 1 : 0;
+				near += before < -3 && along >= -3 ? 1 : 0;
+			}
+			before = along;
+			if (car.raceFinished)
+				return;
+			Assert.InRange(car.lap, Math.Max(1, over), Math.Max(1, near));
+			Assert.Equal(car.lap + "/3", LapsDisplayManager.GetInstance().lapsDigits.Text);
+			if (car.lapTime != lapStart)
+			{
+				Assert.True(car.lap == 1 || Time.time - car.lapTime < 0.3f);
+				lapStart = car.lapTime;
+			}
+		});
+		Assert.Contains("Panel \"Game Over Menu Circuit\"", shown);
+		Assert.Equal(3, Player().lap);
+		Assert.Equal(4, near);
+	}
+
+	// Result cash: the total is the sum of its lines; the place pays (minWinRank + 1 - place) x
+	// $10,000 within minWinRank, else nothing; a new best race time pays $10,000, a slower race
+	// nothing; each race's total is added to the player's cash.
+	[Fact]
+	public void ResultCashAddsUpAndIsPaid()
+	{
+		Play p = ToRace("Circuit");
+		long paid = 0;
+		float record = 0;
+		for (int race = 0; race < 2; race++)
+		{
+			Countdown(p, new List<string>());
+			string shown = Drive(p, 120);
+			Assert.Contains("Panel \"Game Over Menu Circuit\"", shown);
+			int place = Player().ranking;
+			float time = Player().GetRaceTime();
+			long placeCash = Cash(shown, place <= 3 ? new[] { "Gold", "Silver", "Bronze" }[place - 1] + " Cash for Place " + place + ":" : "No Cash for Place " + place + ":");
+			Assert.Equal(place <= 3 ? (4 - place) * 10000 : 0, placeCash);
+			long raceCash = Cash(shown, "Best Race Time: " + (race == 0 || time < record ? Common.GetTimeStringFormatted(time) : ""));
+			Assert.Equal(race == 0 || time < record ? 10000 : 0, raceCash);
+			record = race == 0 ? time : Mathf.Min(record, time);
+			long lines = placeCash + raceCash + Cash(shown, "Crash Cash:") + Cash(shown, "Explosion Cash:")
+				+ Cash(shown, Player().GetBestLaps() + "x Best Lap Time:") + Cash(shown, Player().GetAirtime() + " sec. Airtime:");
+			long total = Cash(shown, "Total Cash Won:");
+			Assert.Equal(lines, total);
+			paid += total;
+			Assert.Equal(paid, GameManager.GetInstance().GetPlayerCash());
+			p.Run("tap Restart", "wait 1");
+		}
 	}
 
 	// Job 30: each track's data, loaded by TrackManager and saved again, is the same text (also the
