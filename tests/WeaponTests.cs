@@ -103,6 +103,8 @@ public class WeaponTests
 		return cars;
 	}
 
+	// The missile flies at the car just ahead in the ranking, not the nearer leader, hits it and pays
+	// explosion cash; a missile turning toward the player's car warns of the lock-on.
 	[Fact]
 	public void MissileFliesAtTheCarAheadInTheRankingAndPaysExplosionCash()
 	{
@@ -121,6 +123,11 @@ public class WeaponTests
 		Assert.Equal(0, cars[0].missilesLoaded);
 		Assert.True(cars[0].GetExplosionCash() >= 17, "explosion cash " + cars[0].GetExplosionCash());
 		Assert.Contains("Explosion Cash", GameScene.Current.hudManager.messageExplosionCash.spriteText.Text);
+
+		// a missile turning toward the player's car warns of the lock-on
+		cars[2].DoFireMissile(cars[0].gameObject);
+		p.Run("wait 1");
+		Assert.Contains(GameScene.Current.messageScrollSystem.messageLines, line => line.Text == "Missile Lock On!");
 	}
 
 	// A mine laid 1 m beside a car goes off: every car within 7 m is lifted (the player's own only
