@@ -125,8 +125,9 @@ public static class Hud
 		{ "menu", "menuButtonRect" }, { "reset", "resetButtonRect" }, { "rear view", "rearCameraButtonRect" } };
 
 	// What the race HUD shows, for the start's screen command: the race, difficulty and field; rank,
-	// laps, lap time, cash, ammo, the countdown and the messages; then where the player's car is, its speed, where the next
-	// checkpoint and waypoint lie, and where to touch. Nothing outside a race.
+	// laps, lap time, cash, ammo, the countdown and the messages; then where the player's car is,
+	// its speed, where the direction arrow points (the next checkpoint, in free drive the coin) and
+	// the next waypoint lie, and where to touch. Nothing outside a race.
 	public static void Describe(GameScene s, TextWriter output)
 	{
 		GameObject player = GameObject.Find("Car Player");
@@ -145,7 +146,8 @@ public static class Hud
 		GameManager g = s.gameManager;
 		string race = g.raceMode == RaceMode.CUP ? "Circuit race, " + Common.GetDifficultyString(g.difficultySetting)
 			: g.raceMode == RaceMode.SPRINT ? "Sprint race, " + Common.GetDifficultyString(g.difficultySettingSprint) : "Free drive";
-		output.WriteLine(race + ", " + GameObject.FindGameObjectsWithTag("Car").Length + " cars. HUD: " + string.Join(" | ", hud));
+		int cars = GameObject.FindGameObjectsWithTag("Car").Length;
+		output.WriteLine(race + ", " + cars + (cars == 1 ? " car" : " cars") + ". HUD: " + string.Join(" | ", hud));
 		CountdownManager cd = s.countdownManager;
 		if (cd.countdownGO.activeInHierarchy && cd.myRenderer.material.color.a > 0)
 			output.WriteLine("Countdown: " + cd.myRenderer.material.name.Replace("Countdown ", ""));
@@ -160,7 +162,7 @@ public static class Hud
 		Transform t = player.transform;
 		output.WriteLine(string.Format(CultureInfo.InvariantCulture, "Car: at ({0:0.0}, {1:0.0}) heading {2:0} deg, speed {3:0.0} m/s ({4:0} km/h){5}",
 			t.position.x, t.position.z, t.eulerAngles.y, car.currentSpeed, car.currentSpeed * 3.6f, car.raceFinished ? ", finished" : ""));
-		Direction(output, "Next checkpoint", t, s.cameraManager.directionArrowTarget);
+		Direction(output, g.raceMode == RaceMode.FREEDRIVE ? "Coin" : "Next checkpoint", t, s.cameraManager.directionArrowTarget);
 		Direction(output, "Next waypoint", t, car.currentWaypoint != null ? car.currentWaypoint.transform : null);
 		List<string> areas = new List<string>();
 		for (int i = 0; i < Areas.GetLength(0); i++)
