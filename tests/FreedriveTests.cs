@@ -27,7 +27,7 @@ public class FreedriveTests
 		Assert.Contains("New Coin spawned. Try to find it!", shown);
 		Coin coin = Object.FindObjectOfType<Coin>();
 		Assert.Contains(GameManager.GetInstance().teleportExits, exit => Vector3.Distance(exit.transform.position, coin.transform.position) < 0.5f);
-		shown = WeaponTests.Drive(p, "Next checkpoint:", 20, s => s.Contains("Coin found!"));
+		shown = WeaponTests.Drive(p, "Coin:", 20, s => s.Contains("Coin found!"));
 		Assert.Contains("Coin found! $5,000", shown);
 		Assert.Contains("HUD: 1 Coin | $5,000", shown);
 		Assert.True(coin == null);
