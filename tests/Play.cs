@@ -15,13 +15,13 @@ public class Play
 	public readonly string PrefsFile;
 	public readonly StringBuilder Log = new StringBuilder();
 
-	public Play() : this(Path.Combine(Path.GetTempPath(), "hrr-test-" + Guid.NewGuid().ToString("N") + ".json")) { }
+	public Play() : this(Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json")) { }
 
 	// Starts the program on the given progress file, as a restart of the game would.
 	public Play(string prefsFile)
 	{
 		PrefsFile = prefsFile;
-		Environment.SetEnvironmentVariable("HRR_PLAYERPREFS", prefsFile);
+		Environment.SetEnvironmentVariable("GAME_PLAYERPREFS", prefsFile);
 		Engine.Reset();
 		Engine.Log = line => { lock (Log) Log.AppendLine(line); };
 		Start.Run();

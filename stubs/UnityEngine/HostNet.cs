@@ -8,8 +8,8 @@ namespace UnityHost
 	public static class HostNet
 	{
 		// when set (e.g. "http://127.0.0.1:5077"), every WWW request goes to this scheme, host and port,
-		// keeping its path; read from HRR_WWW_REDIRECT at first use
-		public static string Redirect = Environment.GetEnvironmentVariable("HRR_WWW_REDIRECT");
+		// keeping its path; read from GAME_WWW_REDIRECT at first use
+		public static string Redirect = Environment.GetEnvironmentVariable("GAME_WWW_REDIRECT");
 
 		internal static Uri Target(string url)
 		{

@@ -1,5 +1,5 @@
 // Stand-in for the engine's saved preferences (UnityEngine.PlayerPrefs): kept in a JSON file named by the
-// environment variable HRR_PLAYERPREFS (default playerprefs.json in the current directory), written on each change.
+// environment variable GAME_PLAYERPREFS (default playerprefs.json in the current directory), written on each change.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +18,7 @@ namespace UnityEngine
 
 		static Store store;
 
-		static string FilePath => Environment.GetEnvironmentVariable("HRR_PLAYERPREFS") is string p && p.Length > 0 ? p : "playerprefs.json";
+		static string FilePath => Environment.GetEnvironmentVariable("GAME_PLAYERPREFS") is string p && p.Length > 0 ? p : "playerprefs.json";
 
 		static Store Data
 		{
