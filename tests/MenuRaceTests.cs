@@ -80,6 +80,22 @@ public class MenuRaceTests
 		Assert.Contains("Car Selection Start Race Race Type=Circuit", p.Log.ToString());
 	}
 
+	// The saved car locks carry a hash: a locked car unlocked by editing the progress file stays
+	// locked after a restart.
+	[Fact]
+	public void AlteredCarLockStaysLocked()
+	{
+		Play p = new Play().ToMainMenu();
+		string prefs = System.IO.File.ReadAllText(p.PrefsFile);
+		string locked = "\\u0022unlocked\\u0022:false";
+		int second = prefs.IndexOf(locked);
+		Assert.True(second > 0);
+		System.IO.File.WriteAllText(p.PrefsFile, prefs.Remove(second, locked.Length).Insert(second, locked.Replace("false", "true")));
+		p = new Play(p.PrefsFile).ToMainMenu();
+		string shown = p.Run("tap Single Player", "tap Circuit", "tap Race (Track 1)", "wait 1.5", "tap Next Car", "screen");
+		Assert.Contains("text Van 7\n  text Locked", shown);
+	}
+
 	[Fact]
 	public void OptionsSellTracksDrivenThreeTimes()
 	{
