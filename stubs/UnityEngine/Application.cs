@@ -4,14 +4,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static void LoadLevel(string name) { EngineLoop.QueueLoad(name, false); }
-		public static void LoadLevel(int index) { EngineLoop.QueueLoad(SceneName(index), false); }
 		public static void LoadLevelAdditive(string name) { EngineLoop.QueueLoad(name, true); }
-
-		static string SceneName(int index) =>
-			index >= 0 && index < EngineLoop.scenes.Count ? EngineLoop.scenes[index].Key : "#" + index;
-
-		public static int loadedLevel => EngineLoop.loadedLevel;
-		public static string loadedLevelName => EngineLoop.loadedScene;
 
 		public static void Quit() { EngineLoop.Quit(); }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
@@ -19,7 +12,6 @@ namespace UnityEngine
 		public static void CaptureScreenshot(string filename) { Debug.Log("CaptureScreenshot " + filename); }
 
 		public static bool isEditor => false;
-		public static bool isPlaying => true;
 		public static RuntimePlatform platform => RuntimePlatform.IPhonePlayer;
 	}
 

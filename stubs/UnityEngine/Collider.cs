@@ -28,8 +28,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Bounds bounds => Shape().Bounds();
-
 		internal abstract Shape Shape();
 	}
 

@@ -117,19 +117,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static Type TypeByName(string name)
-		{
-			foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type[] types;
-				try { types = a.GetTypes(); }
-				catch (ReflectionTypeLoadException e) { types = e.Types; }
-				foreach (var t in types)
-					if (t != null && t.Name == name && typeof(Component).IsAssignableFrom(t)) return t;
-			}
-			throw new ArgumentException("Can't add component because class '" + name + "' doesn't exist!");
-		}
-
 		// ---- Awake, OnEnable, OnDisable ----
 
 		internal static void UpdateState(Behaviour b)
@@ -328,13 +315,6 @@ namespace UnityEngine
 				if (ReferenceEquals(t.owner, owner) && (name == null || t.name == name)) t.cancelled = true;
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			foreach (var t in timers)
-				if (!t.cancelled && ReferenceEquals(t.owner, owner) && (name == null || t.name == name)) return true;
-			return false;
-		}
-
 		static void RunTimers()
 		{
 			foreach (var t in timers.ToArray())
@@ -455,7 +435,6 @@ namespace UnityEngine
 				Purge();
 				loadedScene = name;
 				loadedLevel = index;
-				Time.levelLoadTime = Time.timeValue;
 			}
 			deferring++;
 			try { scenes[index].Value(); }
@@ -477,7 +456,6 @@ namespace UnityEngine
 		internal static void Frame()
 		{
 			Time.frameCount++;
-			Time.unscaledTime += FrameTime;
 			Time.delta = (float)(FrameTime * Time.timeScale);
 			Time.timeValue += FrameTime * Time.timeScale;
 			UnityHost.HostInput.BeginFrame();
@@ -549,6 +527,5 @@ namespace UnityEngine
 				if (!b.destroyed && b.owner.activeInHierarchy && InScene(b.owner)) CallEvent(b, "OnApplicationQuit", null);
 			quitRequested = true;
 		}
-
 	}
 }

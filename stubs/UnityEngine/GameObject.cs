@@ -15,8 +15,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -55,8 +53,6 @@ namespace UnityEngine
 			foreach (var c in t.children) SetAll(c, state);
 		}
 
-		public bool CompareTag(string tag) => this.tag == tag;
-
 		// makes the component without engine events
 		internal Component AttachNew(Type type)
 		{
@@ -79,8 +75,6 @@ namespace UnityEngine
 			EngineLoop.Added(c);
 			return c;
 		}
-		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-		public Component AddComponent(string className) => AddComponent(EngineLoop.TypeByName(className));
 
 		public Component GetComponent(Type type)
 		{
@@ -89,14 +83,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-		public Component GetComponent(string type)
-		{
-			foreach (var c in components)
-				if (!c.destroyed)
-					for (var t = c.GetType(); t != null; t = t.BaseType)
-						if (t.Name == type) return c;
-			return null;
-		}
 
 		public Component[] GetComponents(Type type)
 		{
@@ -105,7 +91,6 @@ namespace UnityEngine
 				if (!c.destroyed && type.IsInstanceOfType(c)) list.Add(c);
 			return list.ToArray();
 		}
-		public T[] GetComponents<T>() => Array.ConvertAll(GetComponents(typeof(T)), c => (T)(object)c);
 
 		public Component GetComponentInChildren(Type type)
 		{
@@ -119,7 +104,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
 
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
 		{
@@ -141,29 +125,10 @@ namespace UnityEngine
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 		public AudioSource audio => GetComponent<AudioSource>();
 		public Collider collider => GetComponent<Collider>();
-		public Camera camera => GetComponent<Camera>();
-		public Light light => GetComponent<Light>();
-		public ParticleEmitter particleEmitter => GetComponent<ParticleEmitter>();
-		public GUITexture guiTexture => GetComponent<GUITexture>();
-		public GUIText guiText => GetComponent<GUIText>();
-		public ConstantForce constantForce => GetComponent<ConstantForce>();
 
 		public void SendMessage(string methodName) { EngineLoop.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { EngineLoop.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { EngineLoop.Send(this, methodName, value, true, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { EngineLoop.Send(this, methodName, null, false, options); }
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			var all = GetComponentsInChildren(typeof(Transform));
-			bool any = false;
-			foreach (Transform t in all)
-				any |= EngineLoop.Send(t.gameObject, methodName, parameter, parameter != null, SendMessageOptions.DontRequireReceiver);
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
 
 		public static GameObject Find(string name) => EngineLoop.FindObject(name);
 		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);

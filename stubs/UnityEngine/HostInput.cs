@@ -36,31 +36,20 @@ namespace UnityHost
 		{
 			pendingKeys.Clear();
 			fingers.Clear();
-			Input.held.Clear();
 			Input.down.Clear();
-			Input.up.Clear();
 			Input.touchList = new UnityEngine.Touch[0];
 			Input.accelerationValue = new Vector3(0f, 0f, -1f);
-			Input.mouseHeld = Input.mouseDown = Input.mouseUp = false;
-			Input.mousePositionValue = Vector3.zero;
+			Input.mouseHeld = Input.mouseDown = false;
 		}
 
 		internal static void BeginFrame()
 		{
-			Input.up.Clear();
-			Input.up.UnionWith(Input.held);
-			Input.held.Clear();
 			Input.down.Clear();
-			foreach (var k in pendingKeys)
-			{
-				Input.held.Add(k);
-				Input.down.Add(k);
-				Input.up.Remove(k);
-			}
+			Input.down.UnionWith(pendingKeys);
 			pendingKeys.Clear();
 
 			var touches = new List<UnityEngine.Touch>();
-			bool began = false, held = false, ended = false;
+			bool began = false, held = false;
 			foreach (var f in fingers.ToArray())
 			{
 				TouchPhase phase;
@@ -71,14 +60,11 @@ namespace UnityHost
 				f.framesHeld++;
 				began |= phase == TouchPhase.Began;
 				held |= phase != TouchPhase.Ended;
-				ended |= phase == TouchPhase.Ended;
-				if (touches.Count == 0) Input.mousePositionValue = f.position;
 				touches.Add(new UnityEngine.Touch { fingerId = f.id, position = f.position, deltaTime = 0.02f, tapCount = 1, phase = phase });
 			}
 			Input.touchList = touches.ToArray();
 			Input.mouseDown = began;
 			Input.mouseHeld = held;
-			Input.mouseUp = ended && !held;
 		}
 	}
 }

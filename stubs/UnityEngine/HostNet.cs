@@ -1,5 +1,4 @@
-// Host side of the web and network stand-ins (not part of the engine's API): where WWW requests go,
-// and BitStreams for writing values and reading them back.
+// Host side of the web stand-in (not part of the engine's API): where WWW requests go.
 using System;
 using UnityEngine;
 
@@ -18,11 +17,5 @@ namespace UnityHost
 			var to = new Uri(Redirect);
 			return new UriBuilder(uri) { Scheme = to.Scheme, Host = to.Host, Port = to.Port }.Uri;
 		}
-
-		// a stream that OnSerializeNetworkView writes into
-		public static BitStream Writer() => new BitStream();
-
-		// a stream that reads back what was written into written
-		public static BitStream Reader(BitStream written) => new BitStream(written.data.ToArray());
 	}
 }

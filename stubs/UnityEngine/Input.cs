@@ -1,4 +1,4 @@
-// Stand-in for the engine's input (UnityEngine.Input): touches, accelerometer, keys, buttons and the mouse,
+// Stand-in for the engine's input (UnityEngine.Input): touches, accelerometer, buttons and the mouse button,
 // as UnityHost.HostInput feeds them frame by frame.
 using System.Collections.Generic;
 
@@ -6,41 +6,27 @@ namespace UnityEngine
 {
 	public static class Input
 	{
-		internal static readonly HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
+		internal static readonly HashSet<string> down = new HashSet<string>();
 		internal static Touch[] touchList = new Touch[0];
 		internal static Vector3 accelerationValue = new Vector3(0f, 0f, -1f);
-		internal static bool mouseHeld, mouseDown, mouseUp;
-		internal static Vector3 mousePositionValue;
+		internal static bool mouseHeld, mouseDown;
 
 		public static Touch[] touches => (Touch[])touchList.Clone();
 		public static int touchCount => touchList.Length;
-		public static Touch GetTouch(int index) => touchList[index];
 
-		public static Vector3 acceleration => accelerationValue;
 		public static AccelerationEvent[] accelerationEvents =>
 			new[] { new AccelerationEvent { acceleration = accelerationValue, deltaTime = Time.deltaTime } };
-		public static int accelerationEventCount => 1;
 
-		public static bool GetKey(string name) => held.Contains(name);
-		public static bool GetKeyDown(string name) => down.Contains(name);
-		public static bool GetKeyUp(string name) => up.Contains(name);
-		public static bool GetButton(string buttonName) => held.Contains(buttonName);
 		public static bool GetButtonDown(string buttonName) => down.Contains(buttonName);
-		public static bool GetButtonUp(string buttonName) => up.Contains(buttonName);
-		public static bool anyKey => held.Count > 0 || mouseHeld;
 		public static bool anyKeyDown => down.Count > 0 || mouseDown;
 
 		public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
-		public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
-		public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
-		public static Vector3 mousePosition => mousePositionValue;
 	}
 
 	public struct Touch
 	{
 		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
 		public float deltaTime { get; internal set; }
 		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }

@@ -19,14 +19,10 @@ namespace UnityEngine
 			var routine = EngineLoop.InvokeMethod(this, m, value, value != null) as IEnumerator;
 			return EngineLoop.StartCoroutine(this, routine, methodName);
 		}
-		public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, null); }
 
 		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) => EngineLoop.IsInvoking(this, methodName);
 
 		public static void print(object message) { Debug.Log(message); }
 	}

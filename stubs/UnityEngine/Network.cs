@@ -22,7 +22,6 @@ namespace UnityEngine
 		internal BitStream(byte[] written) { data = new MemoryStream(written); reader = new BinaryReader(data); }
 
 		public bool isWriting => writer != null;
-		public bool isReading => reader != null;
 
 		public void Serialize(ref bool value) { if (isWriting) writer.Write(value); else value = reader.ReadBoolean(); }
 		public void Serialize(ref int value) { if (isWriting) writer.Write(value); else value = reader.ReadInt32(); }

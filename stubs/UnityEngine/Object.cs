@@ -20,8 +20,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID() => id;
-
 		public override string ToString() => (destroyed ? "null" : name + " (" + GetType().FullName + ")");
 		public override bool Equals(object o) => o is Object other ? this == other : o == null && destroyed;
 		public override int GetHashCode() => id;

@@ -14,8 +14,6 @@ namespace UnityEngine
 		public Vector3 normal;
 		public float distance;
 		public Collider collider;
-		public Transform transform => collider != null ? collider.transform : null;
-		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
 	}
 
 	public struct ContactPoint
@@ -60,12 +58,6 @@ namespace UnityEngine
 		{
 			if (ignore) ignored.Add(new Pair(collider1, collider2));
 			else ignored.Remove(new Pair(collider1, collider2));
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, distance, layerMask);
 		}
 
 		// The nearest collider the ray enters within distance; rays starting inside a collider don't hit it,

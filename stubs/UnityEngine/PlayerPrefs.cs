@@ -53,18 +53,11 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Remove(key); Data.ints[key] = value; Write(); }
-		public static void SetFloat(string key, float value) { Remove(key); Data.floats[key] = value; Write(); }
 		public static void SetString(string key, string value) { Remove(key); Data.strings[key] = value ?? ""; Write(); }
 
-		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) => Data.ints.TryGetValue(key, out var v) ? v : defaultValue;
-		public static float GetFloat(string key) => GetFloat(key, 0f);
-		public static float GetFloat(string key, float defaultValue) => Data.floats.TryGetValue(key, out var v) ? v : defaultValue;
-		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
 
-		public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-		public static void DeleteKey(string key) { Remove(key); Write(); }
 		public static void DeleteAll() { store = new Store(); Write(); }
 		public static void Save() { Write(); }
 	}

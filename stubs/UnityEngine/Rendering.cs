@@ -1,5 +1,5 @@
 // Stand-in for the engine's rendering types (UnityEngine.Renderer, MeshRenderer, Material, Shader,
-// Camera, Light, RenderSettings, RenderingPath, GUITexture, GUIText, ParticleEmitter, Gizmos): placeholders that hold
+// Camera, RenderSettings, RenderingPath, GUITexture, ParticleEmitter, Gizmos): placeholders that hold
 // their settings; nothing is drawn.
 using System.Collections.Generic;
 
@@ -81,11 +81,7 @@ namespace UnityEngine
 		public static bool fog;
 	}
 
-	public class Light : Behaviour { }
-
 	public class GUITexture : Behaviour { }
-
-	public class GUIText : Behaviour { }
 
 	public class ParticleEmitter : Component
 	{

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double timeValue, unscaledTime, levelLoadTime;
+		internal static double timeValue;
 		internal static float delta;
 		internal static bool inFixedStep;
 
@@ -11,13 +11,11 @@ namespace UnityEngine
 		public static float deltaTime => inFixedStep ? fixedDeltaTime : delta;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
-		public static float realtimeSinceStartup => (float)unscaledTime;
-		public static float timeSinceLevelLoad => (float)(timeValue - levelLoadTime);
 		public static int frameCount { get; internal set; }
 
 		internal static void Reset()
 		{
-			timeValue = unscaledTime = levelLoadTime = 0;
+			timeValue = 0;
 			delta = 0f;
 			inFixedStep = false;
 			fixedDeltaTime = 0.02f;

@@ -20,8 +20,6 @@ namespace UnityEngine
 		string failure;
 		readonly Task sending;
 
-		public WWW(string url) : this(url, null) { }
-
 		public WWW(string url, WWWForm form)
 		{
 			var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, UnityHost.HostNet.Target(url));
@@ -47,7 +45,6 @@ namespace UnityEngine
 			done = true;
 		}
 
-		public bool isDone => done;
 		public string error => done ? failure : null;
 		public string text => done ? Encoding.UTF8.GetString(body) : "";
 
@@ -59,6 +56,5 @@ namespace UnityEngine
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 }
