@@ -60,21 +60,14 @@ public class GameScene
 	public TwitterMenu twitterMenu;
 	public CircuitMenuManager circuitMenuManager;
 	public SprintMenuManager sprintMenuManager;
-	public FreedriveMenuManager freedriveMenuManager;
 	public GameOverMenuManager gameOverMenuManager;
 	public GameOverMenuManagerSprint gameOverMenuManagerSprint;
-	public WaypointManager waypointManager;
 	public WheelsManager wheelsManager;
 	public ExplosionManager explosionManager;
-	public AntennaManager antennaManager;
 	public CameraShake cameraShake;
-	public Spawnpoint spawnpoint;
-	public CheckpointArrow checkpointArrow;
-	public CheckpointBlinkPlane checkpointBlinkPlane;
 	public CreditsScroller creditsScroller;
 
 	// the HUD (Hud.cs)
-	public GameObject hud;
 	public HUDManager hudManager;
 	public RankingDisplayManager rankingDisplayManager;
 	public LapsDisplayManager lapsDisplayManager;
@@ -189,25 +182,25 @@ public class GameScene
 		twitterMenu = Manager<TwitterMenu>();
 		circuitMenuManager = Manager<CircuitMenuManager>();
 		sprintMenuManager = Manager<SprintMenuManager>();
-		freedriveMenuManager = Manager<FreedriveMenuManager>();
+		Manager<FreedriveMenuManager>();
 		gameOverMenuManager = Manager<GameOverMenuManager>();
 		gameOverMenuManagerSprint = Manager<GameOverMenuManagerSprint>();
-		waypointManager = Manager<WaypointManager>();
+		Manager<WaypointManager>();
 		wheelsManager = Manager<WheelsManager>();
 		explosionManager = Manager<ExplosionManager>();
-		antennaManager = Manager<AntennaManager>();
+		Manager<AntennaManager>();
 		cameraShake = Blank.Add<CameraShake>(mainCameraObject);
 
 		GameObject spawn = Blank.Object("Spawnpoint", null);
 		spawn.tag = "Spawnpoint";
-		spawnpoint = Blank.Add<Spawnpoint>(spawn);
+		Blank.Add<Spawnpoint>(spawn);
 
 		GameObject arrow = Blank.Object("Checkpoint Arrow", null);
 		Blank.Renderer(arrow, Color.green);
-		checkpointArrow = Blank.Add<CheckpointArrow>(arrow);
+		Blank.Add<CheckpointArrow>(arrow);
 		GameObject blink = Blank.Object("Checkpoint Blink Plane", null, new Vector3(0, -300, 0));
 		Blank.Renderer(blink, Color.yellow);
-		checkpointBlinkPlane = Blank.Add<CheckpointBlinkPlane>(blink);
+		Blank.Add<CheckpointBlinkPlane>(blink);
 
 		creditsScroller = Manager<CreditsScroller>();
 		creditsScroller.scrollText = Blank.Text("Credits Text", creditsScroller.gameObject, string.Empty);

@@ -16,7 +16,7 @@ public static class Hud
 {
 	public static void Build(GameScene s)
 	{
-		GameObject hud = s.hud = Blank.Object("HUD", null);
+		GameObject hud = Blank.Object("HUD", null);
 		GameObject left = Blank.Object("Left HUD", hud, new Vector3(-12, 8, 0));
 		GameObject right = Blank.Object("Right HUD", hud, new Vector3(12, 8, 0));
 
