@@ -69,6 +69,14 @@ public static class MenuPanels
 		return b;
 	}
 
+	public static UISlider Slider(GameObject panel, string name, MonoBehaviour target, string method)
+	{
+		UISlider slider = Blank.Make<UISlider>(name, panel);
+		slider.scriptWithMethodToInvoke = target;
+		slider.methodToInvoke = method;
+		return slider;
+	}
+
 	public static SpriteText Text(GameObject panel, string name, string text)
 	{
 		return Blank.Text(name, panel, text);

@@ -61,8 +61,8 @@ public static class OptionsPanels
 	{
 		GameObject p = MenuPanels.Panel(s, Audio).gameObject;
 		OptionsAudio a = s.optionsAudio;
-		a.audioSlider = Slider(p, "Sound Volume", a, "SetAudioVolumeSlider");
-		a.musicSlider = Slider(p, "Music Volume", a, "SetMusicVolumeSlider");
+		a.audioSlider = MenuPanels.Slider(p, "Sound Volume", a, "SetAudioVolumeSlider");
+		a.musicSlider = MenuPanels.Slider(p, "Music Volume", a, "SetMusicVolumeSlider");
 		a.speakerLabel = MenuPanels.Text(p, "Speaker Mode Label", "Speaker Mode:");
 		a.speakerButton = Toggle(s, p, "Speaker Mode", s.soundManager, "SetAudioSpeakerMode", s.persistenceManager.audioSpeakerSetting);
 		Open(s, p, "Back", MenuPanels.OptionsMenu, a, "SaveData");
@@ -119,7 +119,7 @@ public static class OptionsPanels
 		ControlsAdditionalDescription d = Blank.Add<ControlsAdditionalDescription>(MenuPanels.Text(p, "Input Method Description", string.Empty).gameObject);
 		d.description = (SpriteText)d.GetComponent(typeof(SpriteText));
 		d.inputManager = im;
-		im.sensitivitySlider = Slider(p, "Steering Sensitivity", im, "SetSteeringSensitivitySlider");
+		im.sensitivitySlider = MenuPanels.Slider(p, "Steering Sensitivity", im, "SetSteeringSensitivitySlider");
 		Open(s, p, "Car Setup", SteeringSetupName, s.steeringSetup, "LoadData");
 		Open(s, p, "Back", MenuPanels.OptionsMenu, im, "LeaveControlMenu");
 	}
@@ -129,15 +129,15 @@ public static class OptionsPanels
 	{
 		GameObject p = MenuPanels.Panel(s, SteeringSetupName).gameObject;
 		SteeringSetup st = s.steeringSetup;
-		st.steeringForceSlider = Slider(p, "Steering Force", st, "SetSteeringForceSlider");
+		st.steeringForceSlider = MenuPanels.Slider(p, "Steering Force", st, "SetSteeringForceSlider");
 		st.steeringForceSliderValue = MenuPanels.Text(p, "Steering Force Value", string.Empty);
-		st.centerForceSlider = Slider(p, "Center Force", st, "SetCenterForceSlider");
+		st.centerForceSlider = MenuPanels.Slider(p, "Center Force", st, "SetCenterForceSlider");
 		st.centerForceSliderValue = MenuPanels.Text(p, "Center Force Value", string.Empty);
-		st.steeringSlider = Slider(p, "Max Steering", st, "SetSteeringSlider");
+		st.steeringSlider = MenuPanels.Slider(p, "Max Steering", st, "SetSteeringSlider");
 		st.steeringSliderValue = MenuPanels.Text(p, "Max Steering Value", string.Empty);
-		st.steeringHighSpeedSlider = Slider(p, "High Speed Steering", st, "SetSteeringHighSpeedSlider");
+		st.steeringHighSpeedSlider = MenuPanels.Slider(p, "High Speed Steering", st, "SetSteeringHighSpeedSlider");
 		st.steeringHighSpeedSliderValue = MenuPanels.Text(p, "High Speed Steering Value", string.Empty);
-		st.brakeForceSlider = Slider(p, "Brake Force", st, "SetBrakeForceSlider");
+		st.brakeForceSlider = MenuPanels.Slider(p, "Brake Force", st, "SetBrakeForceSlider");
 		st.brakeForceSliderValue = MenuPanels.Text(p, "Brake Force Value", string.Empty);
 		MenuPanels.Button(s, p, "Reset", st, "ResetToDefault");
 		MenuPanels.Button(s, p, "Test Drive", st, "TestDrive");
@@ -217,13 +217,5 @@ public static class OptionsPanels
 		b.spriteText = Blank.Add<SpriteText>(b.gameObject);
 		b.Text = Common.COLOR_NORMAL + value;
 		return b;
-	}
-
-	static UISlider Slider(GameObject panel, string name, MonoBehaviour target, string method)
-	{
-		UISlider slider = Blank.Make<UISlider>(name, panel);
-		slider.scriptWithMethodToInvoke = target;
-		slider.methodToInvoke = method;
-		return slider;
 	}
 }

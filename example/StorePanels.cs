@@ -103,9 +103,9 @@ public static class StorePanels
 		MenuPanels.Button(s, ps.rootColorSliders, "Default Color", ps, "DefaultColor");
 
 		ps.rootAntennaSliders = Blank.Object("Antenna Sliders", p);
-		ps.antennaSliderR = Slider(ps.rootAntennaSliders, "Antenna Red", ps, "SetAntennaR");
-		ps.antennaSliderG = Slider(ps.rootAntennaSliders, "Antenna Green", ps, "SetAntennaG");
-		ps.antennaSliderB = Slider(ps.rootAntennaSliders, "Antenna Blue", ps, "SetAntennaB");
+		ps.antennaSliderR = MenuPanels.Slider(ps.rootAntennaSliders, "Antenna Red", ps, "SetAntennaR");
+		ps.antennaSliderG = MenuPanels.Slider(ps.rootAntennaSliders, "Antenna Green", ps, "SetAntennaG");
+		ps.antennaSliderB = MenuPanels.Slider(ps.rootAntennaSliders, "Antenna Blue", ps, "SetAntennaB");
 		MenuPanels.Button(s, ps.rootAntennaSliders, "Reset Antenna", ps, "ResetAntennaColor");
 		MenuPanels.Button(s, ps.rootAntennaSliders, "Default Antenna", ps, "DefaultAntennaColor");
 
@@ -146,17 +146,9 @@ public static class StorePanels
 		string[] names = { "Red", "Green", "Blue" };
 		UISlider[] sliders = new UISlider[6];
 		for (int i = 0; i < 6; i++)
-			sliders[i] = i < 3 ? Slider(parent, names[i], target, "Set" + names[i][0])
-				: Slider(parent, "Specular " + names[i - 3], target, "SetSpecular" + names[i - 3][0]);
+			sliders[i] = i < 3 ? MenuPanels.Slider(parent, names[i], target, "Set" + names[i][0])
+				: MenuPanels.Slider(parent, "Specular " + names[i - 3], target, "SetSpecular" + names[i - 3][0]);
 		return sliders;
-	}
-
-	static UISlider Slider(GameObject parent, string name, MonoBehaviour target, string method)
-	{
-		UISlider slider = Blank.Make<UISlider>(name, parent);
-		slider.scriptWithMethodToInvoke = target;
-		slider.methodToInvoke = method;
-		return slider;
 	}
 
 	// Four wheel sets (the car prefabs' default sets are 0 to 3): left and right wheel and size.
