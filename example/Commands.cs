@@ -30,6 +30,7 @@ public static class Commands
 		switch (verb)
 		{
 			case "quit":
+				Application.Quit();
 				return false;
 			case "screen":
 				Screen(output);

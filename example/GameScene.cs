@@ -354,7 +354,9 @@ public class GameScene
 		optionsGraphics.mainCamera = mainCamera;
 		optionsGraphics.cameras = new Camera[] { mainCamera, carSelectionCamera, introCamera };
 		optionsGraphics.resolutions = Resolutions(new int[] { 800, 600, 1024, 768, 1280, 800, 1366, 768, 1920, 1080 });
-		optionsGraphics.resolutionIndex = 1;
+		// the entry of the size the screen opened at (1024x768 where it is none of them)
+		int opened = System.Array.FindIndex(optionsGraphics.resolutions, r => r.width == Screen.width && r.height == Screen.height);
+		optionsGraphics.resolutionIndex = opened < 0 ? 1 : opened;
 		optionsController.persistenceManager = persistenceManager;
 		optionsController.gameManager = gameManager;
 		optionsProfile.persistenceManager = persistenceManager;

@@ -161,7 +161,7 @@ public static class Hud
 		Car car = player.GetComponent<Car>();
 		Transform t = player.transform;
 		output.WriteLine(string.Format(CultureInfo.InvariantCulture, "Car: at ({0:0.0}, {1:0.0}) heading {2:0} deg, speed {3:0.0} m/s ({4:0} km/h){5}",
-			t.position.x, t.position.z, t.eulerAngles.y, car.currentSpeed, car.currentSpeed * 3.6f, car.raceFinished ? ", finished" : ""));
+			t.position.x, t.position.z, t.eulerAngles.y, car.currentSpeed, car.currentSpeed * 3.6f, (car.raceFinished ? ", finished" : "") + (car.smokeEmitter.emit ? ", smoking" : "")));
 		Direction(output, g.raceMode == RaceMode.FREEDRIVE ? "Coin" : "Next checkpoint", t, s.cameraManager.directionArrowTarget);
 		Direction(output, "Next waypoint", t, car.currentWaypoint != null ? car.currentWaypoint.transform : null);
 		List<string> areas = new List<string>();

@@ -2,7 +2,8 @@
  * The EZ GUI menu panels of the Game scene, children of the UIPanelManager, each named as the game
  * brings it in, with their buttons pointing at the handler methods (UIButton.scriptWithMethodToInvoke
  * and methodToInvoke) or, where a button only changes the panel, a UIBtnChangePanel.
- * First version: the Main Menu. Each further panel goes into its own method called from Build.
+ * The Main Menu is built here, with the building blocks (Panel, Button, ChangePanel, Slider, Text)
+ * that the other panel files use; Build calls those files for the rest.
  */
 using UnityEngine;
 

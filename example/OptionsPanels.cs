@@ -179,7 +179,7 @@ public static class OptionsPanels
 	{
 		GameObject p = MenuPanels.Panel(s, "Twitter").gameObject;
 		MenuPanels.Text(p, "Twitter Info", "Tweet this message, or get free coins with an offer:");
-		s.twitterMenu.tweetMsg = MenuPanels.Text(p, "Tweet Message", "Backyard racing with missiles, mines and turbos. Come and race me!");
+		s.twitterMenu.tweetMsg = MenuPanels.Text(p, "Tweet Message", string.Empty);
 		MenuPanels.Button(s, p, "Tweet", s.twitterMenu, "twitterPost");
 		MenuPanels.Button(s, p, "Free Coin Offers", s.tapJoyOfferManager, "ShowOfferwall");
 		Blank.Add<CoinsUpdater>(p).coinsText = MenuPanels.Text(p, "Coins", string.Empty);

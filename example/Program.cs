@@ -4,6 +4,7 @@
  * come.
  */
 using System;
+using UnityEngine;
 using UnityHost;
 
 public static class Program
@@ -18,5 +19,7 @@ public static class Program
 			if (!Commands.Run(line, Console.Out))
 				break;
 		}
+		// the end of the input closes the game as closing the app does
+		Application.Quit();
 	}
 }

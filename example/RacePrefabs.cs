@@ -30,10 +30,10 @@ public static class RacePrefabs
 		{ StoreManager.IAP_CAR_RENGA_XL, "Renga XL" },
 		{ StoreManager.IAP_CAR_SPIDER, "Spider" },
 		{ StoreManager.IAP_CAR_AMBULANCE, "Ambulance" },
-		{ StoreManager.IAP_CAR_RC_CAR, "RC Car" },
+		{ StoreManager.IAP_CAR_RC_CAR, "RC Buggy" },
 		{ StoreManager.IAP_CAR_SPORT_X, "Sport X" },
-		{ StoreManager.IAP_CAR_DE_LOREAN, "DeLorean" },
-		{ StoreManager.IAP_CAR_KUEBELWAGEN, "Kuebelwagen" },
+		{ StoreManager.IAP_CAR_DE_LOREAN, "DeJordean" },
+		{ StoreManager.IAP_CAR_KUEBELWAGEN, "Kübelwagen" },
 		{ StoreManager.IAP_CAR_SPEEDSTA_TURBO, "Speedsta Turbo" },
 		{ StoreManager.IAP_CAR_MARELLO_TB, "Marello TB" },
 		{ StoreManager.IAP_CAR_FLUKE_GT, "Fluke GT" } };
@@ -100,6 +100,8 @@ public static class RacePrefabs
 			car.topSpeed = 22 + i % 5;
 			car.acceleration = 5.5f + (i % 3) * 0.5f;
 			car.bodyRenderers = new Renderer[] { go.renderer };
+			car.smokeEmitter = Blank.Add<ParticleEmitter>(Blank.Object("Smoke", go, new Vector3(0, 0.6f, 1.4f)));
+			car.smokeEmitter.emit = false;
 			car.antennaRenderers = new Renderer[] { Blank.Renderer(Blank.Object("Antenna", go, new Vector3(0.4f, 1, -0.8f)), Color.red) };
 			car.storeIdIAP = Cars[i, 0];
 			car.storeCarDisplayName = Cars[i, 1];

@@ -393,6 +393,9 @@ public class Car : MonoBehaviour {
 				bestLapsCash += BEST_LAP_CASH;
 				HUDManager.GetInstance().AddAppendMessage("Best Lap " + Common.GetTimeStringFormatted(lapDuration) + "! " + Common.FormatPrice(BEST_LAP_CASH), 2.0f);
 			}
+		} else if (humanCar && gm.raceMode == RaceMode.SPRINT) {
+			float record = gm.GetCurrentLapRecordTimeSprint();
+			if (record == 0 || lapDuration < record) gm.StoreNewLapRecordSprint(lapDuration);
 		}
 		int laps = (gm.raceMode == RaceMode.CUP) ? gm.lapsToDrive : 1;
 		if (finishLine || lap >= laps) {

@@ -27,7 +27,7 @@ public class FreedriveTests
 		Assert.Contains("New Coin spawned. Try to find it!", shown);
 		Coin coin = Object.FindObjectOfType<Coin>();
 		Assert.Contains(GameManager.GetInstance().teleportExits, exit => Vector3.Distance(exit.transform.position, coin.transform.position) < 0.5f);
-		shown = WeaponTests.Drive(p, "Coin:", 20, s => s.Contains("Coin found!"));
+		shown = p.Drive("Coin:", 20, s => s.Contains("Coin found!"));
 		Assert.Contains("Coin found! $5,000", shown);
 		Assert.Contains("HUD: 1 Coin | $5,000", shown);
 		Assert.True(coin == null);
@@ -48,7 +48,7 @@ public class FreedriveTests
 	public void TeleportersMoveTheCarAndEachCoinPays()
 	{
 		Play p = ToCoinRacing();
-		Car player = WeaponTests.Player();
+		Car player = Play.Player();
 		player.transform.position = new Vector3(14, 0.2f, 14);
 		player.transform.rotation = Quaternion.Euler(0, 45, 0);
 		p.Run("touch 955 142 3");
@@ -99,25 +99,22 @@ public class FreedriveTests
 		Assert.Contains("button End Test Drive", shown);
 		Assert.DoesNotContain("button Test Drive", shown);
 		Assert.Contains("Free drive", shown);
-		Assert.Equal(27, WeaponTests.Player().maxSteeringAngle);
+		Assert.Equal(27, Play.Player().maxSteeringAngle);
 		p.Run("tap End Test Drive", "wait 2");
 		Assert.Contains("Panel \"Single Player Menu\"", p.Run("screen"));
 		Assert.False(GameScene.Current.guiManager.carSetupMode);
 	}
 
-	// The front wheels' angle at full lock: the max steering angle standing, going toward the
-	// high-speed angle as the car speeds up.
+	// The front wheels' angle at full lock goes from the max steering angle (standing, as the
+	// tuning panel's test shows) toward the high-speed angle as the car speeds up.
 	[Fact]
 	public void FullLockTurnsTheWheelsByTheSetupAngles()
 	{
 		Play p = ToCoinRacing();
-		Car car = WeaponTests.Player();
+		Car car = Play.Player();
 		car.maxSteeringAngle = 30;
 		car.highSpeed = 10;
-		p.Run("tilt 0.5", "wait 2");
-		Assert.InRange(car.currentSpeed, -0.5f, 0.5f);
-		Assert.InRange(WheelAngle(car), -Lock(car) - 0.2f, -Lock(car) + 0.2f);
-		p.Run("tilt 0", "touch 955 142 3", "wait 3", "tilt -0.5", "wait 0.5");
+		p.Run("touch 955 142 3", "wait 3", "tilt -0.5", "wait 0.5");
 		Assert.True(car.currentSpeed > 8);
 		Assert.InRange(WheelAngle(car), Lock(car) - 1, Lock(car) + 1);
 		Assert.True(Lock(car) < 25);
@@ -139,7 +136,7 @@ public class FreedriveTests
 	public void TuningPanelChangesTheCarLive()
 	{
 		Play p = ToCoinRacing();
-		Car car = WeaponTests.Player();
+		Car car = Play.Player();
 		string shown = p.Run("screen");
 		Assert.Contains("GUI button Set Car", shown);
 		Assert.DoesNotContain("GUI slider", shown);

@@ -25,7 +25,7 @@ public class OptionsTests
 	{
 		Play p = new Play().ToMainMenu();
 		string shown = p.Run("tap Options", "tap Graphics", "tap Rendering", "tap Detail Level", "tap Higher Resolution",
-			"tap Apply Resolution", "tap FPS Display", "tap Fullscreen", "wait 1", "screen", "tap Back");
+			"tap Apply Resolution", "tap FPS Display", "tap Fullscreen", "wait 1", "screen", "tap Back", "quit");
 		Assert.Contains("button Advanced [Rendering]", shown);
 		Assert.Contains("button High [Detail Level]", shown);
 		Assert.Contains("button 1280x800 [Apply Resolution]", shown);
@@ -35,6 +35,8 @@ public class OptionsTests
 		Assert.Contains("button Simple [Rendering]", shown);
 		Assert.Contains("button Low [Detail Level]", shown);
 		Assert.Contains("button On [FPS Display]", shown);
+		Assert.Contains("button 1280x800 [Apply Resolution]", shown);
+		Assert.Contains("button No [Fullscreen]", shown);
 	}
 
 	[Fact]
@@ -54,12 +56,18 @@ public class OptionsTests
 	}
 
 	[Fact]
-	public void ProfileShowsTheStatistics()
+	public void ProfileShowsTheStatisticsOfTheRacesDriven()
 	{
-		string shown = new Play().ToMainMenu().Run("tap Options", "tap Profile", "screen");
-		foreach (string line in new[] { "Races driven: 0", "Races won: 0", "Missiles fired: 0", "Mines dropped: 0", "Explosions: 0",
-			"Airtime: 00h:00m:00s", "Race Time: 0d:00h:00m:00s", "Crash Cash: $0", "Explosion Cash: $0" })
-			Assert.Contains("text " + line, shown);
+		Play p = new Play().ToMainMenu().ToRace("Sprint");
+		Assert.Contains("Panel \"Game Over Menu Sprint\"", p.DriveToResult(90));
+		Car player = Play.Player();
+		string time = System.TimeSpan.FromSeconds(System.Math.Round(player.GetRaceTime())).ToString(@"mm\:ss").Replace(":", "m:");
+		string crash = Common.FormatPrice(player.GetCrashCash());
+		Assert.NotEqual("$0", crash);
+		string shown = p.Run("tap Menu", "wait 2", "tap Back", "wait 1", "tap Back", "wait 1", "tap Options", "tap Profile", "screen");
+		Assert.Contains("text Races driven: 1", shown);
+		Assert.Contains("text Race Time: 0d:00h:" + time + "s", shown);
+		Assert.Contains("text Crash Cash: " + crash, shown);
 	}
 
 	[Fact]

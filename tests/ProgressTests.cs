@@ -26,7 +26,6 @@ public class ProgressTests
 		Play p = new Play().ToMainMenu();
 		string shown = p.Run("tap Free Coins", "screen", "tap Free Coin Offers", "screen");
 		Assert.Contains("Panel \"Twitter\"", shown);
-		Assert.Contains("text Backyard racing with missiles, mines and turbos. Come and race me!", shown);
 		Assert.Contains("TapjoyAndroid.showOffers", p.Log.ToString());
 		Assert.EndsWith("text Your currently have 0 coins.\n  button Back\n", shown.Replace("\r", ""));
 		PluginHost.Tapjoy.RaiseEarnedPoints(5);

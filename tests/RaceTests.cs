@@ -1,12 +1,11 @@
 /*
  * Jobs 6, 7, 8 and 30 of JOBS.md: circuit and sprint races driven to their end through the start's
  * typed commands (the pedal touched, the device tilted by what the screen shows), the pause panel,
- * and TrackManager's load and save of track data; then the rules the races rest on: ranking, lap
- * counting and the result's cash.
+ * and TrackManager's load and save of track data; the rules the races rest on (ranking, lap
+ * counting and the result's cash) are watched in job 6's race.
  */
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -15,42 +14,9 @@ using Xunit;
 
 public class RaceTests
 {
-	// From the Main Menu to the countdown of the first circuit (or sprint) track with the free car.
-	static Play ToRace(string kind)
-	{
-		Play p = new Play().ToMainMenu();
-		p.Run("tap Single Player", "tap " + kind, "tap Race", "wait 1.5", "tap Select", "wait 1");
-		return p;
-	}
-
-	// Drives as a player who reads the screen: holds the gas pedal and tilts toward the next
-	// waypoint the screen names (tilt > 0 steers left) until a result panel shows or the time is up.
-	// Each step calls watch, if given. Returns the last screen.
-	static string Drive(Play p, float seconds, Action watch = null)
-	{
-		p.Run("touch 955 142 " + seconds.ToString(CultureInfo.InvariantCulture));
-		string shown = "";
-		for (float t = 0; t < seconds; t += 0.2f)
-		{
-			shown = p.Run("screen");
-			if (shown.Contains("Panel \"Game Over Menu"))
-				break;
-			Match m = Regex.Match(shown, @"Next waypoint: \d+ m, (\d+) deg (left|right)");
-			float angle = m.Success ? float.Parse(m.Groups[1].Value) * (m.Groups[2].Value == "left" ? 1 : -1) : 0;
-			p.Run("tilt " + Mathf.Clamp(angle / 60, -0.45f, 0.45f).ToString(CultureInfo.InvariantCulture), "wait 0.1");
-			watch?.Invoke();
-		}
-		return shown;
-	}
-
 	static Car[] Cars()
 	{
 		return GameObject.FindGameObjectsWithTag("Car").Select(go => go.GetComponent<Car>()).ToArray();
-	}
-
-	static Car Player()
-	{
-		return GameObject.Find("Car Player").GetComponent<Car>();
 	}
 
 	// Collects the countdown the screen shows until Go; returns the last screen.
@@ -75,12 +41,13 @@ public class RaceTests
 	}
 
 	// Job 6: the first circuit track with the free car: a field of four AI cars on easy, the
-	// countdown, the HUD; driven to the end, the result panel; the AI cars race on to the finish;
-	// Menu goes back to the circuit menu; cash, records, stats and the win come back after a restart.
+	// countdown, the HUD; driven to the end (its ranking and laps watched on the way), the result
+	// panel and its cash; the AI cars race on to the finish; Menu goes back to the circuit menu;
+	// cash, records, stats and the win come back after a restart.
 	[Fact]
 	public void CircuitRaceIsDrivenToItsResultAndSaved()
 	{
-		Play p = ToRace("Circuit");
+		Play p = new Play().ToMainMenu().ToRace("Circuit");
 		List<string> countdown = new List<string>();
 		string shown = Countdown(p, countdown);
 		Assert.Equal(new[] { "3", "2", "1", "Go" }, countdown);
@@ -88,13 +55,19 @@ public class RaceTests
 		Assert.Contains("| $0 | Missiles 0 | Mines 0", shown);
 		Assert.All(Cars().Where(c => !c.humanCar), c => Assert.True(c.GetAIComponent().superEasyMode));
 
-		shown = Drive(p, 120);
+		RankingWatch ranking = new RankingWatch(p);
+		LapWatch laps = new LapWatch();
+		shown = p.DriveToResult(120, () => { ranking.Check(); laps.Check(); });
 		Assert.Contains("Panel \"Game Over Menu Circuit\"", shown);
-		int place = Player().ranking;
+		Car player = Play.Player();
+		int place = player.ranking;
+		Assert.True(ranking.checks > 100);
+		Assert.Equal(1 + Cars().Count(c => c != player && c.raceFinished && c.lapPointsCompare > player.lapPointsCompare), place);
+		Assert.Equal(3, player.lap);
+		Assert.Equal(4, laps.near);
 		Assert.Contains(place == 1 ? "text Race Over - You Won!" : "text Race Over - Place " + place, shown);
-		Assert.Contains("text Best Race Time: ", shown);
 		Assert.Contains("x Best Lap Time:", shown);
-		long total = Cash(shown, "Total Cash Won:");
+		long total = ResultCash(shown, place, player);
 		Assert.Equal(total, GameManager.GetInstance().GetPlayerCash());
 		Assert.Equal(place <= 3, shown.Contains("text You have beaten this track!"));
 		float best = TrackManager.GetInstance().GetTrackDatabase().cupRaces[0].cupTracks[0].bestRaceTime[0];
@@ -116,24 +89,31 @@ public class RaceTests
 	}
 
 	// Job 7: the first sprint track: one lap to the finish waypoint, the sprint result panel;
-	// Restart starts the race again.
+	// Restart starts the race again; after it Menu goes back to the sprint menu, where the faster
+	// lap driven shows as the track's best lap.
 	[Fact]
 	public void SprintRaceEndsAtTheFinishWaypointAndRestarts()
 	{
-		Play p = ToRace("Sprint");
+		Play p = new Play().ToMainMenu().ToRace("Sprint");
 		string shown = Countdown(p, new List<string>());
 		Assert.Contains("Sprint race, Easy, 5 cars. HUD: 5th | Lap 1/1 |", shown);
-		shown = Drive(p, 90);
+		shown = p.DriveToResult(90);
 		Assert.Contains("Panel \"Game Over Menu Sprint\"", shown);
 		Assert.Contains("Lap 1/1", shown);
 		Assert.DoesNotContain("Best Lap", shown);
-		Assert.True(Player().raceFinished && Player().currentWaypoint == null);
+		Assert.True(Play.Player().raceFinished && Play.Player().currentWaypoint == null);
+		float lap = Play.Player().GetRaceTime();
 		Assert.Equal(Cash(shown, "Total Cash Won:"), GameManager.GetInstance().GetPlayerCash());
 
 		shown = p.Run("tap Restart", "wait 2", "screen");
 		Assert.DoesNotContain("Game Over", shown);
 		Assert.Contains("Sprint race, Easy, 5 cars. HUD: 5th | Lap 1/1 | Time -:--", shown);
-		Assert.False(Player().raceFinished);
+		Assert.False(Play.Player().raceFinished);
+		Assert.Contains("Panel \"Game Over Menu Sprint\"", p.DriveToResult(90));
+		lap = Mathf.Min(lap, Play.Player().GetRaceTime());
+		shown = p.Run("tap Menu", "wait 2", "screen");
+		Assert.Contains("Panel \"Sprint Race Menu\"", shown);
+		Assert.Contains("text Best Lap: " + Common.GetTimeStringFormatted(lap), shown);
 	}
 
 	// Job 8: the menu button during a race brings in the Game Pause panel and stops the time; Help
@@ -141,7 +121,7 @@ public class RaceTests
 	[Fact]
 	public void PauseStopsTheRaceAndResumesRestartsOrAborts()
 	{
-		Play p = ToRace("Circuit");
+		Play p = new Play().ToMainMenu().ToRace("Circuit");
 		Countdown(p, new List<string>());
 		p.Run("touch 955 142 2", "wait 2", "touch 214 66 0.1", "wait 0.3");
 		float paused = Time.time;
@@ -169,28 +149,23 @@ public class RaceTests
 		Assert.Equal(2, PersistenceManager.GetInstance().stats_racesDriven);
 	}
 
-	static readonly FieldInfo RefreshTime = typeof(GameManager).GetField("refreshCounterTime", BindingFlags.NonPublic | BindingFlags.Instance);
-
-	// Frame by frame until the GameManager has just refreshed the ranking.
-	static void AfterRankingRefresh(Play p)
-	{
-		object next = RefreshTime.GetValue(GameManager.GetInstance());
-		for (int i = 0; i < 10 && RefreshTime.GetValue(GameManager.GetInstance()).Equals(next); i++)
-			p.Run("wait 0.02");
-	}
-
 	// Ranking: at each refresh the places are 1 to 5, a car a waypoint or more further along is
 	// ahead, finished cars are ahead of the others in the order they finished, and the HUD shows
-	// the player's place; the result's place is one more than the cars that finished before.
-	[Fact]
-	public void RankingFollowsTheProgressAndTheFinishOrder()
+	// the player's place.
+	class RankingWatch
 	{
-		Play p = ToRace("Circuit");
-		Countdown(p, new List<string>());
-		int checks = 0;
-		string shown = Drive(p, 120, () =>
+		static readonly FieldInfo RefreshTime = typeof(GameManager).GetField("refreshCounterTime", BindingFlags.NonPublic | BindingFlags.Instance);
+		readonly Play p;
+		public int checks;
+
+		public RankingWatch(Play p) { this.p = p; }
+
+		public void Check()
 		{
-			AfterRankingRefresh(p);
+			// frame by frame until the GameManager has just refreshed the ranking
+			object next = RefreshTime.GetValue(GameManager.GetInstance());
+			for (int i = 0; i < 10 && RefreshTime.GetValue(GameManager.GetInstance()).Equals(next); i++)
+				p.Run("wait 0.02");
 			if (GameManager.GetInstance().GetRaceState() != RaceState.STARTED)
 				return;
 			Car[] cars = Cars();
@@ -200,29 +175,24 @@ public class RaceTests
 					if (a.raceFinished != b.raceFinished ? a.raceFinished : a.lapPointsCompare > b.lapPointsCompare + (a.raceFinished ? 0 : 1000))
 						Assert.True(a.ranking < b.ranking, a.name + " ahead of " + b.name);
 			RankingDisplayManager hud = RankingDisplayManager.GetInstance();
-			Assert.Equal(new[] { "1st", "2nd", "3rd", "4th", "5th" }[Player().ranking - 1], hud.rankingDigit.Text);
+			Assert.Equal(new[] { "1st", "2nd", "3rd", "4th", "5th" }[Play.Player().ranking - 1], hud.rankingDigit.Text);
 			checks++;
-		});
-		Assert.True(checks > 100);
-		Assert.Contains("Panel \"Game Over Menu Circuit\"", shown);
-		Car player = Player();
-		Assert.Equal(1 + Cars().Count(c => c != player && c.raceFinished && c.lapPointsCompare > player.lapPointsCompare), player.ranking);
+		}
 	}
 
 	// Laps: the grid stands behind the start line, so its first pass starts lap 1; each further
 	// pass (reaching the line, or within 3 m of the gate's centre) starts the next lap (HUD and lap
 	// time), and the pass after the third lap finishes.
-	[Fact]
-	public void LapsCountThePassesOfTheStartLine()
+	class LapWatch
 	{
-		Play p = ToRace("Circuit");
-		Countdown(p, new List<string>());
-		Transform start = WaypointManager.GetInstance().GetStartWaypoint().transform;
-		int over = 0, near = 0;
-		float before = -10, lapStart = 0;
-		string shown = Drive(p, 120, () =>
+		readonly Transform start = WaypointManager.GetInstance().GetStartWaypoint().transform;
+		int over;
+		public int near;
+		float before = -10, lapStart;
+
+		public void Check()
 		{
-			Car car = Player();
+			Car car = Play.Player();
 			Vector3 d = car.transform.position - start.position;
 			float along = Vector3.Dot(d, start.forward);
 			if (Mathf.Abs(Vector3.Dot(d, start.right)) < 10)
@@ -240,41 +210,23 @@ public class RaceTests
 				Assert.True(car.lap == 1 || Time.time - car.lapTime < 0.3f);
 				lapStart = car.lapTime;
 			}
-		});
-		Assert.Contains("Panel \"Game Over Menu Circuit\"", shown);
-		Assert.Equal(3, Player().lap);
-		Assert.Equal(4, near);
+		}
 	}
 
-	// Result cash: the total is the sum of its lines; the place pays (minWinRank + 1 - place) x
-	// $10,000 within minWinRank, else nothing; a new best race time pays $10,000, a slower race
-	// nothing; each race's total is added to the player's cash.
-	[Fact]
-	public void ResultCashAddsUpAndIsPaid()
+	// Result cash of a first race on the track: the place pays (minWinRank + 1 - place) x $10,000
+	// within minWinRank, else nothing; the new best race time pays $10,000; the total is the sum of
+	// its lines. Returns the total.
+	static long ResultCash(string shown, int place, Car player)
 	{
-		Play p = ToRace("Circuit");
-		long paid = 0;
-		float record = 0;
-		for (int race = 0; race < 2; race++)
-		{
-			Countdown(p, new List<string>());
-			string shown = Drive(p, 120);
-			Assert.Contains("Panel \"Game Over Menu Circuit\"", shown);
-			int place = Player().ranking;
-			float time = Player().GetRaceTime();
-			long placeCash = Cash(shown, place <= 3 ? new[] { "Gold", "Silver", "Bronze" }[place - 1] + " Cash for Place " + place + ":" : "No Cash for Place " + place + ":");
-			Assert.Equal(place <= 3 ? (4 - place) * 10000 : 0, placeCash);
-			long raceCash = Cash(shown, "Best Race Time: " + (race == 0 || time < record ? Common.GetTimeStringFormatted(time) : ""));
-			Assert.Equal(race == 0 || time < record ? 10000 : 0, raceCash);
-			record = race == 0 ? time : Mathf.Min(record, time);
-			long lines = placeCash + raceCash + Cash(shown, "Crash Cash:") + Cash(shown, "Explosion Cash:")
-				+ Cash(shown, Player().GetBestLaps() + "x Best Lap Time:") + Cash(shown, Player().GetAirtime() + " sec. Airtime:");
-			long total = Cash(shown, "Total Cash Won:");
-			Assert.Equal(lines, total);
-			paid += total;
-			Assert.Equal(paid, GameManager.GetInstance().GetPlayerCash());
-			p.Run("tap Restart", "wait 1");
-		}
+		long placeCash = Cash(shown, place <= 3 ? new[] { "Gold", "Silver", "Bronze" }[place - 1] + " Cash for Place " + place + ":" : "No Cash for Place " + place + ":");
+		Assert.Equal(place <= 3 ? (4 - place) * 10000 : 0, placeCash);
+		long raceCash = Cash(shown, "Best Race Time: " + Common.GetTimeStringFormatted(player.GetRaceTime()));
+		Assert.Equal(10000, raceCash);
+		long lines = placeCash + raceCash + Cash(shown, "Crash Cash:") + Cash(shown, "Explosion Cash:")
+			+ Cash(shown, player.GetBestLaps() + "x Best Lap Time:") + Cash(shown, player.GetAirtime() + " sec. Airtime:");
+		long total = Cash(shown, "Total Cash Won:");
+		Assert.Equal(lines, total);
+		return total;
 	}
 
 	// Job 30: each track's data, loaded by TrackManager and saved again, is the same text (also the

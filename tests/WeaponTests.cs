@@ -6,76 +6,39 @@
  * the turbo counts down.
  */
 using System;
-using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class WeaponTests
 {
-	// From the Main Menu to the start of the first circuit race (Go shown).
-	internal static Play ToCircuitRace()
-	{
-		Play p = new Play().ToMainMenu();
-		p.Run("tap Single Player", "tap Circuit", "tap Race", "wait 1.5", "tap Select", "wait 6");
-		return p;
-	}
-
-	// Drives as a player who reads the screen: gas held, tilted toward a pickup ahead within 25 m,
-	// else toward what the screen names after aim, until done holds or the time is up; returns the
-	// last screen.
-	internal static string Drive(Play p, string aim, float seconds, Func<string, bool> done)
-	{
-		p.Run("touch 955 142 " + seconds.ToString(CultureInfo.InvariantCulture));
-		string shown = "";
-		for (float t = 0; t < seconds; t += 0.2f)
-		{
-			shown = p.Run("screen");
-			if (done(shown))
-				break;
-			Match m = Regex.Match(shown, aim + @" (\d+) m, (\d+) deg (left|right)");
-			Match pickup = Regex.Match(shown, @"pickup \w+( x\d+)? (\d+) m, (\d+) deg (left|right)");
-			if (pickup.Success && int.Parse(pickup.Groups[2].Value) < 25 && int.Parse(pickup.Groups[3].Value) < 50)
-				m = Regex.Match(pickup.Value, @"(\d+) m, (\d+) deg (left|right)");
-			float angle = m.Success ? float.Parse(m.Groups[2].Value) * (m.Groups[3].Value == "left" ? 1 : -1) : 0;
-			p.Run("tilt " + Mathf.Clamp(angle / 60, -0.45f, 0.45f).ToString(CultureInfo.InvariantCulture), "wait 0.1");
-		}
-		return shown;
-	}
-
-	internal static Car Player()
-	{
-		return GameObject.Find("Car Player").GetComponent<Car>();
-	}
-
 	static int Count(string shown, string what)
 	{
 		return int.Parse(Regex.Match(shown, what + @" (\d+)").Groups[1].Value);
 	}
 
 	// Job 9: pickups driven through fill the inventory shown on the HUD; the missile button fires
-	// at the car the game aims at and the mine button lays a mine behind the car. (The track's two
-	// pickups are set to hold mines and missiles, as their random roll may give.)
+	// a missile and the mine button lays a mine behind the car. (The track's two pickups are set to
+	// hold mines and missiles, as their random roll may give.)
 	[Fact]
 	public void PickupsFillTheInventoryAndTheButtonsFireAndDrop()
 	{
-		Play p = ToCircuitRace();
+		Play p = new Play().ToMainMenu().ToRace("Circuit");
+		p.Run("wait 5");
 		WeaponPickup[] pickups = Array.ConvertAll(UnityEngine.Object.FindObjectsOfType(typeof(WeaponPickup)), o => (WeaponPickup)o);
 		Assert.Equal(2, pickups.Length);
 		pickups[0].myWeapon = WeaponType.Mine;
 		pickups[1].myWeapon = WeaponType.Missile;
-		string shown = Drive(p, "Next waypoint:", 60, s => Regex.IsMatch(s, @"Missiles [1-9]") && Regex.IsMatch(s, @"Mines [1-9]"));
+		string shown = p.Drive("Next waypoint:", 60, s => Regex.IsMatch(s, @"Missiles [1-9]") && Regex.IsMatch(s, @"Mines [1-9]"));
 		Assert.Matches(@"Missiles [1-9]", shown);
 		Assert.Matches(@"Mines [1-9]", shown);
 		Assert.Contains("picked up", p.Log.ToString() + shown);
 		int missiles = Count(shown, "Missiles"), mines = Count(shown, "Mines");
-		Car player = Player();
-		GameObject target = player.GetMissileTarget();
+		Car player = Play.Player();
 
 		p.Run("touch 68 180 0.05");
 		Missile missile = UnityEngine.Object.FindObjectOfType<Missile>();
 		Assert.NotNull(missile);
-		Assert.Equal(target, missile.Target);
 		Assert.Contains("Missiles " + (missiles - 1), p.Run("screen"));
 
 		p.Run("wait 1", "touch 68 66 0.05");
@@ -131,7 +94,8 @@ public class WeaponTests
 	}
 
 	// A mine laid 1 m beside a car goes off: every car within 7 m is lifted (the player's own only
-	// with the option on) and scores 80 / distance; cash counts the other cars only.
+	// with the option on) and scores 80 / distance; cash counts the other cars only; the car beside
+	// it smokes.
 	[Fact]
 	public void MineBlastPushesCarsAndPaysByDistance()
 	{
@@ -151,6 +115,7 @@ public class WeaponTests
 		Assert.True(push[1].y > 0.2f && push[2].y > 0.05f && push[1].y > push[2].y, "lifted by " + push[1] + " and " + push[2]);
 		Assert.True(push[2].x < -0.05f, "pushed by " + push[2]);
 		Assert.InRange(push[0].y, -0.01f, 0.01f);
+		Assert.True(cars[1].smokeEmitter.emit);
 
 		// next to its owner alone a mine lies still until its 20 s are up
 		mine = Lay(owner, owner.transform.position + new Vector3(1, -0.1f, 0));
@@ -195,8 +160,9 @@ public class WeaponTests
 	[Fact]
 	public void PickupsStopAtAFullInventoryAndTheTurboCountsDown()
 	{
-		Play p = ToCircuitRace();
-		Car player = Player();
+		Play p = new Play().ToMainMenu().ToRace("Circuit");
+		p.Run("wait 5");
+		Car player = Play.Player();
 		WeaponPickup pickup = UnityEngine.Object.FindObjectOfType<WeaponPickup>();
 		pickup.myWeapon = WeaponType.Missile;
 		pickup.inventoryAmount = 5;

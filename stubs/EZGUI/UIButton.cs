@@ -12,8 +12,6 @@ public class UIButton : MonoBehaviour
 	public SpriteText spriteText;
 	public string text = "";
 
-	string[] stateLabels = new string[4];
-
 	public string Text
 	{
 		get { return spriteText != null ? spriteText.Text : text; }
@@ -26,9 +24,9 @@ public class UIButton : MonoBehaviour
 		}
 	}
 
+	// the label of one of the button's drawn states; no state is drawn here
 	public void SetStateLabel(int index, string label)
 	{
-		stateLabels[index] = label;
 	}
 
 	internal virtual void Tapped()

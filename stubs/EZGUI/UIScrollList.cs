@@ -11,7 +11,6 @@ public class UIScrollList : MonoBehaviour
 
 	List<IUIListObject> items = new List<IUIListObject>();
 	IUIListObject selected;
-	float scrollPosition;
 
 	public int Count
 	{
@@ -56,10 +55,9 @@ public class UIScrollList : MonoBehaviour
 		selected = null;
 	}
 
-	// 0 shows the top of the list, 1 its end.
+	// 0 shows the top of the list, 1 its end; nothing is drawn here, so nothing scrolls.
 	public void ScrollListTo(float position)
 	{
-		scrollPosition = Mathf.Clamp01(position);
 	}
 
 	internal static void Select(IUIListObject item)

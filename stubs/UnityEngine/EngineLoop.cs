@@ -24,7 +24,6 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<string, bool>> loadQueue = new List<KeyValuePair<string, bool>>();
 		internal static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
 		internal static string loadedScene = "";
-		internal static int loadedLevel = -1;
 		internal static bool quitRequested;
 		static double fixedAccumulator;
 
@@ -62,7 +61,6 @@ namespace UnityEngine
 			loadQueue.Clear();
 			scenes.Clear();
 			loadedScene = "";
-			loadedLevel = -1;
 			quitRequested = false;
 			fixedAccumulator = 0;
 			deferring = 0;
@@ -434,7 +432,6 @@ namespace UnityEngine
 					if (!g.destroyed && !g.isAsset && g.transform.parent == null && !g.dontDestroyOnLoad) DestroyNow(g);
 				Purge();
 				loadedScene = name;
-				loadedLevel = index;
 			}
 			deferring++;
 			try { scenes[index].Value(); }

@@ -1,5 +1,5 @@
 // Host side of the engine stand-in (not part of the engine's API): the start and the tests register and
-// load scenes, tick frames and read the log through it. See HOST_API.md.
+// load scenes, tick frames and read the log through it. README.md lists it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,9 +16,9 @@ namespace UnityHost
 			EngineLoop.Reset();
 			Time.Reset();
 			UnityEngine.Random.Reset();
-			Screen.Reset();
 			HostInput.Clear();
 			PlayerPrefs.Reload();
+			Screen.Reset();
 			AudioListener.volume = 1f;
 		}
 

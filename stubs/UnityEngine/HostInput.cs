@@ -1,5 +1,5 @@
 // Host side of the engine stand-in's input (not part of the engine's API): keys, touches and tilt for the
-// next frames, turned into UnityEngine.Input's state at the start of each frame. See HOST_API.md.
+// next frames, turned into UnityEngine.Input's state at the start of each frame. README.md lists it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,11 +1,12 @@
-// Stand-in for the engine's screen (UnityEngine.Screen): a 1024x768 landscape display.
+// Stand-in for the engine's screen (UnityEngine.Screen): a landscape display, 1024x768
+// fullscreen until the game saves another size or mode under the Screenmanager keys.
 namespace UnityEngine
 {
 	public static class Screen
 	{
-		public static int width { get; internal set; } = 1024;
-		public static int height { get; internal set; } = 768;
-		public static bool fullScreen { get; set; } = true;
+		public static int width { get; internal set; }
+		public static int height { get; internal set; }
+		public static bool fullScreen { get; set; }
 		public static bool showCursor { get; set; }
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 
@@ -16,11 +17,14 @@ namespace UnityEngine
 			fullScreen = fullscreen;
 		}
 
+		static Screen() { Reset(); }
+
+		// the size and mode saved under the Screenmanager keys
 		internal static void Reset()
 		{
-			width = 1024;
-			height = 768;
-			fullScreen = true;
+			width = PlayerPrefs.GetInt("Screenmanager Resolution Width", 1024);
+			height = PlayerPrefs.GetInt("Screenmanager Resolution Height", 768);
+			fullScreen = PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode", 1) == 1;
 			showCursor = false;
 			orientation = ScreenOrientation.LandscapeLeft;
 		}
