@@ -48,23 +48,26 @@ public static class MenuPanels
 
 	public static UIButton Button(GameScene s, GameObject panel, string label, MonoBehaviour target, string method)
 	{
-		UIButton b = Blank.Make<UIButton>(label, panel);
-		Blank.Renderer(b.gameObject, Color.gray);
-		b.Text = label;
+		UIButton b = Labelled<UIButton>(s, panel, label);
 		b.scriptWithMethodToInvoke = target;
 		b.methodToInvoke = method;
-		b.soundOnOver = s.buttonOver;
-		b.soundOnClick = s.buttonClick;
 		return b;
 	}
 
 	public static UIBtnChangePanel ChangePanel(GameScene s, GameObject panel, string label, string toPanel)
 	{
-		UIBtnChangePanel b = Blank.Make<UIBtnChangePanel>(label, panel);
-		Blank.Renderer(b.gameObject, Color.gray);
-		b.Text = label;
+		UIBtnChangePanel b = Labelled<UIBtnChangePanel>(s, panel, label);
 		b.panelManager = s.panelManager;
 		b.panel = toPanel;
+		return b;
+	}
+
+	// a button of the panel with its label, look and sounds
+	static T Labelled<T>(GameScene s, GameObject panel, string label) where T : UIButton
+	{
+		T b = Blank.Make<T>(label, panel);
+		Blank.Renderer(b.gameObject, Color.gray);
+		b.Text = label;
 		b.soundOnOver = s.buttonOver;
 		b.soundOnClick = s.buttonClick;
 		return b;

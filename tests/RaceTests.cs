@@ -67,7 +67,7 @@ public class RaceTests
 		Assert.Equal(4, laps.near);
 		Assert.Contains(place == 1 ? "text Race Over - You Won!" : "text Race Over - Place " + place, shown);
 		Assert.Contains("x Best Lap Time:", shown);
-		long total = ResultCash(shown, place, player);
+		long total = ResultCash(shown, player);
 		Assert.Equal(total, GameManager.GetInstance().GetPlayerCash());
 		Assert.Equal(place <= 3, shown.Contains("text You have beaten this track!"));
 		float best = TrackManager.GetInstance().GetTrackDatabase().cupRaces[0].cupTracks[0].bestRaceTime[0];
@@ -216,8 +216,9 @@ public class RaceTests
 	// Result cash of a first race on the track: the place pays (minWinRank + 1 - place) x $10,000
 	// within minWinRank, else nothing; the new best race time pays $10,000; the total is the sum of
 	// its lines. Returns the total.
-	static long ResultCash(string shown, int place, Car player)
+	static long ResultCash(string shown, Car player)
 	{
+		int place = player.ranking;
 		long placeCash = Cash(shown, place <= 3 ? new[] { "Gold", "Silver", "Bronze" }[place - 1] + " Cash for Place " + place + ":" : "No Cash for Place " + place + ":");
 		Assert.Equal(place <= 3 ? (4 - place) * 10000 : 0, placeCash);
 		long raceCash = Cash(shown, "Best Race Time: " + Common.GetTimeStringFormatted(player.GetRaceTime()));
