@@ -223,7 +223,6 @@ public class GameScene
 			Blank.Clip("Song 1", 150), Blank.Clip("Song 2", 170), Blank.Clip("Song 3", 160),
 			Blank.Clip("Credits Song", 120), Blank.Clip("Intro Song", 30) };
 		musicManager.playbackChannel = music;
-		musicManager.playbackAllowed = true;
 	}
 
 	// The manager-to-manager fields and the scene objects they use.

@@ -78,7 +78,7 @@ public class CarPimpGui : MonoBehaviour
 			if (GUI.Button(new Rect((float)(x + (float)2 * xBtnDist), (float)(y + yCounter + stdHeight), 120f, (float)stdHeight), "Save Preset 3"))
 			{
 			}
-			if (GUI.Button(new Rect((float)(x + (float)2 * xBtnDist), (float)(y + yCounter), 120f, (float)stdHeight), "Load Defaults"))
+			if (GUI.Button(new Rect((float)(x + (float)3 * xBtnDist), (float)(y + yCounter), 120f, (float)stdHeight), "Load Defaults"))
 			{
 				// Default values, each inside the range of its slider.
 				car.maxSteeringAngle = 34f;

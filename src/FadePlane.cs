@@ -124,7 +124,7 @@ public class FadePlane : UnityEngine.MonoBehaviour {
 		}
 		if ( disableRenderer )
 			renderer.enabled = false ;
-		isFading = true;
+		isFading = false;
 		// The message reaches the given object, by method name through SendMessage, only after the
 		// ramp has ended.
 		if ( null != @object )

@@ -746,6 +746,21 @@ public class GameManager : MonoBehaviour {
 		persistenceManager.stats_totalRaceTimeSeconds = (long)(persistenceManager.stats_totalRaceTimeSeconds + System.Math.Round(playerCarScript.GetRaceTime()));
 		
 		long cashGained = 0;
+		// the race record of the track and difficulty just driven, before the unlock below moves on
+		var curRaceTime = playerCarScript.GetRaceTime();
+		var setNoNewRaceRecord = false;
+		if ((GameManager.GetInstance().GetCurrentRaceRecordTimeCircuit() == 0) ||
+			(curRaceTime < GameManager.GetInstance().GetCurrentRaceRecordTimeCircuit())) {
+			GameManager.GetInstance().StoreNewRaceRecordCircuit(curRaceTime);
+			cashGained = cashGained + 10000;
+			
+			gameOverMenuManager.SetRaceLapCash("Best Race Time: " + Common.GetTimeStringFormatted(curRaceTime), 10000);
+			setNoNewRaceRecord = true;
+		} else {
+			gameOverMenuManager.SetRaceLapCash("Best Race Time: ", 0);
+			setNoNewRaceRecord = true;
+		}
+		
 		// cash per place
 		if (playerCarScript.ranking <= TrackManager.GetInstance().GetTrackDatabase().cupRaces[
 			currentCup].minWinRank[(int) difficultySetting]) {
@@ -855,20 +870,6 @@ public class GameManager : MonoBehaviour {
 		
 		cashGained = cashGained + playerCarScript.GetBestLapsCash();
 		
-		var curRaceTime = playerCarScript.GetRaceTime();
-		var setNoNewRaceRecord = false;
-		if ((GameManager.GetInstance().GetCurrentRaceRecordTimeCircuit() == 0) ||
-			(curRaceTime < GameManager.GetInstance().GetCurrentRaceRecordTimeCircuit())) {
-			GameManager.GetInstance().StoreNewRaceRecordCircuit(curRaceTime);
-			cashGained = cashGained + 10000;
-			
-			gameOverMenuManager.SetRaceLapCash("Best Race Time: " + Common.GetTimeStringFormatted(curRaceTime), 10000);
-			setNoNewRaceRecord = true;
-		} else {
-			gameOverMenuManager.SetRaceLapCash("Best Race Time: ", 0);
-			setNoNewRaceRecord = true;
-		}
-		
 		if (1 == playerCarScript.ranking) {
 			gameOverMenuManager.SetHeadline(Common.COLOR_ACTIVE + raceOverString);
 		} else {
@@ -918,6 +919,20 @@ public class GameManager : MonoBehaviour {
 		persistenceManager.stats_totalRaceTimeSeconds = (long)(persistenceManager.stats_totalRaceTimeSeconds + System.Math.Round(playerCarScript.GetRaceTime()));
 		
 		long cashGained = 0;
+		// the race record of the track and difficulty just driven, before the unlock below moves on
+		var curRaceTime = playerCarScript.GetRaceTime();
+		var setNoNewRaceRecord = false;
+		if ((GameManager.GetInstance().GetCurrentRaceRecordTimeSprint() == 0) ||
+			(curRaceTime < GameManager.GetInstance().GetCurrentRaceRecordTimeSprint())) {
+			GameManager.GetInstance().StoreNewRaceRecordSprint(curRaceTime);
+			cashGained = cashGained + 10000;
+			gameOverMenuManagerSprint.SetRaceLapCash("Best Race Time: " + Common.GetTimeStringFormatted(curRaceTime), 10000);
+			setNoNewRaceRecord = true;
+		} else {
+			gameOverMenuManagerSprint.SetRaceLapCash("Best Race Time: ", 0);
+			setNoNewRaceRecord = true;
+		}		
+		
 		// cash per place
 		if (playerCarScript.ranking <= TrackManager.GetInstance().GetTrackDatabase().sprintTracks[
 			currentSprintCup].minWinRank[(int) difficultySettingSprint]) {
@@ -1023,19 +1038,6 @@ public class GameManager : MonoBehaviour {
 		cashGained = cashGained + playerCarScript.GetCrashCash();
 		cashGained = cashGained + playerCarScript.GetAirtimeCash();
 		cashGained = cashGained + playerCarScript.GetExplosionCash();
-		
-		var curRaceTime = playerCarScript.GetRaceTime();
-		var setNoNewRaceRecord = false;
-		if ((GameManager.GetInstance().GetCurrentRaceRecordTimeSprint() == 0) ||
-			(curRaceTime < GameManager.GetInstance().GetCurrentRaceRecordTimeSprint())) {
-			GameManager.GetInstance().StoreNewRaceRecordSprint(curRaceTime);
-			cashGained = cashGained + 10000;
-			gameOverMenuManagerSprint.SetRaceLapCash("Best Race Time: " + Common.GetTimeStringFormatted(curRaceTime), 10000);
-			setNoNewRaceRecord = true;
-		} else {
-			gameOverMenuManagerSprint.SetRaceLapCash("Best Race Time: ", 0);
-			setNoNewRaceRecord = true;
-		}		
 		
 		if (1 == playerCarScript.ranking) {
 			gameOverMenuManagerSprint.SetHeadline(Common.COLOR_ACTIVE + raceOverString);

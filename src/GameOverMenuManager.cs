@@ -59,7 +59,7 @@ public class GameOverMenuManager : MonoBehaviour
 		{
 			moveObjects[i].transform.localPosition = savedPositions[i];
 			
-			float newX = -120.0f;
+			float newX = moveObjects[i].transform.localPosition.x - 120.0f;
 			Vector3 newPosition = moveObjects[i].transform.localPosition;
 			newPosition.x = newX;
 			moveObjects[i].transform.localPosition = newPosition;

@@ -138,6 +138,7 @@ public class InputManager : MonoBehaviour {
 			smoothFollow.reverseLook = false;
 
 			acc = Vector3.zero;
+			acceleration.y = 0;
 
 			if (Input.touchCount > 0) {
 

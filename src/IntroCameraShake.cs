@@ -22,6 +22,7 @@ public class IntroCameraShake : MonoBehaviour {
             // one unit per second, a 0.4 burst lasts about 0.4 seconds.
             Camera.main.transform.localPosition = realPosition + Random.insideUnitSphere * shake;
             shake -= Time.deltaTime;
+            if (shake <= 0) Camera.main.transform.localPosition = realPosition;
         } else {
              shake = 0;
         }

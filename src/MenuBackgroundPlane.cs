@@ -126,7 +126,7 @@ public class MenuBackgroundPlane : MonoBehaviour
 		
 		if(disableRenderer)
 			renderer.enabled = false;
-		isFading = true;
+		isFading = false;
 		// The named method is sent to the given object only after the loop finishes, and nothing
 		// is sent when no object was passed.
 		if(null!=@object)

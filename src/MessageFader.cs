@@ -1,7 +1,7 @@
 /*
  * Applies the same hold-then-fade pattern to a single text with three ways to set it: replace,
- * append, or a price mode that adds amounts together. The fading flag is changed only in Update
- * after the deadline, so it is true only while alpha is actually falling. The append and price
+ * append, or a price mode that adds amounts together. The fading flag is changed only in Update,
+ * and it is true only while alpha is actually falling after the deadline. The append and price
  * modes combine only with a message that is in that falling phase. A call that arrives during the
  * hold time, before any fade has begun, starts over.
  */
@@ -40,6 +40,8 @@ public class MessageFader : MonoBehaviour
 			else
 				fading = false;
 		}
+		else
+			fading = false;
 	}
 	
 	/// <summary>

@@ -90,6 +90,7 @@ public class Mine : MonoBehaviour
 			if (Time.time > explosionTime)
 			{
 				Explode();
+				return;
 			}
 			if (proximitySensorEnabled)
 			{
@@ -107,6 +108,7 @@ public class Mine : MonoBehaviour
 						if (!(distance >= 1.3f) && ((Component)transform).gameObject != ownerGO)
 						{
 							Explode();
+							return;
 						}
 					}
 				}
@@ -150,13 +152,16 @@ public class Mine : MonoBehaviour
 		float lastDamage;
 		lastDamage = 0;
 		var collliders = Physics.OverlapSphere(position, radius);
+		// each object (its root) is hit once, however many colliders it has
+		var hitRoots = new System.Collections.Generic.List<Transform>();
 		for (int index = 0; index < collliders.Length; index++)
 		{
 			Collider collider;
-			if (!(collider = collliders[index]))
+			if (!(collider = collliders[index]) || hitRoots.Contains(collider.transform.root))
 			{
 				continue;
 			}
+			hitRoots.Add(collider.transform.root);
 			Rigidbody rigidbody;
 			if ((bool)(rigidbody = ((Component)collider.transform.root).GetComponent<Rigidbody>()))
 			{

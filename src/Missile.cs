@@ -20,8 +20,8 @@ public class Missile : MonoBehaviour
 	private float missileLifeStarttime;
 
 	/// <summary>
-	/// Absolute time of the lifetime explosion, fixed in Start and checked only while the missile
-	/// is flying.
+	/// Absolute time of the lifetime explosion, set in Start and again at Fire, and checked only
+	/// while the missile is flying.
 	/// </summary>
 	private float missileExplodeTime;
 
@@ -148,10 +148,12 @@ public class Missile : MonoBehaviour
 		isHeadingTarget = false;
 		isFlying = true;
 		missileLifeStarttime = Time.time;
+		missileExplodeTime = missileLifeStarttime + WeaponGlobals.missileMaxLifetime;
 		missileEnableCollisionTime = Time.time + 0.4f;
 		// Both deadlines are measured from launch: collisions 0.4 s after Fire and homing 0.9 s
-		// after it.
+		// after it, even when they already ran while the missile rode on its launcher.
 		enableTargetHeadingTime = Time.time + 0.9f;
+		missileEnableCollisionDone = enableTargetHeadingDone = false;
 	}
 
 	public virtual void MissileEnableCollision()
@@ -230,14 +232,17 @@ public class Missile : MonoBehaviour
 		Power = 600f;
 		position = ((Component)this).transform.position;
 		var collliders = Physics.OverlapSphere(position, maxExplosionRadius);
+		// each object (its root) is hit once, however many colliders it has
+		var hitRoots = new System.Collections.Generic.List<Transform>();
 		lastDamage = 0;
 		for (int index = 0; index < collliders.Length; index++)
 		{
 			Collider collider;
-			if (!(collider = collliders[index]))
+			if (!(collider = collliders[index]) || hitRoots.Contains(collider.transform.root))
 			{
 				continue;
 			}
+			hitRoots.Add(collider.transform.root);
 			Rigidbody rigidbody;
 			if ((bool)(rigidbody = ((Component)collider.transform.root).GetComponent<Rigidbody>()))
 			{

@@ -95,7 +95,7 @@ public class MusicManager : MonoBehaviour {
 
 
 	public virtual void  PlayIntro (){
-		if (!playbackAllowed)
+		if (!playIntro)
 			return;
 		playbackChannel.clip = musicClips[4];
 		playbackChannel.Play();

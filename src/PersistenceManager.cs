@@ -175,6 +175,10 @@ public class PersistenceManager : MonoBehaviour {
 	                tmpVal = s.Substring((s.IndexOf(KEY_VALUE_SEP) + 1), (s.Length - (s.IndexOf(KEY_VALUE_SEP) + 1)));
 					soundVolume = Common.ParseFloat(tmpVal);
 					soundManager.SetVolume();
+				} else if(s.StartsWith("AudioSpeakerSetting:")) {
+	                tmpVal = s.Substring((s.IndexOf(KEY_VALUE_SEP) + 1), (s.Length - (s.IndexOf(KEY_VALUE_SEP) + 1)));
+					audioSpeakerSetting = tmpVal;
+					soundManager.SetAudioSpeakerMode();
 				} else if(s.StartsWith("Bloom:")) {
 	                tmpVal = s.Substring((s.IndexOf(KEY_VALUE_SEP) + 1), (s.Length - (s.IndexOf(KEY_VALUE_SEP) + 1)));
 					optionsGraphics.SetBloom(tmpVal);
@@ -199,6 +203,9 @@ public class PersistenceManager : MonoBehaviour {
 				} else if(s.StartsWith("RacesDriven:")) {
 	                tmpVal = s.Substring((s.IndexOf(KEY_VALUE_SEP) + 1), (s.Length - (s.IndexOf(KEY_VALUE_SEP) + 1)));
 					stats_racesDriven = Common.ParseLong(tmpVal);
+				} else if(s.StartsWith("NetworkRacesDriven:")) {
+	                tmpVal = s.Substring((s.IndexOf(KEY_VALUE_SEP) + 1), (s.Length - (s.IndexOf(KEY_VALUE_SEP) + 1)));
+					stats_networkRacesDriven = Common.ParseLong(tmpVal);
 				} else if(s.StartsWith("RacesWon:")) {
 	                tmpVal = s.Substring((s.IndexOf(KEY_VALUE_SEP) + 1), (s.Length - (s.IndexOf(KEY_VALUE_SEP) + 1)));
 					stats_racesWon = Common.ParseLong(tmpVal);
@@ -383,7 +390,7 @@ public class PersistenceManager : MonoBehaviour {
 				"DetailLevel:" + Common.DETAIL_MEDIUM +  "\n" +
 				"LastCupSelected:0\n" +
 				"LastCupSprintSelected:0\n" +
-				"freedriveUnlocked:true\n" + 
+				"FreedriveUnlocked:true\n" + 
 				"PoleCollision:false\n" + 
 				"steeringMax:31.0\n" + 
 				"steeringHighSpeed:18.25\n" + 

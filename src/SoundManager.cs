@@ -36,7 +36,7 @@ public class SoundManager : UnityEngine.MonoBehaviour
 	
 	public virtual int GetSoundVolume()
 	{
-		return ( (int)( UnityEngine.AudioListener.volume ) );
+		return ( (int)( UnityEngine.AudioListener.volume * 100 ) );
 	}
 	
 	

@@ -30,10 +30,11 @@ public class StarFlash : MonoBehaviour
 		this.myStar.localScale = new Vector3(this.size, this.size, this.size);
 		// PingPong makes size rise with elapsed time up to time and then fall back. With time 0.7
 		// it peaks at 0.7 s and drops under 0.01 after about 1.39 s, and the check below then
-		// removes the star. The scale shown always lags this value by one frame.
+		// removes the star, at the latest once 2 * time has passed (a long frame can step over the
+		// low point). The scale shown always lags this value by one frame.
 		this.size = Mathf.PingPong(this.elapsedTime, this.time);
 		this.elapsedTime = this.elapsedTime + Time.deltaTime;
-		if (this.elapsedTime > 0.3f && this.size < 0.01f)
+		if (this.elapsedTime > 0.3f && (this.size < 0.01f || this.elapsedTime > 2f * this.time))
 		{
 			UnityEngine.Object.Destroy(this.gameObject);
 		}

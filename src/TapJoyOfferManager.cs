@@ -22,6 +22,12 @@ public class TapJoyOfferManager : MonoBehaviour
 		TapjoyAndroid.getTapPoints();
 	}
 
+	public void OnDestroy()
+	{
+		TapjoyAndroidManager.getUpdatePointsEvent -= new Action<int>(TapPointsReceived);
+		TapjoyAndroidManager.earnedTapPointsEvent -= new Action<string>(TappointsEarnedEvent);
+	}
+
 	public void OnEnable()
 	{
 		Debug.Log("########### OnEnable");

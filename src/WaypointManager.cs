@@ -70,7 +70,7 @@ public class WaypointManager : MonoBehaviour
 				}
 			}
 			
-		Debug.Log ("GetWaypointBeforeWaypoint: found go: " + directWaypoint.name);
+		Debug.Log ("GetWaypointBeforeWaypoint: found go: " + (directWaypoint ? directWaypoint.name : "none"));
 		
 		return directWaypoint;
 	}

@@ -32,23 +32,26 @@ public class WorldBoundsBounceBack : MonoBehaviour
 		SoundManager.GetInstance().Play3DSound(0, t);
 		position = t.position;
 		var collliders = Physics.OverlapSphere(position, maxExplosionRadius);
+		// each object (its root) is hit once, however many colliders it has
+		var hitRoots = new System.Collections.Generic.List<Transform>();
 		for (int index = 0; index < collliders.Length; index++)
 		{
 			Collider collider;
-			if (!(collider = collliders[index]))
+			if (!(collider = collliders[index]) || hitRoots.Contains(collider.transform.root))
 			{
 				continue;
 			}
+			hitRoots.Add(collider.transform.root);
 			Rigidbody rigidbody;
 			if ((bool)(rigidbody = collider.transform.root.GetComponent<Rigidbody>()))
 			{
 				collider.transform.root.GetComponent<Rigidbody>().AddExplosionForce(Power, position, maxExplosionRadius, 13f);
-				// The smoke distance is taken from this object's own position; within 4 units,
-				// DoSmoke gets 3 minus that distance.
+				// The smoke distance is taken from the blast point; within 4 units, DoSmoke gets 3
+				// minus that distance.
 				if ((bool)(rigidbody = collider.transform.root.GetComponent<Rigidbody>()) && ((Component)rigidbody).gameObject.layer == 8)
 				{
 					float distance;
-					distance = Vector3.Distance(collider.transform.position, ((Component)this).transform.position);
+					distance = Vector3.Distance(collider.transform.position, position);
 					if (!(distance >= 4))
 					{
 						Car playerScript;

@@ -17,6 +17,7 @@ public class ProgressTests
 		p = new Play(p.PrefsFile).ToMainMenu();
 		Assert.Contains("slider Music Volume = 0.75", p.Run("tap Options", "tap Audio", "screen", "tap Back"));
 		Assert.Contains("button Off [Pole Collisions]", p.Run("tap Game", "screen"));
+		Assert.Contains("FreedriveUnlocked:True", File.ReadAllText(p.PrefsFile));
 	}
 
 	[Fact]

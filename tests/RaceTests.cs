@@ -116,6 +116,31 @@ public class RaceTests
 		Assert.Contains("text Best Lap: " + Common.GetTimeStringFormatted(lap), shown);
 	}
 
+	// Winning the last unwon track of a cup moves the menu on to the next cup, or (the last cup)
+	// to the next difficulty; the race record still goes to the track and difficulty driven. Three
+	// cars, so every finish wins.
+	[Fact]
+	public void WinningACupKeepsTheRecordOnTheTrackDriven()
+	{
+		Play p = new Play().ToMainMenu();
+		StoreManager.GetInstance().coins = 100;
+		p.Run("tap Options", "tap Game", "tap Less Cars", "tap Less Cars", "tap Back", "tap Back", "tap Store", "tap Buy (Sprint Gold Tracks)", "wait 1.5", "tap Back");
+		TrackDatabase db = TrackManager.GetInstance().GetTrackDatabase();
+		for (int t = 1; t < 4; t++)
+			db.cupRaces[0].cupTracks[t].won[0] = db.sprintTracks[3].cupTracks[t].won[0] = true;
+		db.sprintTracks[3].cupTracks[0].unlocked[0] = true;
+
+		p.Run("tap Single Player", "tap Circuit", "tap Race (Track 1)", "wait 1.5", "tap Select", "wait 1");
+		Assert.Contains("text You have beaten this track!", p.DriveToResult(120));
+		Assert.Equal(Play.Player().GetRaceTime(), db.cupRaces[0].cupTracks[0].bestRaceTime[0], 2);
+		Assert.Equal(0, db.cupRaces[1].cupTracks[0].bestRaceTime[0]);
+
+		p.Run("tap Menu", "wait 2", "tap Back", "tap Sprint", "tap Next Cup", "tap Next Cup", "tap Next Cup", "tap Race (Track 1)", "wait 1.5", "tap Select", "wait 1");
+		Assert.Contains("Now try in", p.DriveToResult(90));
+		Assert.Equal(Play.Player().GetRaceTime(), db.sprintTracks[3].cupTracks[0].bestRaceTime[0], 2);
+		Assert.Equal(0, db.sprintTracks[3].cupTracks[0].bestRaceTime[1]);
+	}
+
 	// Job 8: the menu button during a race brings in the Game Pause panel and stops the time; Help
 	// and back, Resume, Restart (a new countdown) and Abort (back to the circuit menu).
 	[Fact]

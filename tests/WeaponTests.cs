@@ -67,7 +67,8 @@ public class WeaponTests
 	}
 
 	// The missile flies at the car just ahead in the ranking, not the nearer leader, hits it and pays
-	// explosion cash; a missile turning toward the player's car warns of the lock-on.
+	// explosion cash, 120 / distance, once for that car however many colliders it has; a missile
+	// turning toward the player's car warns of the lock-on.
 	[Fact]
 	public void MissileFliesAtTheCarAheadInTheRankingAndPaysExplosionCash()
 	{
@@ -77,14 +78,17 @@ public class WeaponTests
 		cars[0].ranking = 3;
 		cars[1].ranking = 2;
 		cars[2].ranking = 1;
+		SecondCollider(cars[1]);
 		cars[0].PickupMissiles(1);
 		cars[0].FireMissile();
 		Missile missile = UnityEngine.Object.FindObjectOfType<Missile>();
 		Assert.Equal(cars[1].gameObject, missile.Target);
-		p.Run("wait 3");
+		for (int f = 0; f < 150 && missile != null; f++)
+			UnityHost.Engine.Frame();
 		Assert.True(missile == null);
 		Assert.Equal(0, cars[0].missilesLoaded);
-		Assert.True(cars[0].GetExplosionCash() >= 17, "explosion cash " + cars[0].GetExplosionCash());
+		int cash = (int)(120 / Vector3.Distance(cars[1].transform.position, UnityEngine.Object.FindObjectOfType<SoundOneShot>().transform.position));
+		Assert.InRange(cars[0].GetExplosionCash(), cash - 1, cash + 1);
 		Assert.Contains("Explosion Cash", GameScene.Current.hudManager.messageExplosionCash.spriteText.Text);
 
 		// a missile turning toward the player's car warns of the lock-on
@@ -94,8 +98,8 @@ public class WeaponTests
 	}
 
 	// A mine laid 1 m beside a car goes off: every car within 7 m is lifted (the player's own only
-	// with the option on) and scores 80 / distance; cash counts the other cars only; the car beside
-	// it smokes.
+	// with the option on) and scores 80 / distance, once however many colliders it has; cash counts
+	// the other cars only; the car beside it smokes.
 	[Fact]
 	public void MineBlastPushesCarsAndPaysByDistance()
 	{
@@ -103,6 +107,7 @@ public class WeaponTests
 		PersistenceManager.GetInstance().explosionsHitOwnCar = false;
 		Car[] cars = CarsAt(new Vector3(0, 0, -4), new Vector3(1, 0, 0), new Vector3(-4, 0, 0), new Vector3(0, 0, 14));
 		Car owner = cars[0];
+		SecondCollider(cars[1]);
 		Vector3 at = new Vector3(120, 0, 120);
 		float[] damage = new float[3];
 		for (int i = 0; i < 3; i++)
@@ -124,6 +129,41 @@ public class WeaponTests
 		PersistenceManager.GetInstance().explosionsHitOwnCar = true;
 		push = Blast(mine, cars);
 		Assert.True(push[0].y > 0.2f, "owner lifted by " + push[0]);
+	}
+
+	// Two cars come near a mine at once: it goes off once.
+	[Fact]
+	public void MineGoesOffOnceForTwoCarsNearIt()
+	{
+		Play p = new Play().ToMainMenu();
+		Car[] cars = CarsAt(new Vector3(0, 0, -10), new Vector3(1, 0, 0), new Vector3(-1, 0, 0), new Vector3(0, 0, 20));
+		Vector3 at = new Vector3(120, 0, 120);
+		float damage = 80 / Vector3.Distance(cars[1].transform.position, at) + 80 / Vector3.Distance(cars[2].transform.position, at);
+		Blast(Lay(cars[0], at), cars);
+		Assert.InRange(cars[0].GetExplosionCash(), (int)damage - 1, (int)damage + 1);
+	}
+
+	// A blast of the world bounds pushes a car of two colliders as much as a car of one.
+	[Fact]
+	public void WorldBoundsBlastPushesEachCarOnce()
+	{
+		Play p = new Play().ToMainMenu();
+		Car[] cars = CarsAt(new Vector3(3, 0, 0), new Vector3(-3, 0, 0));
+		SecondCollider(cars[0]);
+		GameObject at = new GameObject("Blast");
+		at.transform.position = new Vector3(120, 0, 120);
+		Vector3[] before = Array.ConvertAll(cars, c => c.rigidbody.velocity);
+		WorldBoundsBounceBack.GetInstance().SpawnExplosion(at.transform);
+		UnityHost.Engine.Frame();
+		float lift = cars[1].rigidbody.velocity.y - before[1].y;
+		Assert.True(lift > 0.05f, "lifted by " + lift);
+		Assert.Equal(lift, cars[0].rigidbody.velocity.y - before[0].y, 2);
+	}
+
+	// A car body made of two colliders, as real car bodies are.
+	static void SecondCollider(Car car)
+	{
+		car.transform.Find("Colliders/Body").gameObject.AddComponent(typeof(BoxCollider));
 	}
 
 	// Runs frames until the mine went off and one more for its push; returns each car's change of
