@@ -130,7 +130,7 @@ public class RaceTests
 			db.cupRaces[0].cupTracks[t].won[0] = db.sprintTracks[3].cupTracks[t].won[0] = true;
 		db.sprintTracks[3].cupTracks[0].unlocked[0] = true;
 
-		p.Run("tap Single Player", "tap Circuit", "tap Race (Track 1)", "wait 1.5", "tap Select", "wait 1");
+		p.ToRace("Circuit");
 		Assert.Contains("text You have beaten this track!", p.DriveToResult(120));
 		Assert.Equal(Play.Player().GetRaceTime(), db.cupRaces[0].cupTracks[0].bestRaceTime[0], 2);
 		Assert.Equal(0, db.cupRaces[1].cupTracks[0].bestRaceTime[0]);

@@ -147,7 +147,7 @@ public class WeaponTests
 	[Fact]
 	public void WorldBoundsBlastPushesEachCarOnce()
 	{
-		Play p = new Play().ToMainMenu();
+		new Play().ToMainMenu();
 		Car[] cars = CarsAt(new Vector3(3, 0, 0), new Vector3(-3, 0, 0));
 		SecondCollider(cars[0]);
 		GameObject at = new GameObject("Blast");
