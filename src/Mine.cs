@@ -61,14 +61,14 @@ public class Mine : MonoBehaviour
 		GameObject[] cars = GameObject.FindGameObjectsWithTag("Car");
 		for (int index = 0; index < cars.Length; index++)
 		{
-			GameObject gameObject;
-			gameObject = cars[index];
+			GameObject car;
+			car = cars[index];
 			// Inactive cars are left out of the cache.
-			if (gameObject.active)
+			if (car.active)
 			{
-				Transform component;
-				component = (Transform)gameObject.GetComponent(typeof(Transform));
-				carCacheList[carCount] = component;
+				Transform carTransform;
+				carTransform = (Transform)car.GetComponent(typeof(Transform));
+				carCacheList[carCount] = carTransform;
 				carCount++;
 			}
 		}
@@ -96,16 +96,16 @@ public class Mine : MonoBehaviour
 			{
 				for (int index = 0; index < carCacheList.Length; index++)
 				{
-					Transform transform;
+					Transform carTransform;
 					// The assignment inside the condition uses Unity's object truth test, so null
 					// slots and destroyed cars are skipped.
-					if (transform = carCacheList[index])
+					if (carTransform = carCacheList[index])
 					{
 						float distance;
-						distance = Vector3.Distance(transform.position, myTransform.position);
+						distance = Vector3.Distance(carTransform.position, myTransform.position);
 						// Triggers strictly under 1.3 units, and never for the car that laid the
 						// mine.
-						if (!(distance >= 1.3f) && ((Component)transform).gameObject != ownerGO)
+						if (!(distance >= 1.3f) && carTransform.gameObject != ownerGO)
 						{
 							Explode();
 							return;
@@ -125,7 +125,7 @@ public class Mine : MonoBehaviour
 		// later.
 		explosionObject.transform.parent = null;
 		SpawnExplosion();
-		UnityEngine.Object.Destroy(((Component)this).gameObject);
+		UnityEngine.Object.Destroy(gameObject);
 	}
 
 	/// <summary>
@@ -142,49 +142,49 @@ public class Mine : MonoBehaviour
 
 	public virtual void SpawnExplosion()
 	{
-		GameObject randomMineExplosion = ExplosionManager.GetInstance().GetRandomMineExplosion(((Component)this).transform);
+		GameObject randomMineExplosion = ExplosionManager.GetInstance().GetRandomMineExplosion(transform);
 		float radius;
 		float damage;
 		Vector3 position;
 		radius = 7f;
 		damage = 400f;
-		position = ((Component)this).transform.position;
-		float lastDamage;
-		lastDamage = 0;
-		var collliders = Physics.OverlapSphere(position, radius);
+		position = transform.position;
+		float totalDamage;
+		totalDamage = 0;
+		var colliders = Physics.OverlapSphere(position, radius);
 		// each object (its root) is hit once, however many colliders it has
 		var hitRoots = new System.Collections.Generic.List<Transform>();
-		for (int index = 0; index < collliders.Length; index++)
+		for (int index = 0; index < colliders.Length; index++)
 		{
 			Collider collider;
-			if (!(collider = collliders[index]) || hitRoots.Contains(collider.transform.root))
+			if (!(collider = colliders[index]) || hitRoots.Contains(collider.transform.root))
 			{
 				continue;
 			}
 			hitRoots.Add(collider.transform.root);
 			Rigidbody rigidbody;
-			if ((bool)(rigidbody = ((Component)collider.transform.root).GetComponent<Rigidbody>()))
+			if (rigidbody = collider.transform.root.GetComponent<Rigidbody>())
 			{
 				// The owner's own car is pushed only when the persistence setting
 				// explosionsHitOwnCar is on.
-				if (((Component)collider.transform.root).gameObject != ownerGO)
+				if (collider.transform.root.gameObject != ownerGO)
 				{
-					((Component)collider.transform.root).GetComponent<Rigidbody>().AddExplosionForce(damage, position, radius, 13f);
+					collider.transform.root.GetComponent<Rigidbody>().AddExplosionForce(damage, position, radius, 13f);
 				}
-				else if (persistenceManager.explosionsHitOwnCar) ((Component)collider.transform.root).GetComponent<Rigidbody>().AddExplosionForce(damage, position, radius, 13f);
-				if ((bool)(rigidbody = ((Component)collider.transform.root).GetComponent<Rigidbody>()))
+				else if (persistenceManager.explosionsHitOwnCar) collider.transform.root.GetComponent<Rigidbody>().AddExplosionForce(damage, position, radius, 13f);
+				if (rigidbody = collider.transform.root.GetComponent<Rigidbody>())
 				{
 					// Objects on layer 19 are treated as mines. With 400 damage, a mine 5 units
 					// away receives 16, which is above its threshold of 7, so it detonates.
-					if (((Component)rigidbody).gameObject.layer == 19)
+					if (rigidbody.gameObject.layer == 19)
 					{
 						Mine mine;
-						float playerDamage;
+						float mineDamage;
 						mine = (Mine)collider.transform.root.GetComponent(typeof(Mine));
-						playerDamage = damage * 0.2f * (1 / Vector3.Distance(collider.transform.root.position, position));
-						mine.ReceiveDamage(playerDamage);
+						mineDamage = damage * 0.2f * (1 / Vector3.Distance(collider.transform.root.position, position));
+						mine.ReceiveDamage(mineDamage);
 					}
-					if (((Component)rigidbody).gameObject.layer == 8)
+					if (rigidbody.gameObject.layer == 8)
 					{
 						Car playerScript;
 						playerScript = (Car)collider.transform.root.GetComponent(typeof(Car));
@@ -204,11 +204,11 @@ public class Mine : MonoBehaviour
 							// is human-controlled.
 							if (playerScript != ownerScript && ownerScript.manualInput)
 							{
-								lastDamage = lastDamage + playerDamage;
+								totalDamage = totalDamage + playerDamage;
 							}
 						}
 						float distance;
-						distance = Vector3.Distance(collider.transform.position, ((Component)this).transform.position);
+						distance = Vector3.Distance(collider.transform.position, transform.position);
 						// Within 4 units, DoSmoke gets damageSmokeTimeMax minus the distance, for
 						// example 3 - 1 = 2 at one unit.
 						if (!(distance >= 4))
@@ -220,9 +220,9 @@ public class Mine : MonoBehaviour
 			}
 		}
 		// The summed damage is paid out once per explosion as whole-number HUD cash.
-		if (!(lastDamage <= 0) && ownerScript.manualInput)
+		if (!(totalDamage <= 0) && ownerScript.manualInput)
 		{
-			HUDManager.GetInstance().AddExplosionCash((int)lastDamage);
+			HUDManager.GetInstance().AddExplosionCash((int)totalDamage);
 		}
 		CameraShake.GetInstance().ExplosionShake(myTransform.position, radius);
 	}

@@ -102,7 +102,7 @@ public class Missile : MonoBehaviour
 		}
 		if (isFlying)
 		{
-			if ((bool)Target && isHeadingTarget)
+			if (Target && isHeadingTarget)
 			{
 				Vector3 position;
 				position = Target.transform.position;
@@ -163,9 +163,9 @@ public class Missile : MonoBehaviour
 		// on, so the missile cannot strike its launcher.
 		for (collidersNr = 0; collidersNr < ownerScript.carColliders.Length; collidersNr++)
 		{
-			if ((bool)ownerScript)
+			if (ownerScript)
 			{
-				Physics.IgnoreCollision(((Component)this).collider, ownerScript.carColliders[collidersNr]);
+				Physics.IgnoreCollision(collider, ownerScript.carColliders[collidersNr]);
 			}
 		}
 		GetComponent<Rigidbody>().detectCollisions = true;
@@ -174,7 +174,7 @@ public class Missile : MonoBehaviour
 	public virtual void EnableTargetHeading()
 	{
 		isHeadingTarget = true;
-		if ((bool)Target)
+		if (Target)
 		{
 			Vector3 relativeForce = ((ConstantForce)GetComponent(typeof(ConstantForce))).relativeForce;
 			// Homing raises thrust from 38 to 60.
@@ -182,7 +182,7 @@ public class Missile : MonoBehaviour
 			((ConstantForce)GetComponent(typeof(ConstantForce))).relativeForce = relativeForce;
 			enemyCarScript = (Car)Target.GetComponent(typeof(Car));
 			// Only human-controlled target cars get the lock-on notice, keyed by myId.
-			if ((bool)enemyCarScript && enemyCarScript.manualInput)
+			if (enemyCarScript && enemyCarScript.manualInput)
 			{
 				enemyCarScript.MissileLockedOn(myId, true);
 			}
@@ -212,57 +212,57 @@ public class Missile : MonoBehaviour
 		((MissileExhaust)ExhaustContainer.GetComponent(typeof(MissileExhaust))).AutoDestroy();
 		ExhaustContainer.transform.parent = null;
 		// Withdraws the lock-on notice sent in EnableTargetHeading.
-		if ((bool)Target && (bool)enemyCarScript && enemyCarScript.manualInput)
+		if (Target && enemyCarScript && enemyCarScript.manualInput)
 		{
 			enemyCarScript.MissileLockedOn(myId, false);
 		}
-		UnityEngine.Object.Destroy(((Component)this).gameObject);
+		UnityEngine.Object.Destroy(gameObject);
 	}
 
 	public virtual void SpawnExplosion()
 	{
-		GameObject randomMissileExplosion = ExplosionManager.GetInstance().GetRandomMissileExplosion(((Component)this).transform);
+		GameObject randomMissileExplosion = ExplosionManager.GetInstance().GetRandomMissileExplosion(transform);
 		float maxExplosionRadius;
 		float Power;
 		Vector3 position;
-		float lastDamage;
+		float totalDamage;
 		maxExplosionRadius = 7f;
 		// Damage is 600 * 0.2 / distance, for example 40 at 3 units. A mine 7 units away still
 		// gets about 17, which is above its threshold of 7.
 		Power = 600f;
-		position = ((Component)this).transform.position;
-		var collliders = Physics.OverlapSphere(position, maxExplosionRadius);
+		position = transform.position;
+		var colliders = Physics.OverlapSphere(position, maxExplosionRadius);
 		// each object (its root) is hit once, however many colliders it has
 		var hitRoots = new System.Collections.Generic.List<Transform>();
-		lastDamage = 0;
-		for (int index = 0; index < collliders.Length; index++)
+		totalDamage = 0;
+		for (int index = 0; index < colliders.Length; index++)
 		{
 			Collider collider;
-			if (!(collider = collliders[index]) || hitRoots.Contains(collider.transform.root))
+			if (!(collider = colliders[index]) || hitRoots.Contains(collider.transform.root))
 			{
 				continue;
 			}
 			hitRoots.Add(collider.transform.root);
 			Rigidbody rigidbody;
-			if ((bool)(rigidbody = ((Component)collider.transform.root).GetComponent<Rigidbody>()))
+			if (rigidbody = collider.transform.root.GetComponent<Rigidbody>())
 			{
 				// The owner's car is pushed only when explosionsHitOwnCar is set.
-				if (((Component)collider.transform.root).gameObject != owner)
+				if (collider.transform.root.gameObject != owner)
 				{
-					((Component)collider.transform.root).GetComponent<Rigidbody>().AddExplosionForce(Power, position, maxExplosionRadius, 13f);
+					collider.transform.root.GetComponent<Rigidbody>().AddExplosionForce(Power, position, maxExplosionRadius, 13f);
 				}
-				else if (persistenceManager.explosionsHitOwnCar) ((Component)collider.transform.root).GetComponent<Rigidbody>().AddExplosionForce(Power, position, maxExplosionRadius, 13f);
-				if ((bool)(rigidbody = ((Component)collider.transform.root).GetComponent<Rigidbody>()))
+				else if (persistenceManager.explosionsHitOwnCar) collider.transform.root.GetComponent<Rigidbody>().AddExplosionForce(Power, position, maxExplosionRadius, 13f);
+				if (rigidbody = collider.transform.root.GetComponent<Rigidbody>())
 				{
-					if (((Component)rigidbody).gameObject.layer == 19)
+					if (rigidbody.gameObject.layer == 19)
 					{
 						Mine mine;
-						float playerDamage;
+						float mineDamage;
 						mine = (Mine)collider.transform.root.GetComponent(typeof(Mine));
-						playerDamage = Power * 0.2f * (1 / Vector3.Distance(collider.transform.root.position, position));
-						mine.ReceiveDamage(playerDamage);
+						mineDamage = Power * 0.2f * (1 / Vector3.Distance(collider.transform.root.position, position));
+						mine.ReceiveDamage(mineDamage);
 					}
-					if (((Component)rigidbody).gameObject.layer == 8)
+					if (rigidbody.gameObject.layer == 8)
 					{
 						Car playerScript;
 						playerScript = (Car)collider.transform.root.GetComponent(typeof(Car));
@@ -277,11 +277,11 @@ public class Missile : MonoBehaviour
 							// human-controlled.
 							if (playerScript != ownerScript && ownerScript.manualInput)
 							{
-								lastDamage = lastDamage + playerDamage;
+								totalDamage = totalDamage + playerDamage;
 							}
 						}
 						float distance;
-						distance = Vector3.Distance(collider.transform.position, ((Component)this).transform.position);
+						distance = Vector3.Distance(collider.transform.position, transform.position);
 						// Within 4 units, DoSmoke gets 3 minus the distance.
 						if (!(distance >= 4))
 						{
@@ -291,12 +291,12 @@ public class Missile : MonoBehaviour
 				}
 			}
 		}
-		if (!(lastDamage <= 0) && ownerScript.manualInput)
+		if (!(totalDamage <= 0) && ownerScript.manualInput)
 		{
-			HUDManager.GetInstance().AddExplosionCash((int)lastDamage);
+			HUDManager.GetInstance().AddExplosionCash((int)totalDamage);
 		}
 		// The camera shake is skipped when Start found no CameraShake instance.
-		if ((bool)cameraShake)
+		if (cameraShake)
 		{
 			cameraShake.ExplosionShake(myTransform.position, maxExplosionRadius);
 		}

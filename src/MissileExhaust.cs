@@ -13,6 +13,6 @@ public class MissileExhaust : MonoBehaviour
 	public virtual void AutoDestroy()
 	{
 		subObject.GetComponent<AudioSource>().Stop();
-		UnityEngine.Object.Destroy(((Component)this).gameObject, 4f);
+		UnityEngine.Object.Destroy(gameObject, 4f);
 	}
 }

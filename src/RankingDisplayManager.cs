@@ -8,81 +8,80 @@ public class RankingDisplayManager : UnityEngine.MonoBehaviour
 
 	public virtual void  SetRanking( int value  )
 	{
-		int lhs_1 = value;
 		
-		if ( ( 0 == lhs_1 ) )
+		if ( ( 0 == value ) )
 		{
 			this.rankingDigit.Text = "0??";
 		}
 		else
 		{
-			if ( ( 1 == lhs_1 ) )
+			if ( ( 1 == value ) )
 			{
 				this.rankingDigit.Text = "1st";
 			}
 			else
 			{
-				if ( ( 2 == lhs_1 ) )
+				if ( ( 2 == value ) )
 				{
 					this.rankingDigit.Text = "2nd";
 				}
 				else
 				{
-					if ( ( 3 == lhs_1 ) )
+					if ( ( 3 == value ) )
 					{
 						this.rankingDigit.Text = "3rd";
 					}
 					else
 					{
-						if ( ( 4 == lhs_1 ) )
+						if ( ( 4 == value ) )
 						{
 							this.rankingDigit.Text = "4th";
 						}
 						else
 						{
-							if ( ( 5 == lhs_1 ) )
+							if ( ( 5 == value ) )
 							{
 								this.rankingDigit.Text = "5th";
 							}
 							else
 							{
-								if ( ( 6 == lhs_1 ) )
+								if ( ( 6 == value ) )
 								{
 									this.rankingDigit.Text = "6th";
 								}
 								else
 								{
-									if ( ( 7 == lhs_1 ) )
+									if ( ( 7 == value ) )
 									{
 										this.rankingDigit.Text = "7th";
 									}
 									else
 									{
-										if ( ( 8 == lhs_1 ) )
+										if ( ( 8 == value ) )
 										{
 											this.rankingDigit.Text = "8th";
 										}
 										else
 										{
-											if ( ( 9 == lhs_1 ) )
+											if ( ( 9 == value ) )
 											{
 												this.rankingDigit.Text = "9th";
 											}
 											else
 											{
-												if ( ( 10 == lhs_1 ) )
+												if ( ( 10 == value ) )
 												{
 													this.rankingDigit.Text = "10th";
 												}
 												else
 												{
-													if ( ( 11 == lhs_1 ) )
+													if ( ( 11 == value ) )
 													{
 														this.rankingDigit.Text = "11th";
 													}
 													else
 													{
-														if ( ( 12 == lhs_1 ) )
+														if ( ( 12 == value ) )
 														{
 															this.rankingDigit.Text = "12th";
 														}

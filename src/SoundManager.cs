@@ -12,7 +12,7 @@ public class SoundManager : UnityEngine.MonoBehaviour
 	
 	public virtual void  Awake()
 	{
-		this.sounds = ( ( UnityEngine.AudioSource[] )( new UnityScript.Lang.Array( ((System.Collections.IEnumerable)(((UnityEngine.Component)(this)).GetComponents(typeof(UnityEngine.AudioSource))))  ).ToBuiltin( typeof(UnityEngine.AudioSource) ) ) );
+		this.sounds = ( ( UnityEngine.AudioSource[] )( new UnityScript.Lang.Array( ((System.Collections.IEnumerable)(this.GetComponents(typeof(UnityEngine.AudioSource))))  ).ToBuiltin( typeof(UnityEngine.AudioSource) ) ) );
 	}
 	
 	public virtual void  Start()
@@ -63,44 +63,44 @@ public class SoundManager : UnityEngine.MonoBehaviour
 	
 	public virtual void  Play3DSound( int index , UnityEngine.Transform t  )
 	{
-		UnityEngine.GameObject lol = ( ( UnityEngine.GameObject )( UnityEngine.Object.Instantiate( this.soundPrefabs[index], t.position, UnityEngine.Quaternion.identity ) ) );
+		UnityEngine.Object.Instantiate( this.soundPrefabs[index], t.position, UnityEngine.Quaternion.identity );
 	}
 	
 	
 	public virtual void  SetSpeakerMode()
 	{
-		UnityEngine.AudioSpeakerMode lhs_0 = UnityEngine.AudioSettings.speakerMode;
-		if( (UnityEngine.AudioSpeakerMode.Stereo == lhs_0 ) )
+		UnityEngine.AudioSpeakerMode currentMode = UnityEngine.AudioSettings.speakerMode;
+		if( (UnityEngine.AudioSpeakerMode.Stereo == currentMode ) )
 		{
 			UnityEngine.AudioSettings.speakerMode = UnityEngine.AudioSpeakerMode.Quad;
 		}
 		else
 		{
-			if( (UnityEngine.AudioSpeakerMode.Quad == lhs_0 ) )
+			if( (UnityEngine.AudioSpeakerMode.Quad == currentMode ) )
 			{
 				UnityEngine.AudioSettings.speakerMode = UnityEngine.AudioSpeakerMode.Surround;
 			}
 			else
 			{
-				if( (UnityEngine.AudioSpeakerMode.Surround == lhs_0 ) )
+				if( (UnityEngine.AudioSpeakerMode.Surround == currentMode ) )
 				{
 					UnityEngine.AudioSettings.speakerMode = UnityEngine.AudioSpeakerMode.Mode5point1;
 				}
 				else
 				{
-					if( (UnityEngine.AudioSpeakerMode.Mode5point1 == lhs_0 ) )
+					if( (UnityEngine.AudioSpeakerMode.Mode5point1 == currentMode ) )
 					{
 						UnityEngine.AudioSettings.speakerMode = UnityEngine.AudioSpeakerMode.Mode7point1;
 					}
 					else
 					{
-						if( (UnityEngine.AudioSpeakerMode.Mode7point1 == lhs_0 ) )
+						if( (UnityEngine.AudioSpeakerMode.Mode7point1 == currentMode ) )
 						{
 							UnityEngine.AudioSettings.speakerMode = UnityEngine.AudioSpeakerMode.Prologic;
 						}
 						else
 						{
-							if( (UnityEngine.AudioSpeakerMode.Prologic == lhs_0 ) )
+							if( (UnityEngine.AudioSpeakerMode.Prologic == currentMode ) )
 							{
 								UnityEngine.AudioSettings.speakerMode = UnityEngine.AudioSpeakerMode.Stereo;
 							}
@@ -109,7 +109,7 @@ public class SoundManager : UnityEngine.MonoBehaviour
 				}
 			}
 		}
-		UnityEngine.Debug.Log( Boo.Lang.Runtime.RuntimeServices.op_Addition( "AudioSettings.speakerMode: ", (object)UnityEngine.AudioSettings.speakerMode ) );
+		UnityEngine.Debug.Log( Boo.Lang.Runtime.RuntimeServices.op_Addition( "AudioSettings.speakerMode: ", UnityEngine.AudioSettings.speakerMode ) );
 		Common.SetButtonText( OptionsAudio.GetInstance().speakerButton, ( UnityEngine.AudioSettings.speakerMode.ToString() ) );
 		
 		this.persistenceManager.audioSpeakerSetting = UnityEngine.AudioSettings.speakerMode.ToString();
@@ -120,38 +120,37 @@ public class SoundManager : UnityEngine.MonoBehaviour
 	{
 		UnityEngine.AudioSpeakerMode ret = default(UnityEngine.AudioSpeakerMode);
 		
-		System.String lhs_0 = mode;
-		if( (string.Equals(System.Convert.ToString("Stereo"), System.Convert.ToString(lhs_0)) ) )
+		if( (string.Equals("Stereo", mode) ) )
 		{
 			ret = UnityEngine.AudioSpeakerMode.Stereo;
 		}
 		else
 		{
-			if( (string.Equals(System.Convert.ToString("Quad"), System.Convert.ToString(lhs_0)) ) )
+			if( (string.Equals("Quad", mode) ) )
 			{
 				ret = UnityEngine.AudioSpeakerMode.Quad;
 			}
 			else
 			{
-				if( (string.Equals(System.Convert.ToString("Surround"), System.Convert.ToString(lhs_0)) ) )
+				if( (string.Equals("Surround", mode) ) )
 				{
 					ret = UnityEngine.AudioSpeakerMode.Surround;
 				}
 				else
 				{
-					if( (string.Equals(System.Convert.ToString("Mode5point1"), System.Convert.ToString(lhs_0)) ) )
+					if( (string.Equals("Mode5point1", mode) ) )
 					{
 						ret = UnityEngine.AudioSpeakerMode.Mode5point1;
 					}
 					else
 					{
-						if( (string.Equals(System.Convert.ToString("Mode7point1"), System.Convert.ToString(lhs_0)) ) )
+						if( (string.Equals("Mode7point1", mode) ) )
 						{
 							ret = UnityEngine.AudioSpeakerMode.Mode7point1;
 						}
 						else
 						{
-							if( (string.Equals(System.Convert.ToString("Prologic"), System.Convert.ToString(lhs_0)) ) )
+							if( (string.Equals("Prologic", mode) ) )
 							{
 								ret = UnityEngine.AudioSpeakerMode.Prologic;
 							}

@@ -41,9 +41,8 @@ public class SpeedoMeter : UnityEngine.MonoBehaviour {
 		UnityEngine.Color temp2 = needleMaterial.color ;
 		temp2.a = fadeOutAlpha;
 		needleMaterial.color = temp2;
-		float fadeOutAlpha2 = fadeOutAlpha ;
 		UnityEngine.Color temp3 = speedometerMaterial.color ;
-		temp3.a = fadeOutAlpha2;
+		temp3.a = fadeOutAlpha;
 		speedometerMaterial.color = temp3;
 	}
 	
@@ -87,13 +86,11 @@ public class SpeedoMeter : UnityEngine.MonoBehaviour {
 			// Fading in takes about 1.4 s at 0.7 per second; the fade out below runs at 1.5 per
 			// second, about 0.7 s.
 			alpha += UnityEngine.Time.deltaTime * 0.7f;
-			float temp = alpha;
 			UnityEngine.Color temp2 = needleMaterial.color ;
-			temp2.a = temp;
+			temp2.a = alpha;
 			needleMaterial.color = temp2;
-			float temp3 = temp;
 			UnityEngine.Color temp4 = speedometerMaterial.color ;
-			temp4.a = temp3;
+			temp4.a = alpha;
 			speedometerMaterial.color = temp4;
 			if ((alpha) >= 1f)
 			{
@@ -106,13 +103,11 @@ public class SpeedoMeter : UnityEngine.MonoBehaviour {
 			if ( fader == AlphaFader.FADE_OUT )
 			{
 				alpha -= UnityEngine.Time.deltaTime * 1.5f;
-				float temp5 = alpha;
 				UnityEngine.Color temp6 = needleMaterial.color ;
-				temp6.a = temp5;
+				temp6.a = alpha;
 				needleMaterial.color = temp6;
-				float temp7 = temp5;
 				UnityEngine.Color temp8 = speedometerMaterial.color ;
-				temp8.a = temp7;
+				temp8.a = alpha;
 				speedometerMaterial.color = temp8;
 				if ((alpha) <= 0)
 				{

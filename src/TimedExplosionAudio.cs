@@ -9,7 +9,7 @@ public class TimedExplosionAudio : MonoBehaviour
 {
 	public virtual void StartExplosion()
 	{
-		((Component)this).GetComponent<AudioSource>().Play();
-		UnityEngine.Object.Destroy(((Component)this).gameObject, ((Component)this).GetComponent<AudioSource>().clip.length + 0.2f);
+		GetComponent<AudioSource>().Play();
+		UnityEngine.Object.Destroy(gameObject, GetComponent<AudioSource>().clip.length + 0.2f);
 	}
 }

@@ -90,7 +90,7 @@ public class Turbo : MonoBehaviour
 		if (this.diffTime > 0)
 		{
 			// With 2.34 s left this shows "Turbo 2.3s".
-			this.spriteText.Text = (string)Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("Turbo ", this.diffTime.ToString("0.0")), "s");
+			this.spriteText.Text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("Turbo ", this.diffTime.ToString("0.0")), "s");
 		}
 		else
 		{

@@ -34,7 +34,7 @@ public class WeaponPickupSerialization : MonoBehaviour
 		if (stream.isWriting)
 		{
 			isPickable = weaponPickup.isPickable;
-			rendererEnabled = ((Renderer)((Component)this).GetComponent<Renderer>()).enabled;
+			rendererEnabled = GetComponent<Renderer>().enabled;
 			currentWeapon = (int)weaponPickup.myWeapon;
 			stream.Serialize(ref isPickable);
 			stream.Serialize(ref rendererEnabled);
@@ -50,7 +50,7 @@ public class WeaponPickupSerialization : MonoBehaviour
 			stream.Serialize(ref this.subobjectsActive[0]);
 			stream.Serialize(ref this.subobjectsActive[1]);
 			weaponPickup.isPickable = isPickable;
-			((Renderer)((Component)this).GetComponent<Renderer>()).enabled = rendererEnabled;
+			GetComponent<Renderer>().enabled = rendererEnabled;
 			// The int is cast back to WeaponType, so both ends must share the enum's numbering.
 			weaponPickup.myWeapon = (WeaponType)currentWeapon;
 			weaponPickup.subObjects[0].active = this.subobjectsActive[0];

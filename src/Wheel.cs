@@ -209,7 +209,7 @@ public class Wheel : UnityEngine.MonoBehaviour {
 		graphic = transform.FindChild("Graphic");
 		// With the default radius this is about 1.571, so a speed of 10 spins the graphic about
 		// 2292 degrees per second.
-		wheelCircumference = wheelRadius * 3.1415927f * 2;
+		wheelCircumference = wheelRadius * Mathf.PI * 2;
 	}
 	
 }

@@ -29,26 +29,26 @@ public class WorldBoundsBounceBack : MonoBehaviour
 		maxExplosionRadius = 7f;
 		Power = 1800f;
 		// Plays sound index 0 at the colliding object.
-		SoundManager.GetInstance().Play3DSound(0, t);
+		SoundManager.GetInstance().Play3DSound((int)SoundPrefabs.World_Bounds_Explosion, t);
 		position = t.position;
-		var collliders = Physics.OverlapSphere(position, maxExplosionRadius);
+		var colliders = Physics.OverlapSphere(position, maxExplosionRadius);
 		// each object (its root) is hit once, however many colliders it has
 		var hitRoots = new System.Collections.Generic.List<Transform>();
-		for (int index = 0; index < collliders.Length; index++)
+		for (int index = 0; index < colliders.Length; index++)
 		{
 			Collider collider;
-			if (!(collider = collliders[index]) || hitRoots.Contains(collider.transform.root))
+			if (!(collider = colliders[index]) || hitRoots.Contains(collider.transform.root))
 			{
 				continue;
 			}
 			hitRoots.Add(collider.transform.root);
 			Rigidbody rigidbody;
-			if ((bool)(rigidbody = collider.transform.root.GetComponent<Rigidbody>()))
+			if (rigidbody = collider.transform.root.GetComponent<Rigidbody>())
 			{
 				collider.transform.root.GetComponent<Rigidbody>().AddExplosionForce(Power, position, maxExplosionRadius, 13f);
 				// The smoke distance is taken from the blast point; within 4 units, DoSmoke gets 3
 				// minus that distance.
-				if ((bool)(rigidbody = collider.transform.root.GetComponent<Rigidbody>()) && ((Component)rigidbody).gameObject.layer == 8)
+				if ((rigidbody = collider.transform.root.GetComponent<Rigidbody>()) && rigidbody.gameObject.layer == 8)
 				{
 					float distance;
 					distance = Vector3.Distance(collider.transform.position, position);
