@@ -48,7 +48,7 @@ public class CarPimpGui : MonoBehaviour
 	{
 		// OnGUI can run several times per frame, so the layout is rebuilt from zero on every pass.
 		yCounter = 0;
-		if (GUI.Button(new Rect((float)x, (float)(y + yCounter), 120f, (float)stdHeight), "Set Car"))
+		if (GUI.Button(new Rect(x, y + yCounter, 120f, stdHeight), "Set Car"))
 		{
 			// Takes index 0 of the tagged objects, so at least one must exist when the button is
 			// pressed.
@@ -58,27 +58,27 @@ public class CarPimpGui : MonoBehaviour
 		// Example: Set Car sits at y 200, the preset rows at 240 and 270, and after the 80-pixel
 		// jump the sliders sit at 320, 360, 400 and 440.
 		yCounter = yCounter + yOffset;
-		if ((bool)car)
+		if (car)
 		{
-			if (GUI.Button(new Rect((float)x, (float)(y + yCounter), 120f, (float)stdHeight), "Load Preset 1"))
+			if (GUI.Button(new Rect(x, y + yCounter, 120f, stdHeight), "Load Preset 1"))
 			{
 			}
-			if (GUI.Button(new Rect((float)x, (float)(y + yCounter + stdHeight), 120f, (float)stdHeight), "Save Preset 1"))
+			if (GUI.Button(new Rect(x, y + yCounter + stdHeight, 120f, stdHeight), "Save Preset 1"))
 			{
 			}
-			if (GUI.Button(new Rect((float)(x + (float)1 * xBtnDist), (float)(y + yCounter), 120f, (float)stdHeight), "Load Preset 2"))
+			if (GUI.Button(new Rect(x + 1 * xBtnDist, y + yCounter, 120f, stdHeight), "Load Preset 2"))
 			{
 			}
-			if (GUI.Button(new Rect((float)(x + (float)1 * xBtnDist), (float)(y + yCounter + stdHeight), 120f, (float)stdHeight), "Save Preset 2"))
+			if (GUI.Button(new Rect(x + 1 * xBtnDist, y + yCounter + stdHeight, 120f, stdHeight), "Save Preset 2"))
 			{
 			}
-			if (GUI.Button(new Rect((float)(x + (float)2 * xBtnDist), (float)(y + yCounter), 120f, (float)stdHeight), "Load Preset 3"))
+			if (GUI.Button(new Rect(x + 2 * xBtnDist, y + yCounter, 120f, stdHeight), "Load Preset 3"))
 			{
 			}
-			if (GUI.Button(new Rect((float)(x + (float)2 * xBtnDist), (float)(y + yCounter + stdHeight), 120f, (float)stdHeight), "Save Preset 3"))
+			if (GUI.Button(new Rect(x + 2 * xBtnDist, y + yCounter + stdHeight, 120f, stdHeight), "Save Preset 3"))
 			{
 			}
-			if (GUI.Button(new Rect((float)(x + (float)3 * xBtnDist), (float)(y + yCounter), 120f, (float)stdHeight), "Load Defaults"))
+			if (GUI.Button(new Rect(x + 3 * xBtnDist, y + yCounter, 120f, stdHeight), "Load Defaults"))
 			{
 				// Default values, each inside the range of its slider.
 				car.maxSteeringAngle = 34f;
@@ -89,22 +89,22 @@ public class CarPimpGui : MonoBehaviour
 			yCounter = yCounter + 2 * yOffset;
 			// The slider clamps to 20 to 40 and its result is assigned back on every pass, so a
 			// car value outside that range is clamped as soon as the panel draws.
-			car.maxSteeringAngle = GUI.HorizontalSlider(new Rect((float)x, (float)(y + yCounter), (float)sliderWidth, (float)stdHeight), car.maxSteeringAngle, 20f, 40f);
+			car.maxSteeringAngle = GUI.HorizontalSlider(new Rect(x, y + yCounter, sliderWidth, stdHeight), car.maxSteeringAngle, 20f, 40f);
 			// Labels sit 30 px to the right of the 240-px slider, at x = 280.
-			GUI.Label(new Rect((float)(sliderWidth + x + 30), (float)(y + yCounter), (float)sliderWidth, (float)stdHeight), " maxSteeringAngle: " + car.maxSteeringAngle);
+			GUI.Label(new Rect(sliderWidth + x + 30, y + yCounter, sliderWidth, stdHeight), " maxSteeringAngle: " + car.maxSteeringAngle);
 			yCounter = yCounter + yOffset;
-			car.highSpeed = GUI.HorizontalSlider(new Rect((float)x, (float)(y + yCounter), (float)sliderWidth, (float)stdHeight), car.highSpeed, 10f, 30f);
-			GUI.Label(new Rect((float)(sliderWidth + x + 30), (float)(y + yCounter), (float)sliderWidth, (float)stdHeight), " highSpeed: " + car.highSpeed);
+			car.highSpeed = GUI.HorizontalSlider(new Rect(x, y + yCounter, sliderWidth, stdHeight), car.highSpeed, 10f, 30f);
+			GUI.Label(new Rect(sliderWidth + x + 30, y + yCounter, sliderWidth, stdHeight), " highSpeed: " + car.highSpeed);
 			yCounter = yCounter + yOffset;
-			car.powerSteering = GUI.HorizontalSlider(new Rect((float)x, (float)(y + yCounter), (float)sliderWidth, (float)stdHeight), car.powerSteering, 1f, 2f);
-			GUI.Label(new Rect((float)(sliderWidth + x + 30), (float)(y + yCounter), (float)sliderWidth, (float)stdHeight), " powerSteering: " + car.powerSteering);
+			car.powerSteering = GUI.HorizontalSlider(new Rect(x, y + yCounter, sliderWidth, stdHeight), car.powerSteering, 1f, 2f);
+			GUI.Label(new Rect(sliderWidth + x + 30, y + yCounter, sliderWidth, stdHeight), " powerSteering: " + car.powerSteering);
 			yCounter = yCounter + yOffset;
 			float frictionSmoothing;
 			// Only the front-left wheel's value seeds the slider; the other three wheels are
 			// overwritten with it on every pass.
 			frictionSmoothing = car.scriptWheelFL.frictionSmoothing;
-			frictionSmoothing = GUI.HorizontalSlider(new Rect((float)x, (float)(y + yCounter), (float)sliderWidth, (float)stdHeight), frictionSmoothing, 0f, 1f);
-			GUI.Label(new Rect((float)(sliderWidth + x + 30), (float)(y + yCounter), (float)sliderWidth, (float)stdHeight), " Wheel frictionSmoothing: " + frictionSmoothing);
+			frictionSmoothing = GUI.HorizontalSlider(new Rect(x, y + yCounter, sliderWidth, stdHeight), frictionSmoothing, 0f, 1f);
+			GUI.Label(new Rect(sliderWidth + x + 30, y + yCounter, sliderWidth, stdHeight), " Wheel frictionSmoothing: " + frictionSmoothing);
 			car.scriptWheelFL.frictionSmoothing = frictionSmoothing;
 			car.scriptWheelFR.frictionSmoothing = frictionSmoothing;
 			car.scriptWheelBL.frictionSmoothing = frictionSmoothing;

@@ -184,7 +184,7 @@ public class CarPimpShopManager : MonoBehaviour
 	{
 		if (currentBill > StoreManager.GetInstance().coins)
 		{
-			SoundManager.GetInstance().PlaySound(13);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Buzzer);
 			StartCoroutine_Auto(CoinsTextBlink());
 		}
 		else
@@ -211,7 +211,7 @@ public class CarPimpShopManager : MonoBehaviour
                 FlurryHelper.LogStringParameter("Pimp Shop", "Payment", "Wheels");
             }
 
-			SoundManager.GetInstance().PlaySound(12);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Cash_Register);
 
 			StoreManager.GetInstance().coins -= currentBill;
 
@@ -542,7 +542,7 @@ public class CarPimpShopManager : MonoBehaviour
 
 	public virtual void ResetColor()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			carColor = car.storeUserSelectedColor;
 			carSpecularColor = car.storeUserSelectedSpecColor;
@@ -555,7 +555,7 @@ public class CarPimpShopManager : MonoBehaviour
 
 	public virtual void DefaultColor()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			carColor = car.storeUserSelectedColor = car.storeDefaultColor;
 			carSpecularColor = car.storeUserSelectedSpecColor = car.storeDefaultSpecColor;
@@ -570,7 +570,7 @@ public class CarPimpShopManager : MonoBehaviour
 
 	public virtual void ResetAntennaColor()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			antennaColor = car.storeAntennaSelectedColor;
 			car.SetAntennaMaterial(antennaColor);
@@ -582,7 +582,7 @@ public class CarPimpShopManager : MonoBehaviour
 
 	public virtual void DefaultAntennaColor()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			antennaColor = car.storeAntennaDefaultColor;
 			car.SetAntennaMaterial(antennaColor);
@@ -596,7 +596,7 @@ public class CarPimpShopManager : MonoBehaviour
 
 	public virtual void SetR()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			float oldValue = carColor.r;
 			carColor.r = sliderR.Value;
@@ -611,7 +611,7 @@ public class CarPimpShopManager : MonoBehaviour
 
 	public virtual void SetG()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			float oldValue = carColor.g;
 			carColor.g = sliderG.Value;
@@ -626,7 +626,7 @@ public class CarPimpShopManager : MonoBehaviour
 
 	public virtual void SetB()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			float oldValue = carColor.b;
 			carColor.b = sliderB.Value;
@@ -641,7 +641,7 @@ public class CarPimpShopManager : MonoBehaviour
 
 	public virtual void SetSpecularR()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			float oldValue = carSpecularColor.r;
 			carSpecularColor.r = sliderSpecularR.Value;
@@ -656,7 +656,7 @@ public class CarPimpShopManager : MonoBehaviour
 
 	public virtual void SetSpecularG()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			float oldValue = carSpecularColor.g;
 			carSpecularColor.g = sliderSpecularG.Value;
@@ -671,7 +671,7 @@ public class CarPimpShopManager : MonoBehaviour
 
 	public virtual void SetSpecularB()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			float oldValue = carSpecularColor.b;
 			carSpecularColor.b = sliderSpecularB.Value;
@@ -686,7 +686,7 @@ public class CarPimpShopManager : MonoBehaviour
 
 	public virtual void SetAntennaR()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			float oldValue = antennaColor.r;
 			antennaColor.r = antennaSliderR.Value;
@@ -701,7 +701,7 @@ public class CarPimpShopManager : MonoBehaviour
 
 	public virtual void SetAntennaG()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			float oldValue = antennaColor.g;
 			antennaColor.g = antennaSliderG.Value;
@@ -716,7 +716,7 @@ public class CarPimpShopManager : MonoBehaviour
 
 	public virtual void SetAntennaB()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			float oldValue = antennaColor.b;
 			antennaColor.b = antennaSliderB.Value;

@@ -180,7 +180,7 @@ public class CarPreviewManager : MonoBehaviour
 
 	public virtual void SetR()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			carColor.r = sliderR.Value;
 			car.SetMaterial(carColor, carSpecularColor);
@@ -189,7 +189,7 @@ public class CarPreviewManager : MonoBehaviour
 
 	public virtual void SetG()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			carColor.g = sliderG.Value;
 			car.SetMaterial(carColor, carSpecularColor);
@@ -198,7 +198,7 @@ public class CarPreviewManager : MonoBehaviour
 
 	public virtual void SetB()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			carColor.b = sliderB.Value;
 			car.SetMaterial(carColor, carSpecularColor);
@@ -207,7 +207,7 @@ public class CarPreviewManager : MonoBehaviour
 
 	public virtual void SetSpecularR()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			carSpecularColor.r = sliderSpecularR.Value;
 			car.SetMaterial(carColor, carSpecularColor);
@@ -216,7 +216,7 @@ public class CarPreviewManager : MonoBehaviour
 
 	public virtual void SetSpecularG()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			carSpecularColor.g = sliderSpecularG.Value;
 			car.SetMaterial(carColor, carSpecularColor);
@@ -225,7 +225,7 @@ public class CarPreviewManager : MonoBehaviour
 
 	public virtual void SetSpecularB()
 	{
-		if ((bool)car)
+		if (car)
 		{
 			carSpecularColor.b = sliderSpecularB.Value;
 			car.SetMaterial(carColor, carSpecularColor);

@@ -260,7 +260,7 @@ public class CarSelectionManager : MonoBehaviour
 	public virtual void SelectCar() {
 		Car cSettings = (Car) carPrefabs[selectedCar].GetComponent(typeof(Car));
 		if (cSettings.storeIsLocked) {
-			SoundManager.GetInstance().PlaySound(13);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Buzzer);
 		} else {
 			FlurryHelper.LogCarSelection(cSettings.storeCarDisplayName);
 			StartCoroutine("_CarSelect");
@@ -304,7 +304,7 @@ public class CarSelectionManager : MonoBehaviour
 	
 	public virtual void Fade2PimpShop() {
 		if (car.storeIsLocked) {
-			SoundManager.GetInstance().PlaySound(13);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Buzzer);
 		} else {
 			uiPanelManager.BringIn("Car Pimp Shop");
 			carPimpShopManager.SetupCar();			

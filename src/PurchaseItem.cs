@@ -44,8 +44,8 @@ public class PurchaseItem : MonoBehaviour
 		
 		// Both tagged objects must exist in the scene and carry an audio source, or the next lines
 		// throw.
-		GameObject overGO = (GameObject) GameObject.FindGameObjectWithTag ("Sound Button Over");
-		GameObject clickGO = (GameObject) GameObject.FindGameObjectWithTag ("Sound Button Click");
+		GameObject overGO = GameObject.FindGameObjectWithTag ("Sound Button Over");
+		GameObject clickGO = GameObject.FindGameObjectWithTag ("Sound Button Click");
 		soundOver = overGO.audio;
 		soundClick = clickGO.audio;
 		

@@ -309,7 +309,7 @@ public class StoreManager : MonoBehaviour
 	public virtual void PreviewProduct(string appleProductID)
 	{
 		previewIAPId = appleProductID;
-		menuBackgroundPlane.StartCoroutine_Auto(menuBackgroundPlane.FadeToDark((float)0, (float)1, (float)1, false, gameObject, "ShowPreviewMenu"));
+		menuBackgroundPlane.StartCoroutine_Auto(menuBackgroundPlane.FadeToDark(0f, 1f, 1f, false, gameObject, "ShowPreviewMenu"));
 		uiPanelManager.Dismiss();
 		FlurryHelper.LogStringParameter("Store Manager", "Preview Car", string.Empty + appleProductID);
 	}
@@ -421,7 +421,7 @@ public class StoreManager : MonoBehaviour
 		}
 		else
 		{
-			SoundManager.GetInstance().PlaySound(13);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Buzzer);
 			int missingCoins = coinCost - coins;
 			string text = "Not enough Coins! You need " + missingCoins + " more Coins.\nGet Free Coins in the Store!";
 			string msg = "Not enough Coins! You need " + missingCoins + " more Coins.";
@@ -441,7 +441,7 @@ public class StoreManager : MonoBehaviour
 	public virtual void OnClearProductList()
 	{
 		productArray.Clear();
-		if((bool)iapScrollList && iapScrollList.Count > 0)
+		if(iapScrollList && iapScrollList.Count > 0)
 		{
 			iapScrollList.ClearList(true);
 		}
@@ -888,12 +888,12 @@ public class StoreManager : MonoBehaviour
 		if(jumpBackMenu.Equals("Car Selection"))
 		{
 			uiPanelManager.Dismiss();
-			menuBackgroundPlane.StartCoroutine_Auto(menuBackgroundPlane.FadeToDark((float)0, (float)1, (float)1, false, gameObject, "ShowCarSelectionMenu"));
+			menuBackgroundPlane.StartCoroutine_Auto(menuBackgroundPlane.FadeToDark(0f, 1f, 1f, false, gameObject, "ShowCarSelectionMenu"));
 		}
 		else if(jumpBackMenu.Equals("Car Pimp Shop"))
 		{
 			uiPanelManager.Dismiss();
-			menuBackgroundPlane.StartCoroutine_Auto(menuBackgroundPlane.FadeToDark((float)0, (float)1, (float)1, false, gameObject, "ShowCarPimpMenu"));
+			menuBackgroundPlane.StartCoroutine_Auto(menuBackgroundPlane.FadeToDark(0f, 1f, 1f, false, gameObject, "ShowCarPimpMenu"));
 		}
 		else if(jumpBackMenu.Equals("Circuit Race Menu"))
 		{
@@ -973,7 +973,7 @@ public class StoreManager : MonoBehaviour
 	public virtual void OnPurchaseSuccessful(string data, bool jumpBack)
 	{
 		string productId = data;
-		SoundManager.GetInstance().PlaySound(14);
+		SoundManager.GetInstance().PlaySound((int)Sounds.Karate_Ya);
 		if(productId.Equals(IAP_320_COINS))
 		{
 			coins += 320;
@@ -1121,7 +1121,7 @@ public class StoreManager : MonoBehaviour
 	{
 		if(coins < 15)
 		{
-			SoundManager.GetInstance().PlaySound(13);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Buzzer);
 			exchangeErrorLineText.Text = "You need 15 Coins.";
 		}
 		else
@@ -1129,7 +1129,7 @@ public class StoreManager : MonoBehaviour
 			coins -= 15;
 			GameManager.GetInstance().AddPlayerCash(100000);
 			SaveCoinsConfig();
-			SoundManager.GetInstance().PlaySound(12);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Cash_Register);
 			ShowExchangeMenu();
 			UpdateExchangeCashDisplay();
 			FlurryHelper.LogStringParameter("Store Manager", "ExchangeBuyCash", "15 Coins paid for 100,000$");
@@ -1140,7 +1140,7 @@ public class StoreManager : MonoBehaviour
 	{
 		if(GameManager.GetInstance().GetPlayerCash() < 400000L)
 		{
-			SoundManager.GetInstance().PlaySound(13);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Buzzer);
 			exchangeErrorLineText.Text = "You need $400,000 Cash.";
 		}
 		else
@@ -1148,7 +1148,7 @@ public class StoreManager : MonoBehaviour
 			GameManager.GetInstance().SubtractFromPlayerCash(400000);
 			coins += 5;
 			SaveCoinsConfig();
-			SoundManager.GetInstance().PlaySound(12);
+			SoundManager.GetInstance().PlaySound((int)Sounds.Cash_Register);
 			ShowExchangeMenu();
 			UpdateExchangeCashDisplay();
 			FlurryHelper.LogStringParameter("Store Manager", "ExchangeBuyCash", "400,000$ paid for 5 Coins");

@@ -54,20 +54,20 @@ public class TapJoyOfferManager : MonoBehaviour
 	{
 		tapJoyInitialized = true;
 		Debug.Log("############################ TappointsEarnedEvent: " + amountStr);
-		int num = Convert.ToInt32(amountStr);
-		StoreManager.GetInstance().coins = StoreManager.GetInstance().coins + num;
+		int coinsReceived = Convert.ToInt32(amountStr);
+		StoreManager.GetInstance().coins = StoreManager.GetInstance().coins + coinsReceived;
 		StoreManager.GetInstance().SaveCoinsConfig();
-		SoundManager.GetInstance().PlaySound(12);
-		HUDManager.GetInstance().AddAppendMessage("You received " + num + " Coins!", 3f);
+		SoundManager.GetInstance().PlaySound((int)Sounds.Cash_Register);
+		HUDManager.GetInstance().AddAppendMessage("You received " + coinsReceived + " Coins!", 3f);
 		if (GameManager.GetInstance().raceMode == RaceMode.FREEDRIVE)
 		{
-			if (1 == num)
+			if (1 == coinsReceived)
 			{
-				RankingDisplayManager.GetInstance().SetRankingText(num + " Coin");
+				RankingDisplayManager.GetInstance().SetRankingText(coinsReceived + " Coin");
 			}
 			else
 			{
-				RankingDisplayManager.GetInstance().SetRankingText(num + " Coins");
+				RankingDisplayManager.GetInstance().SetRankingText(coinsReceived + " Coins");
 			}
 		}
 	}
