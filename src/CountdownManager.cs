@@ -24,14 +24,14 @@ public class CountdownManager : MonoBehaviour
 		countdownGO.active = value;
 	}
 	
-	public virtual void SetCountdown(int value, float fadeTime, bool autoDisable) {
+	public virtual void SetCountdown(int value, float fadeRate, bool autoDisable) {
 		if (!countdownGO.active)
 			countdownGO.active = true;
 		
 		myRenderer.material = materials[value];
 		fading = true;
 		autoTurnOff = autoDisable;
-		fadeSpeed = fadeTime;
+		fadeSpeed = fadeRate;
 	}
 	
 	public virtual void Update() {

@@ -237,7 +237,7 @@ public class GameManager : MonoBehaviour {
 				// refresh rankings
 				if ((Time.time > refreshCounterTime) && (activeCars != null)) {
 					
-					carsLength = (int) activeCars.length;
+					carsLength = activeCars.length;
 					for(var i = 0; i < carsLength; i++){
 						for(var j = i + 1; j < carsLength; j++){
 							carI = (Car)activeCars[i];
@@ -770,8 +770,7 @@ public class GameManager : MonoBehaviour {
 				currentCup].minWinRank[(int) difficultySetting]+1-playerCarScript.ranking);
 			var cashPerPlaceWinnedAck = placeKey*10000;
 			var cashPerPlaceWinnedStr = "";
-			var placeVal = playerCarScript.ranking;
-			switch (placeVal) {
+			switch (playerCarScript.ranking) {
 				case 1: { cashPerPlaceWinnedStr = "Gold"; break; }
 				case 2: { cashPerPlaceWinnedStr = "Silver"; break; }
 				case 3: { cashPerPlaceWinnedStr = "Bronze"; break; }
@@ -942,8 +941,7 @@ public class GameManager : MonoBehaviour {
 				currentSprintCup].minWinRank[(int) difficultySettingSprint]+1-playerCarScript.ranking);
 			var cashPerPlaceWinnedAck = placeKey*10000;
 			var cashPerPlaceWinnedStr = "";
-			var placeVal = playerCarScript.ranking;
-			switch (placeVal) {
+			switch (playerCarScript.ranking) {
 				case 1: { cashPerPlaceWinnedStr = "Gold"; break; }
 				case 2: { cashPerPlaceWinnedStr = "Silver"; break; }
 				case 3: { cashPerPlaceWinnedStr = "Bronze"; break; }
@@ -1345,9 +1343,9 @@ public class GameManager : MonoBehaviour {
 	
 	public virtual void CheckAllAICarsFinished () {
 		var allAICarsFinished = true;
-		var t = activeCars.length;
+		var carCount = activeCars.length;
 		Car tmpScript = null;
-		for (var i = 0; i < t; i++) {
+		for (var i = 0; i < carCount; i++) {
 			tmpScript = activeCars[i] as Car;
 			if (!tmpScript.GetManualInput()) {
 				if (!tmpScript.raceFinished) {

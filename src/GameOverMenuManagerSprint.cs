@@ -40,9 +40,8 @@ public class GameOverMenuManagerSprint : MonoBehaviour
 		{
 			moveObjects[i].transform.localPosition = savedPositions[i];
 			
-			float newX = moveObjects[i].transform.localPosition.x - 120.0f;
 			Vector3 newPosition = moveObjects[i].transform.localPosition;
-			newPosition.x = newX;
+			newPosition.x = moveObjects[i].transform.localPosition.x - 120.0f;
 			moveObjects[i].transform.localPosition = newPosition;
 		}	
 		

@@ -452,7 +452,7 @@ public class GuiManager : MonoBehaviour
 		}
 		else
 		{
-			SoundManager.GetInstance().PlaySound( 13 );
+			SoundManager.GetInstance().PlaySound( (int)Sounds.Buzzer );
 			int diff = (int)( trackManager.GetTrackDatabase().cupRaces[curCup].cupTracks[race].unlockPrice[(int)gameManager.difficultySetting] - gameManager.GetPlayerCash() );
 			string text = "Not enough Race Cash! You need " + Common.FormatPrice( diff ) + " more.";
 			circuitMenuManager.SetWinRankingText( text );
@@ -624,7 +624,7 @@ public class GuiManager : MonoBehaviour
 		}
 		else
 		{
-			SoundManager.GetInstance().PlaySound( 13 );
+			SoundManager.GetInstance().PlaySound( (int)Sounds.Buzzer );
 			int diff = (int)( TrackManager.GetInstance().GetTrackDatabase().sprintTracks[curCup].cupTracks[race].unlockPrice[(int)gameManager.difficultySettingSprint] - gameManager.GetPlayerCash() );
 			string text = "Not enough Race Cash! You need " + Common.FormatPrice( diff ) + " more.";
 			sprintMenuManager.SetWinRankingText( text );

@@ -129,8 +129,7 @@ public class InputManager : MonoBehaviour {
 			return;
 		}
 
-		var method = inputMethod;
-		if (method == InputMethod.ACCELEROMETER) {
+		if (inputMethod == InputMethod.ACCELEROMETER) {
 			firePrimary = false;
 			fireSecondary = false;
 			menuFunction = false;
@@ -210,8 +209,7 @@ public class InputManager : MonoBehaviour {
 	public virtual string GetInputMethod ()
 	{
 		var inputMethodDescription = string.Empty;
-		var method = inputMethod;
-		if (method == InputMethod.ACCELEROMETER) {
+		if (inputMethod == InputMethod.ACCELEROMETER) {
 			inputMethodDescription = "Accelerometer";
 		}
 		return inputMethodDescription;
@@ -221,8 +219,7 @@ public class InputManager : MonoBehaviour {
 	{
 		var inputMethodDescription = string.Empty;
 		
-		var method = inputMethod;
-		if (method == InputMethod.ACCELEROMETER) {
+		if (inputMethod == InputMethod.ACCELEROMETER) {
 			inputMethodDescription = "Rotate device like a steering wheel to turn car." ;
 		}
 		

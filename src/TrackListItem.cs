@@ -24,10 +24,10 @@ public class TrackListItem : MonoBehaviour
 	public virtual void EnableIcon(Icons icon)
 	{
 		int index = 0;
-		GameObject[] tmp_2 = this.icons;
-		for (int tmp_1 = tmp_2.Length; index < tmp_1; ++index)
+		GameObject[] allIcons = this.icons;
+		for (int iconCount = allIcons.Length; index < iconCount; ++index)
 		{
-			tmp_2[index].active = false;
+			allIcons[index].active = false;
 		}
 		// The Icons value is used as the array index, so the enum order must match the icons
 		// array. All icons are switched off first, so only one stays shown.
@@ -37,10 +37,10 @@ public class TrackListItem : MonoBehaviour
 	public virtual void DisableIcons()
 	{
 		int index = 0;
-		GameObject[] tmp_2 = this.icons;
-		for (int tmp_1 = tmp_2.Length; index < tmp_1; ++index)
+		GameObject[] allIcons = this.icons;
+		for (int iconCount = allIcons.Length; index < iconCount; ++index)
 		{
-			tmp_2[index].active = false;
+			allIcons[index].active = false;
 		}
 	}
 
@@ -66,8 +66,8 @@ public class TrackListItem : MonoBehaviour
 	{
 		// Both time arrays are indexed by the Difficulty value, and each line starts with the
 		// normal color code.
-		this.SetBestRaceText((string)Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Common.COLOR_NORMAL, "Best Race: "), Common.GetTimeFormattedFixedFragments(track.bestRaceTime[(int)diff])));
-		this.SetLapText((string)Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Common.COLOR_NORMAL, "Best Lap: "), Common.GetTimeStringFormatted(track.bestLapTime[(int)diff])));
+		this.SetBestRaceText(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Common.COLOR_NORMAL, "Best Race: "), Common.GetTimeFormattedFixedFragments(track.bestRaceTime[(int)diff])));
+		this.SetLapText(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Common.COLOR_NORMAL, "Best Lap: "), Common.GetTimeStringFormatted(track.bestLapTime[(int)diff])));
 	}
 
 	public virtual void SetTrackName(string value)
@@ -79,7 +79,7 @@ public class TrackListItem : MonoBehaviour
 	public virtual void SetTrackNumber(int value)
 	{
 		// A value of 3 shows as "3.".
-		this.trackNumber.Text = (string)Boo.Lang.Runtime.RuntimeServices.op_Addition(value, ".");
+		this.trackNumber.Text = Boo.Lang.Runtime.RuntimeServices.op_Addition(value, ".");
 		this.trackNumber.UpdateMesh();
 	}
 
@@ -87,9 +87,9 @@ public class TrackListItem : MonoBehaviour
 	{
 		// States 0, 1 and 2 get the normal, over and active color prefixes. The button's own text
 		// gets the bare value.
-		this.cashButton.SetStateLabel(0, (string)Boo.Lang.Runtime.RuntimeServices.op_Addition(Common.COLOR_NORMAL, value));
-		this.cashButton.SetStateLabel(1, (string)Boo.Lang.Runtime.RuntimeServices.op_Addition(Common.COLOR_OVER, value));
-		this.cashButton.SetStateLabel(2, (string)Boo.Lang.Runtime.RuntimeServices.op_Addition(Common.COLOR_ACTIVE, value));
+		this.cashButton.SetStateLabel(0, Boo.Lang.Runtime.RuntimeServices.op_Addition(Common.COLOR_NORMAL, value));
+		this.cashButton.SetStateLabel(1, Boo.Lang.Runtime.RuntimeServices.op_Addition(Common.COLOR_OVER, value));
+		this.cashButton.SetStateLabel(2, Boo.Lang.Runtime.RuntimeServices.op_Addition(Common.COLOR_ACTIVE, value));
 		this.cashButton.spriteText.Text = value;
 		this.cashButton.spriteText.UpdateMesh();
 	}

@@ -48,38 +48,32 @@ public class TrackManager : MonoBehaviour
 	
 	public virtual void LoadTrack(int cup, int track)
 	{	
-		var data = trackDatabase.cupRaces[cup].cupTracks[track].trackData;
-		LoadTrackInternal(data, true);
+		LoadTrackInternal(trackDatabase.cupRaces[cup].cupTracks[track].trackData, true);
 	}
 	
 	public virtual void NetworkLoadCircuitTrack(int cup, int track, bool isServer)
 	{
-		var data = trackDatabase.cupRaces[cup].cupTracks[track].trackData;
-		LoadTrackInternal(data, true, isServer);
+		LoadTrackInternal(trackDatabase.cupRaces[cup].cupTracks[track].trackData, true, isServer);
 	}
 	
 	public virtual void LoadSprintTrack(int cup, int track)
 	{	
-		var data = trackDatabase.sprintTracks[cup].cupTracks[track].trackData;
-		LoadTrackInternal(data, true);
+		LoadTrackInternal(trackDatabase.sprintTracks[cup].cupTracks[track].trackData, true);
 	}
 	
 	public virtual void LoadFreedrive()
 	{
-		var data = trackDatabase.freedriveTrack;
-		LoadTrackInternal(data, false);
+		LoadTrackInternal(trackDatabase.freedriveTrack, false);
 	}
 	
 	public virtual void LoadCreditsTrack()
 	{
-		var data = trackDatabase.creditsTrack;
-		LoadTrackInternal(data, false);
+		LoadTrackInternal(trackDatabase.creditsTrack, false);
 	}
 	
 	public virtual void LoadFoxhound(bool isServer)
 	{
-		var data = trackDatabase.foxhoundTrack;
-		LoadTrackInternal(data, false, isServer);
+		LoadTrackInternal(trackDatabase.foxhoundTrack, false, isServer);
 	}
 	
 	
@@ -420,11 +414,11 @@ public class TrackManager : MonoBehaviour
 		}
 		
 		//Get next waypoints
-		var current2 = start;
-		current2.name = "Waypoint 0 - Start";
+		var currentWaypoint = start;
+		currentWaypoint.name = "Waypoint 0 - Start";
 		
 		//Set colors
-		current2.gameObject.renderer.material = materials[2];
+		currentWaypoint.gameObject.renderer.material = materials[2];
 		
 		//Create the rest of the waypoints and set attributes
 		int otherGuard = 0;
@@ -433,7 +427,7 @@ public class TrackManager : MonoBehaviour
 		{
 			number = next.waypointNumber;
 			next.name = "Waypoint " + (otherGuard+1);
-			current2.nextWaypoint = next;
+			currentWaypoint.nextWaypoint = next;
 			
 			//Set colors
 			if ( next.isCheckpoint && !next.finishWaypoint )
@@ -446,34 +440,34 @@ public class TrackManager : MonoBehaviour
 			otherGuard++;
 			
 			//Move to next
-			current2 = next;
+			currentWaypoint = next;
 			next = GetNextWaypoint(number);
 		}
-		if (!current2.finishWaypoint)
-			current2.nextWaypoint = start;
+		if (!currentWaypoint.finishWaypoint)
+			currentWaypoint.nextWaypoint = start;
 
 		//Get next checkpoints
-		current2 = start;
+		currentWaypoint = start;
 		number = start.waypointNumber;
 		otherGuard = 0;
 		
-		var next2 = GetNextCheckpoint(number);
-		while (null != next2 && otherGuard < 100)
+		var nextCheckpoint = GetNextCheckpoint(number);
+		while (null != nextCheckpoint && otherGuard < 100)
 		{
-			number = next2.waypointNumber;
-			current2.nextCheckpoint = next2;
+			number = nextCheckpoint.waypointNumber;
+			currentWaypoint.nextCheckpoint = nextCheckpoint;
 			otherGuard++;
 			
 			//Move to next
-			current2 = next2;
-			next2 = GetNextCheckpoint(number);
+			currentWaypoint = nextCheckpoint;
+			nextCheckpoint = GetNextCheckpoint(number);
 		}
-		current2.nextCheckpoint = start;
+		currentWaypoint.nextCheckpoint = start;
 	}
 
 	public virtual Waypoint GetNextCheckpoint(int number)
 	{
-		var num = 99999;		// a large number to fing the smallest number > the passed number
+		var nextNumber = 99999;		// a large number to fing the smallest number > the passed number
 		Waypoint nextOne = null;
 		var found = false;
 		var waypoints = GameObject.FindGameObjectsWithTag("Waypoint");
@@ -482,9 +476,9 @@ public class TrackManager : MonoBehaviour
 		foreach (GameObject waypoint in waypoints)
 		{
 			var current = (Waypoint)waypoint.GetComponent(typeof(Waypoint));
-			if (current.isCheckpoint && current.waypointNumber < num && current.waypointNumber > number)
+			if (current.isCheckpoint && current.waypointNumber < nextNumber && current.waypointNumber > number)
 			{
-				num = current.waypointNumber;
+				nextNumber = current.waypointNumber;
 				nextOne = current;
 				found = true;
 			}
@@ -495,7 +489,7 @@ public class TrackManager : MonoBehaviour
 
 	public virtual Waypoint GetNextWaypoint(int number)
 	{
-		var num = 99999;
+		var nextNumber = 99999;
 		Waypoint nextOne = null;
 		var found = false;
 		var waypoints = GameObject.FindGameObjectsWithTag("Waypoint");
@@ -504,9 +498,9 @@ public class TrackManager : MonoBehaviour
 		foreach (GameObject waypoint in waypoints)
 		{
 			var current = (Waypoint)waypoint.GetComponent(typeof(Waypoint));
-			if (current.waypointNumber < num && current.waypointNumber > number)
+			if (current.waypointNumber < nextNumber && current.waypointNumber > number)
 			{
-				num = current.waypointNumber;
+				nextNumber = current.waypointNumber;
 				nextOne = current;
 				found = true;
 			}

@@ -17,7 +17,7 @@ public class Waypoint : MonoBehaviour
 	public bool finishWaypoint = false;
 	public Waypoint nextWaypoint = null;
 	public Waypoint nextCheckpoint = null;
-	public float speedLimit = (float)0;
+	public float speedLimit = 0.0f;
 	public bool isCheckpoint = false;
 	public Material[] materials = null;
 	public float distanceToNext = 0.0f;
@@ -27,7 +27,7 @@ public class Waypoint : MonoBehaviour
 	/// scale.
 	/// </summary>
 	public float driveThroughWidth = 0.45f;
-	public float driveThroughCenter = (float)0;
+	public float driveThroughCenter = 0.0f;
 	private string exportData = string.Empty;
 	private string tmpNextWaypoint = string.Empty;
 	private string tmpNextCheckpoint = string.Empty;
@@ -58,9 +58,9 @@ public class Waypoint : MonoBehaviour
 			Gizmos.color = Color.yellow;
 			for (int i = 0; i < segments; ++i)
 			{
-				Gizmos.DrawSphere(from + direction * ((float)(i + 1) * (distance / (float)(segments + 1))), 0.3f);
+				Gizmos.DrawSphere(from + direction * ((i + 1) * (distance / (segments + 1))), 0.3f);
 			}
-			offset = (float)(offset + 1);
+			offset = offset + 1;
 			++index;
 		}
 		Gizmos.color = Color.cyan;
@@ -201,11 +201,11 @@ public class Waypoint : MonoBehaviour
 		this.exportData = this.exportData + "finishWaypoint:" + this.finishWaypoint + divider;
 
 		this.exportData = this.exportData + "nextWaypoint:";
-		if ((bool)(UnityEngine.Object)this.nextWaypoint)
+		if (this.nextWaypoint)
 			this.exportData = this.exportData + this.nextWaypoint.name;
 		this.exportData = this.exportData + divider;
 		this.exportData = this.exportData + "nextCheckpoint:";
-		if ((bool)(UnityEngine.Object)this.nextCheckpoint)
+		if (this.nextCheckpoint)
 			this.exportData = this.exportData + this.nextCheckpoint.name;
 		this.exportData = this.exportData + divider;
 		// Numbers print in the current culture's format. Replacing commas with dots keeps them
