@@ -38,14 +38,14 @@ public class BlinkText : MonoBehaviour
 		// last state.
 		if (showCount < 1000 && !(Time.time <= nextTime))
 		{
-			if (((Renderer)myRenderer).enabled)
+			if (myRenderer.enabled)
 			{
-				((Renderer)myRenderer).enabled = false;
+				myRenderer.enabled = false;
 				nextTime = Time.time + timeOff;
 			}
 			else
 			{
-				((Renderer)myRenderer).enabled = true;
+				myRenderer.enabled = true;
 				nextTime = Time.time + timeOn;
 			}
 			showCount++;
@@ -54,7 +54,7 @@ public class BlinkText : MonoBehaviour
 
 	public virtual void OnEnable()
 	{
-		((Renderer)myRenderer).enabled = false;
+		myRenderer.enabled = false;
 		showCount = PlayerPrefs.GetInt(PREFS_TAPJOY, 0);
 	}
 

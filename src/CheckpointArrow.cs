@@ -38,7 +38,7 @@ public class CheckpointArrow : UnityEngine.MonoBehaviour {
 		{
 			// When the scene has none, it logs and returns null, and the next call searches again.
 			instance = (CheckpointArrow) UnityEngine.Object.FindObjectOfType ( typeof ( CheckpointArrow ) ) ;
-			if ((null == instance)) UnityEngine.Debug.Log ( "Could not locate a CheckpointArrow object. You have to have exactly one instance in the scene." ) ; ;
+			if ((null == instance)) UnityEngine.Debug.Log ( "Could not locate a CheckpointArrow object. You have to have exactly one instance in the scene." ) ;
 		}
 		return instance ;
 	}

@@ -26,10 +26,9 @@ public class FadePlane : UnityEngine.MonoBehaviour {
 		myMaterial = renderer.material;
 		myTransform = transform;
 		alpha = 0;
-		float temp = alpha;
-		UnityEngine.Color temp2 = myMaterial.color ;
-		temp2.a = temp;
-		myMaterial.color = temp2;
+		UnityEngine.Color color = myMaterial.color ;
+		color.a = alpha;
+		myMaterial.color = color;
 		renderer.enabled = false;
 	}
 	
@@ -65,10 +64,10 @@ public class FadePlane : UnityEngine.MonoBehaviour {
 		renderer.enabled = true;
 		
 		// The ramp restarts from the material's current alpha, not from the alpha field.
-		float temp = alpha = myMaterial.color.a;
-		UnityEngine.Color temp2 = renderer.material.color ;
-		temp2.a = temp;
-		renderer.material.color = temp2;
+		alpha = myMaterial.color.a;
+		UnityEngine.Color startColor = renderer.material.color ;
+		startColor.a = alpha;
+		renderer.material.color = startColor;
 		
 		if ((delayTime) > 0)
 		{
@@ -82,10 +81,9 @@ public class FadePlane : UnityEngine.MonoBehaviour {
 		while ((alpha) > wantedAlpha)
 		{
 			alpha -= UnityEngine.Time.deltaTime * fadeSpeed;
-			float temp3 = alpha;
-			UnityEngine.Color temp4 = renderer.material.color ;
-			temp4.a = temp3;
-			renderer.material.color = temp4;
+			UnityEngine.Color color = renderer.material.color ;
+			color.a = alpha;
+			renderer.material.color = color;
 			yield return null;
 		}
 		if ( disableRenderer )
@@ -101,10 +99,10 @@ public class FadePlane : UnityEngine.MonoBehaviour {
 		wantedAlpha = targetAlpha;
 		renderer.enabled = true;
 		
-		float temp = alpha = myMaterial.color.a;
-		UnityEngine.Color temp2 = renderer.material.color ;
-		temp2.a = temp;
-		renderer.material.color = temp2;
+		alpha = myMaterial.color.a;
+		UnityEngine.Color startColor = renderer.material.color ;
+		startColor.a = alpha;
+		renderer.material.color = startColor;
 		
 		if ((delayTime) > 0)
 		{
@@ -116,10 +114,9 @@ public class FadePlane : UnityEngine.MonoBehaviour {
 		while ((alpha) < wantedAlpha)
 		{
 			alpha += UnityEngine.Time.deltaTime * fadeSpeed;
-			float temp3 = alpha;
-			UnityEngine.Color temp4 = renderer.material.color ;
-			temp4.a = temp3;
-			renderer.material.color = temp4;
+			UnityEngine.Color color = renderer.material.color ;
+			color.a = alpha;
+			renderer.material.color = color;
 			yield return null;
 		}
 		if ( disableRenderer )

@@ -20,9 +20,8 @@ public class LapTimeManager : MonoBehaviour {
 		for (i = 0; i < 6; i++)
 			digits[i].Text = value[i].ToString();
 
-		float value1 = 0;
 		Vector3 temp = digitsTransform.localPosition;
-		temp.x = value1;
+		temp.x = 0;
 		digitsTransform.localPosition = temp;
 	}
 

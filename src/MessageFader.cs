@@ -16,7 +16,7 @@ public class MessageFader : MonoBehaviour
 	public bool trigger;
 	public float fadeOutTime;
 	bool fading;
-	int value;
+	int totalPrice;
 	
 	public virtual void Start()
 	{
@@ -53,11 +53,11 @@ public class MessageFader : MonoBehaviour
 		fadeOutTime = Time.time + displayTime;
 		myColor.a = 1;
 		if(!fading)
-			value = price;
+			totalPrice = price;
 		else
-			value += price;
+			totalPrice += price;
 		
-		spriteText.Text = Common.FormatPrice(value) + text;
+		spriteText.Text = Common.FormatPrice(totalPrice) + text;
 		spriteText.UpdateMesh();
 		spriteText.SetColor(myColor);
 	}

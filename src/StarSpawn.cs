@@ -22,7 +22,7 @@ public class StarSpawn : MonoBehaviour
 		{
 			this.spawns.Add(spawn.transform);
 		}
-		UnityEngine.Random.seed = (int)((float)Time.time * 10000.0f);
+		UnityEngine.Random.seed = (int)(Time.time * 10000.0f);
 	}
 
 	public virtual void OnBecameVisible()
@@ -43,8 +43,8 @@ public class StarSpawn : MonoBehaviour
 		{
 			this.nextSpawn = Time.time + UnityEngine.Random.Range(1.7f, 3.3f);
 			Transform randomSpawn = this.GetRandomSpawn();
-			GameObject gameObject = ((GameObject)(UnityEngine.Object.Instantiate(this.starPrefab, randomSpawn.position, randomSpawn.rotation)));
-			gameObject.transform.parent = this.transform;
+			GameObject star = ((GameObject)(UnityEngine.Object.Instantiate(this.starPrefab, randomSpawn.position, randomSpawn.rotation)));
+			star.transform.parent = this.transform;
 		}
 	}
 
@@ -52,7 +52,7 @@ public class StarSpawn : MonoBehaviour
 	{
 		// Random.Range with ints excludes its upper bound, so every stored point can be picked.
 		// starSpawnPoints needs at least one child.
-		object spawn = ((object)this.spawns[UnityEngine.Random.Range(0, (int)this.spawns.length)]);
+		object spawn = this.spawns[UnityEngine.Random.Range(0, this.spawns.length)];
 		if (!(spawn is UnityEngine.Transform))
 			spawn = Boo.Lang.Runtime.RuntimeServices.Coerce(spawn, typeof(UnityEngine.Transform));
 		return (Transform)spawn;

@@ -20,7 +20,7 @@ public class TextureScroller : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		myRenderer = ((Component)this).GetComponent<Renderer>();
+		myRenderer = GetComponent<Renderer>();
 	}
 
 	public virtual void Update()
@@ -28,6 +28,6 @@ public class TextureScroller : MonoBehaviour
 		// The offset comes from total time rather than being accumulated, for example 2.3 after
 		// one second; accessing material gives this renderer its own material instance.
 		offset = Time.time * scrollSpeed;
-		((Renderer)myRenderer).material.mainTextureOffset = new Vector2(offset, 0f);
+		myRenderer.material.mainTextureOffset = new Vector2(offset, 0f);
 	}
 }
