@@ -1,5 +1,5 @@
 /*
- * Jobs 10, 11 and 29 of JOBS.md through the start's typed commands: coin racing on the free track,
+ * Through the start's typed commands: coin racing on the free track,
  * the steering setup with its test drive, and the car tuning OnGUI panel. Then the rules they rest
  * on: teleporters, coin pay-out, and the steering angle the setup and the tuning panel give.
  */
@@ -16,7 +16,7 @@ public class FreedriveTests
 		return p;
 	}
 
-	// Job 10: a coin appears at a teleporter exit with a message; driving to it pays $5,000; leaving
+	// A coin appears at a teleporter exit with a message; driving to it pays $5,000; leaving
 	// adds the collected cash to the player's, which a restart finds again.
 	[Fact]
 	public void CoinRacingPaysTheCoinsFoundWhenLeaving()
@@ -77,7 +77,7 @@ public class FreedriveTests
 		Assert.Equal(10000, player.GetTotalCash());
 	}
 
-	// Job 11: the Car Setup sliders set and save steering force, centre force, max and high-speed
+	// The Car Setup sliders set and save steering force, centre force, max and high-speed
 	// steering and brake force; Reset brings the defaults back; Test Drive starts free drive with
 	// the setup panel, which ends the drive.
 	[Fact]
@@ -130,7 +130,7 @@ public class FreedriveTests
 		return Mathf.DeltaAngle(0, car.scriptWheelFL.transform.localEulerAngles.y);
 	}
 
-	// Job 29: the tuning panel in a race picks the car with Set Car; its sliders and Load Defaults
+	// The tuning panel in a race picks the car with Set Car; its sliders and Load Defaults
 	// change the car at once, within the sliders' ranges.
 	[Fact]
 	public void TuningPanelChangesTheCarLive()

@@ -1,5 +1,5 @@
 /*
- * Jobs 2-5 and 16 of JOBS.md: the circuit and sprint race menus, buying a track with race cash, the
+ * The circuit and sprint race menus, buying a track with race cash, the
  * car selection and buying a track in the options, played through the start's typed commands.
  */
 using Xunit;

@@ -1,5 +1,5 @@
 /*
- * Jobs 17-22, 24 and 25 of JOBS.md: the options panels, help, music and credits, played through the
+ * The options panels, help, music and credits, played through the
  * start's typed commands; what is saved is checked after a restart on the same progress file.
  */
 using System.Linq;

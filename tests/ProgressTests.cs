@@ -1,5 +1,5 @@
 /*
- * Jobs 23 and 26-28 of JOBS.md: resetting progress, free coins, the e-mail unlock and quitting,
+ * Resetting progress, free coins, the e-mail unlock and quitting,
  * played through the start's typed commands; what is saved is checked in a restart or the file.
  */
 using System.IO;

@@ -1,8 +1,8 @@
 /*
- * Jobs 6, 7, 8 and 30 of JOBS.md: circuit and sprint races driven to their end through the start's
+ * Circuit and sprint races driven to their end through the start's
  * typed commands (the pedal touched, the device tilted by what the screen shows), the pause panel,
  * and TrackManager's load and save of track data; the rules the races rest on (ranking, lap
- * counting and the result's cash) are watched in job 6's race.
+ * counting and the result's cash) are watched in the first circuit race.
  */
 using System;
 using System.Collections.Generic;
@@ -40,7 +40,7 @@ public class RaceTests
 		return long.Parse(m.Groups[1].Value.Replace(",", ""));
 	}
 
-	// Job 6: the first circuit track with the free car: a field of four AI cars on easy, the
+	// The first circuit track with the free car: a field of four AI cars on easy, the
 	// countdown, the HUD; driven to the end (its ranking and laps watched on the way), the result
 	// panel and its cash; the AI cars race on to the finish; Menu goes back to the circuit menu;
 	// cash, records, stats and the win come back after a restart.
@@ -88,7 +88,7 @@ public class RaceTests
 		Assert.Equal(1, PersistenceManager.GetInstance().stats_racesDriven);
 	}
 
-	// Job 7: the first sprint track: one lap to the finish waypoint, the sprint result panel;
+	// The first sprint track: one lap to the finish waypoint, the sprint result panel;
 	// Restart starts the race again; after it Menu goes back to the sprint menu, where the faster
 	// lap driven shows as the track's best lap.
 	[Fact]
@@ -141,7 +141,7 @@ public class RaceTests
 		Assert.Equal(0, db.sprintTracks[3].cupTracks[0].bestRaceTime[1]);
 	}
 
-	// Job 8: the menu button during a race brings in the Game Pause panel and stops the time; Help
+	// The menu button during a race brings in the Game Pause panel and stops the time; Help
 	// and back, Resume, Restart (a new countdown) and Abort (back to the circuit menu).
 	[Fact]
 	public void PauseStopsTheRaceAndResumesRestartsOrAborts()
@@ -255,7 +255,7 @@ public class RaceTests
 		return total;
 	}
 
-	// Job 30: each track's data, loaded by TrackManager and saved again, is the same text (also the
+	// Each track's data, loaded by TrackManager and saved again, is the same text (also the
 	// free drive's, with its teleporter exits); its waypoints are chained from the start (round to the start on a circuit, to the finish on a
 	// sprint) and each checkpoint has its poles.
 	[Fact]

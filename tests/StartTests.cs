@@ -2,7 +2,7 @@ using Xunit;
 
 public class StartTests
 {
-	// Job 1: through the intro (any key) and the warning (a tap) to the Main Menu, progress loaded;
+	// Through the intro (any key) and the warning (a tap) to the Main Menu, progress loaded;
 	// a second start finds what the first saved.
 	[Fact]
 	public void StartsAtTheMainMenuWithSavedProgress()

@@ -1,5 +1,5 @@
 /*
- * Jobs 12-15 of JOBS.md: the car pimp shop, the store, the car preview and the coins and cash
+ * The car pimp shop, the store, the car preview and the coins and cash
  * exchange, played through the start's typed commands.
  */
 using Xunit;

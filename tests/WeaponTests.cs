@@ -1,5 +1,5 @@
 /*
- * Job 9 of JOBS.md, weapons and pickups, played through the start's typed commands. Then the rules
+ * Weapons and pickups, played through the start's typed commands. Then the rules
  * it rests on: the missile picks the car ahead in the ranking and pays explosion cash when it hits;
  * a blast pushes cars and pays 0.2 * power / distance for each other car; a mine goes off near
  * other cars, never near its owner, and on its own after 20 s; a full inventory refuses a pickup;
@@ -17,7 +17,7 @@ public class WeaponTests
 		return int.Parse(Regex.Match(shown, what + @" (\d+)").Groups[1].Value);
 	}
 
-	// Job 9: pickups driven through fill the inventory shown on the HUD; the missile button fires
+	// Pickups driven through fill the inventory shown on the HUD; the missile button fires
 	// a missile and the mine button lays a mine behind the car. (The track's two pickups are set to
 	// hold mines and missiles, as their random roll may give.)
 	[Fact]
